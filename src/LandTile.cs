@@ -1,0 +1,688 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class LandTile
+{
+    /// <summary>
+    /// Desert is stored but the type getter reports it as Land.
+    /// </summary>
+    public enum Type {  Water, Land, Crossing, Desert, Hill, Mountain}
+
+    public static bool _insertDelegatesDuringSafetyCheck = false;
+
+    public Type _type = Type.Water;
+    public bool _isLand;
+    public bool _isOwnable;
+    public int gCost = 0;
+    public int hCost = 0;
+    public int fCost = 0;
+    public LandTile cameFromNode;
+    public readonly int x;
+    public readonly int y;
+    public LandTile pright;
+    public LandTile pleft;
+    public LandTile pup;
+    public LandTile pdown;
+    public City city;
+    public int defensiveness;
+    public bool safe;
+    public int landValue;
+    public int _health;
+
+    Action _cachedNationAttack;
+    public event Action cachedNationAttack { add { _cachedNationAttack = (Action)Delegate.Combine(_cachedNationAttack, value); } remove { _cachedNationAttack = (Action)Delegate.Remove(_cachedNationAttack, value); } }
+    public Nation _previousOwner;
+
+    public Nation previousOwner { get => _previousOwner; set => _previousOwner = value; }
+
+    Action _onOwnerChanged;
+    public event Action onOwnerChanged { add { _onOwnerChanged = (Action)Delegate.Combine(_onOwnerChanged, value); } remove { _onOwnerChanged = (Action)Delegate.Remove(_onOwnerChanged, value); } }
+    public Nation _owner;
+
+    public Nation owner { get => _owner; set => _owner = value; }
+
+    /// <summary>
+    /// Desert reads back as Land, so Land checks also pass for desert tiles.
+    /// </summary>
+    public Type type 
+    {
+        get
+        {
+            if (_type == Type.Desert)
+            {
+                return Type.Land;
+            }
+            return _type;
+        }
+        set => _type = value;
+    }
+    public bool isLand { get => _isLand; set => _isLand = value; }
+    public bool isOwnable { get => _isOwnable; set => _isOwnable = value; }
+
+
+    public bool isOwnableLand()
+    {
+        return type == Type.Land && isOwnable;
+    }
+
+    public void SetType(Color color)
+    {
+        isOwnable = false;
+        type = Type.Water;
+        // Fully transparent pixels, and those at this alpha, stay unownable water.
+        if (color.a == 0.0000f) return;
+        if (color.a == 0.3294f) return;
+
+        if (type == Type.Water)
+        {
+            if (TerrorMapUI.IsColorEqual(color, 0, 128, 255)) type = Type.Water;
+            else if (TerrorMapUI.IsColorEqual(color, 64, 64, 64)) type = Type.Mountain;
+            else if (TerrorMapUI.IsColorEqual(color, 128, 255, 128)) type = Type.Hill;
+            else if (TerrorMapUI.IsColorEqual(color, 0, 255, 0)) type = Type.Desert;
+            else
+            {
+                type = Type.Land;
+                isOwnable = true;
+            }
+        }
+    }
+
+    public void SetType(Type terrain)
+    {
+        // Unlike the color overload, hills, mountains and desert become ownable here.
+        isOwnable = terrain == Type.Land || terrain == Type.Desert || terrain == Type.Hill || terrain == Type.Mountain;
+        type = terrain;
+    }
+
+    public void CalculateFCost()
+    {
+        fCost = gCost + hCost;
+    }
+
+    public Vector2Int position
+    {
+        get { return new Vector2Int(x, y); }
+    }
+
+
+    /// <summary>
+    /// Callbacks are moved before the owner changes so the old owner's attack handler can still be
+    /// removed.
+    /// </summary>
+    public void UpdateOwner(Nation newOner, bool tileLists, bool neighbours, bool alertSurroundings, bool updateMap, bool updateCallbacks = true, bool onlyAddCallbackIfUnsafe = false)
+    {
+        if (updateCallbacks) UpdateCallbacks(newOner, onlyAddCallbackIfUnsafe);
+
+        //Unsubscribe from owner change event and update owner
+        _onOwnerChanged = null;
+        // Owner-change listeners are cleared first, so the invoke below never finds any.
+        this._owner = newOner;
+
+        if (tileLists) UpdateInTileLists(newOner);
+
+        if (neighbours) UpdateNeighbours(newOner);
+
+        if (alertSurroundings) AlertSurroundingTiles();
+
+        //Intelligence delegate event distribution!
+        _onOwnerChanged?.Invoke();
+
+        //Set the tile color shading on the map
+        if (updateMap)
+        {
+            MapManager.Instance.UpdateTerrorMapGridCell(this);
+        }
+    }
+
+    public void UpdateInTileLists(Nation newNation)
+    {
+        if(this.owner != null && this.owner != newNation)
+        {
+            //Remove the owner from this tile
+            this.owner.tiles.Remove(this);
+        }
+
+        // A city whose rightful owner is not the new nation is destroyed; its rightful owner is
+        // kept on the dead City object.
+        if (this.owner != null && city != null && city.rightfulOwner != newNation)
+        {
+            //Destroy any city on the tile if the new nation is different from the rightful owner
+            //The rightful owner is then claiming the city!
+            this.owner.cities.Remove(city);
+
+            //also remove the rightful owners old capital if we are claiming the new one
+            if(city.rightfulOwner.capital != null && city.rightfulOwner.capital.city == city)
+            {
+                // If the city was its rightful owner's capital, both the capital tile and its city
+                // link are cleared.
+                if (city.rightfulOwner.capital.city.owner != null)
+                {
+                    city.rightfulOwner.capital.city.owner.cities.Remove(city);
+                }
+                city.rightfulOwner.capital.city = null;
+                city.rightfulOwner.capital = null;
+            }
+
+            Nation rightfulOwner = city.rightfulOwner;
+            city.DestroyCity();
+            city.SetRightfulOwner(rightfulOwner);
+            city = null;
+        }
+
+        //Add to current owner
+        if(newNation.tiles.Contains(this) == false) newNation.tiles.Add(this);
+        if (city != null && newNation.cities.Contains(city) == false) newNation.cities.Add(city);
+    }
+
+    /// <summary>
+    /// This sets only the neighbours' owner fields; it does not touch their tile lists or
+    /// callbacks.
+    /// </summary>
+    public void UpdateNeighbours(Nation nation)
+    {
+        if (pright != null) pright._owner = nation;
+        if (pleft != null) pleft._owner = nation;
+        if (pup != null) pup._owner = nation;
+        if (pdown != null) pdown._owner = nation;
+    }
+
+    /// <summary>
+    /// previousOwner is only updated when a new owner is given.
+    /// </summary>
+    public void UpdateCallbacks(Nation newOner, bool onlyAddCallbackIfUnsafe)
+    {
+        if (this.owner != null)
+        {
+            this.owner.nationAttack -= OnNationAttack;
+        }
+
+        if (newOner == null) return;
+
+        // With the flag set, safe tiles do not listen to the new owner's attacks.
+        if (onlyAddCallbackIfUnsafe == false || this.safe == false)
+        {
+            newOner.nationAttack += OnNationAttack;
+        }
+
+        this.previousOwner = this.owner;
+    }
+
+    /// <summary>
+    /// Neighbours recompute revolt safety before borders redraw and their attack callbacks fire.
+    /// </summary>
+    public void AlertSurroundingTiles(bool onlyEnemies = false)
+    {
+        pright?.UpdateRevoltSafety();
+        pleft?.UpdateRevoltSafety();
+        pup?.UpdateRevoltSafety();
+        pdown?.UpdateRevoltSafety();
+
+        MapManager.Instance.UpdateBorders(this);
+
+        var rightTile = pright;
+        var leftTile = pleft;
+        var upTile = pup;
+        var downTile = pdown;
+
+        // In this mode neighbours' attack handlers are only added and removed again, never run.
+        if (_insertDelegatesDuringSafetyCheck == true)
+        {
+            // insert fake delegates to the delegate list to then quickly remove them to check for safety
+            var fakeDelegate = new Action(() => { Debug.LogError("This delegate should not be in the delegate list!"); });
+            foreach (var tile in new[] { rightTile, leftTile, upTile, downTile })
+            {
+                if (tile == null || tile._cachedNationAttack == null) continue;
+
+                if (onlyEnemies || (this.owner != null && tile.owner.IsAlliedTo(this.owner)))
+                {
+                    tile._cachedNationAttack += fakeDelegate;  // insert delegate
+                    tile._cachedNationAttack -= fakeDelegate;  // remove delegate right away to trigger a safety check
+                }
+            }
+        }
+        else
+        {
+            foreach (var tile in new[] { rightTile, leftTile, upTile, downTile })
+            {
+                if (tile == null || tile._cachedNationAttack == null) continue;
+                if (TerrorMapUI.isAlwaysUnsafe) continue;
+
+                if(onlyEnemies || (this.owner != null && tile.owner.IsAlliedTo(this.owner)))
+                {
+                    tile._cachedNationAttack();
+                }
+            }
+        }
+    }
+
+    public void WakeUp()
+    {
+        WakeUpEnemies();
+
+        MapManager.Instance.ScheduleBorderUpdate(this.x, this.y);
+    }
+
+    /// <summary>
+    /// Despite the name, this is true for any tile found in its owner's tile list, matched by
+    /// position.
+    /// </summary>
+    public bool isTheCapital()
+    {
+        foreach(LandTile landTile in owner.tiles)
+        {
+            if (landTile.x == this.x && landTile.y == this.y)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public void AnnexTile(Nation attacker)
+    {
+        ConquestThisTile(attacker);
+    }
+
+    public void SeizeTile(Nation nation)
+    {
+        UpdateOwner(nation, true, true, true, true);
+    }
+
+    /// <summary>
+    /// The owner must already be cleared; without a previous owner the tile is left unchanged.
+    /// </summary>
+    public void KillTile()
+    {
+        if(_previousOwner == null)
+        {
+            Debug.LogError("Can't Kill tile becasue previous owner is null");
+            return;
+        }
+
+        if (_onOwnerChanged != null)
+        {
+            _onOwnerChanged = null;
+        }
+
+        this._previousOwner.tiles.Remove(this);
+        this._previousOwner.RandomizeCE();
+
+        this._previousOwner = null;
+        this._owner = null;
+        this.safe = false;
+    }
+
+    public void SetupTile(Nation nation)
+    {
+        _onOwnerChanged = null;
+        this._owner = nation;
+
+        UpdateOwner(nation, true, true, false, false, false);
+
+        MapManager.Instance.UpdateTerrorMapGridCell(this, nation.color);
+    }
+
+    /// <summary>
+    /// Expects a current owner, since it removes itself from that owner's tile list.
+    /// </summary>
+    public void PaintTile(Nation nation)
+    {
+        _onOwnerChanged = null;
+        this._owner.tiles.Remove(this);
+        this._owner = nation;
+        this._previousOwner = nation;
+
+        nation.tiles.Add(this);
+
+        if (this.city != null)
+        {
+            this.city.SetRightfulOwner(nation);
+            this.city.rightfulOwner.cities.Add(this.city);
+            //If a core, move the capital position
+            if (this == this.city.rightfulOwner.capital)
+            {
+                this.city.rightfulOwner.pos = new(this.x, this.y);
+            }
+        }
+        else
+        {
+            MapManager.Instance.UpdateTerrorMapGridCell(this, nation.color);
+        }
+
+        AlertSurroundingTiles();
+    }
+
+    /// <summary>
+    /// Needs a city whose rightful owner has a capital.
+    /// </summary>
+    public void RevoltOnTile(Nation revolt)
+    {
+        this._previousOwner = null;
+        this.city.tile = null;
+        GameObject newGameObject = new GameObject("New Core");
+        city.rightfulOwner.capital.city.tile = this;
+
+        revolt.RandomizeCE();
+
+        NewNationOnTile(revolt);
+        PaintTile(revolt);
+        newGameObject.transform.position = new Vector3(x, y, 0f);
+    }
+
+    public void UpdateRevoltSafety()
+    {
+        if (TerrorMapUI.isAlwaysUnsafe)
+        {
+            safe = false;
+            return;
+        }
+
+        if (this.needsRevoltCheck)
+        {
+            this.safe = ConquestWouldCauseStealing(previousOwner);
+        }
+    }
+
+    public void NewNationOnTile(Nation nation)
+    {
+        if (_onOwnerChanged != null)
+        {
+            _onOwnerChanged = null;
+        }
+
+        nation.tiles.Add(this);
+        this._owner = nation;
+        previousOwner = nation;
+    }
+
+    public void AttemptToTakeTile(Nation attacker)
+    {
+        if (attacker != null)
+        {
+            ConquestThisTile(attacker);
+        }
+    }
+
+    /// <summary>
+    /// Tiles with a city are added to the attacker through its city list; only tiles without one
+    /// join its tile list here.
+    /// </summary>
+    public void ConquestThisTile(Nation attacker)
+    {
+        if (city != null)
+        {
+            if (city.rightfulOwner == attacker)
+            {
+                MoveCapitalToNewCore(attacker);
+            }
+
+            if (_previousOwner != null)
+            {
+                _previousOwner.tiles.Remove(this);
+                _previousOwner.cities.Remove(city);
+                _previousOwner.RandomizeCE();
+            }
+
+            if (city != null && attacker != null)
+            {
+                attacker.cities.Add(city);
+            }
+        }
+        if (city == null)
+        {
+            attacker.tiles.Add(this);
+            attacker.RandomizeCE();
+        }
+
+        _onOwnerChanged = null;
+        this._owner = attacker;
+        this._previousOwner = attacker;
+
+        MapManager.Instance.UpdateTerrorMapGridCell(this, attacker.color);
+
+        // Tiles without a city can become the attacker's capital when it has none.
+        if (city == null)
+        {
+            attacker.setCapitalIfNull(position);
+        }
+
+        attacker.RandomizeCE();
+    }
+
+    /// <summary>
+    /// Chooses the attacker's city with the highest score: contour distance plus up to 30 points
+    /// for blocked or foreign tiles in the 5x5 square around it.
+    /// </summary>
+    public void MoveCapitalToNewCore(Nation attacker)
+    {
+        Alliance alliance = attacker.alliance;
+        City city = null;
+        float num = 0f;
+        {
+
+            attacker.capital.city = null;
+            attacker.capital = null;
+
+            foreach (LandTile landTile in attacker.tiles)
+            {
+                if (landTile.city != null)
+                {
+                    float num2 = MiscMaths.getLinearCountourDistance(landTile, true, false, false);
+
+                    //Add the value of surrounding land tiles:
+                    int rad = 2;
+                    // rad 2 gives a 5x5 square, 25 cells, though the centre is skipped so at most
+                    // 24 count, giving up to 28.8 points.
+                    int dif = rad * 2 + 1;
+                    int total_count = dif * dif;
+                    int count = 0;
+                    for (int xCities = -rad; xCities <= rad; xCities++)
+                    {
+                        for (int yCities = -rad; yCities <= rad; yCities++)
+                        {
+                            if (xCities == 0 && yCities == 0) continue;
+                            if (MapManager.Instance.GetTileAt(landTile.x + xCities, landTile.y + yCities, out LandTile land_tile))
+                            {
+                                if (!(land_tile.city == null && (land_tile.owner == landTile.owner || (land_tile.type == LandTile.Type.Land && land_tile.owner == null))))
+                                {
+                                    count++;
+                                }
+                            }
+                            else
+                            {
+                                // Cells off the map count as blocked.
+                                count++;
+                            }
+                        }
+                    }
+                    num2 += ((float)count / total_count) * 30f;
+
+                    if (num2 > num)
+                    {
+                        city = landTile.city;
+                        num = num2;
+                    }
+                }
+            }
+        }
+        if (city != null && city.rightfulOwner != attacker)
+        {
+            if (alliance != null)
+            {
+                foreach (Nation nation in alliance.nations)
+                {
+                    if (nation.capital == null)
+                    {
+                        Debug.LogWarning("Found a capital missing in alliance " + nation.alliance.name);
+                        continue;
+                    }
+
+                    unlinkU(nation.capital, city);
+                }
+
+                alliance.AddUnlink(new Alliance.UnlinkedCorePair(attacker.capital, city));
+            }
+            else
+            {
+                Nation rightfulOwner = city.rightfulOwner;
+
+                if(rightfulOwner.capital != null && rightfulOwner.capital != city.tile && rightfulOwner.capital.city == city)
+                {
+                    rightfulOwner.capital.city = null;
+                }
+
+                // Cleared before the call below, so unlinkU receives a null capital.
+                rightfulOwner.capital = null;
+
+                unlinkU(rightfulOwner.capital, city);
+            }
+        }
+        // Throws if the attacker has no tile with a city, since no city is chosen then.
+        attacker.capital = city.tile;
+        attacker.pos = city.tile.position;
+
+        CEOParameters coreParameters = GameParameters.instance.coreParameters;
+        if (attacker.killedIds.Contains(city.tile.owner.id))
+        {
+            attacker.combatEfficiency += coreParameters.killAbsordbedBonus;
+            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.killAbsordbedBonus + " for conquering the capital of a state they killed");
+        }
+        if (attacker.originId == city.tile.owner.id)
+        {
+            attacker.combatEfficiency += coreParameters.speratistAbsorbedCore;
+            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.speratistAbsorbedCore + " for conquering a state they used to control");
+        }
+        if (city.tile.owner.id == city.rightfulOwner.originId || city.tile.owner.revoltIds.Contains(city.rightfulOwner.id))
+        {
+            attacker.combatEfficiency -= coreParameters.revoltSplit;
+            Debug.Log("Reduced " + attacker.name + " CE by " + coreParameters.revoltSplit + " for conquering a remnant of state they originated from (revolt)");
+        }
+    }
+
+    /// <summary>
+    /// Runs for tiles subscribed to their owner's attack event.
+    /// </summary>
+    public void OnNationAttack()
+    {
+        _isLand = false;
+        // check for bugged situations in which the tile has a delegate it should not have after its change of ownership
+        if (this.owner == null || (_onOwnerChanged != null && this.owner != _onOwnerChanged.Target))
+        {
+            Debug.LogError("Delegate Bug detected! owner: " + this.owner + "   target owner: " + _onOwnerChanged?.Target);
+            this.UpdateCallbacks(this.owner, false);
+        }
+        if (!safe)
+        {
+            if (previousOwner != null && previousOwner != owner)
+            {
+                LandTile landTile = MapManager.Instance.GetTileAt(x, y);
+                // If the previous owner can move in it takes the tile back; otherwise ownership is
+                // reset without moving callbacks.
+                if (MapManager.Instance.attemptMove(x, y, previousOwner, owner))
+                {
+                    if (landTile.owner != previousOwner)
+                    {
+                        landTile.AttemptToTakeTile(previousOwner);
+                    }
+                    landTile.owner.RandomizeCE();
+                }
+                else
+                {
+                    landTile.UpdateOwner(previousOwner, true, true, false, true, false, false);
+                }
+            }
+            else
+            {
+                WakeUpEnemies();
+            }
+        }
+    }
+
+    public void WakeUpEnemies()
+    {
+        LandTile rightTile = MapManager.Instance.GetTileAt(x + 1, y);
+        LandTile leftTile = MapManager.Instance.GetTileAt(x - 1, y);
+        LandTile upTile = MapManager.Instance.GetTileAt(x, y + 1);
+        LandTile downtTile = MapManager.Instance.GetTileAt(x, y - 1);
+        foreach (LandTile tile in new[] { rightTile, leftTile, upTile, downtTile })
+        {
+            if (tile == null || tile._cachedNationAttack == null) continue;
+            tile._cachedNationAttack();
+        }
+    }
+
+    /// <summary>
+    /// Throws if a neighbour is off the map, since GetTileAt returns null there.
+    /// </summary>
+    public bool isSafe()
+    {
+        return  owner == null
+            || (MapManager.Instance.GetTileAt(x + 1, y).owner == owner
+            && MapManager.Instance.GetTileAt(x - 1, y).owner == owner
+            && MapManager.Instance.GetTileAt(x, y + 1).owner == owner
+            && MapManager.Instance.GetTileAt(x, y - 1).owner == owner);
+    }
+
+    public bool IsThirdParty(LandTile tile, Nation attacker)
+    {
+        return tile.owner != null && !tile.owner.IsAlliedTo(attacker);
+    }
+
+    /// <summary>
+    /// True when the attacker gains the tile without a third-party neighbour, or another of its
+    /// cities has lost its tile link.
+    /// </summary>
+    public bool ConquestWouldCauseStealing(Nation attacker)
+    {
+        bool justStealWouldHappen = false;
+        foreach (City city in attacker.capital.city.rightfulOwner.cities)
+        {
+            if (city.rightfulOwner == attacker
+                && city != this.city
+                && city.tile.city == null)
+            {
+                justStealWouldHappen = true;
+            }
+        }
+        if (city != null)
+        {
+            if (city.owner == attacker)
+            {
+                foreach (City city2 in attacker.cities)
+                {
+                    // This checks this tile's city, not city2, so one match ends the loop.
+                    if (city2.rightfulOwner == attacker && city.tile.city == null) return false;
+                }
+            }
+        }
+        return
+            (
+                !(
+                    IsThirdParty(MapManager.Instance.GetTileAt(x + 1, y), attacker)
+                    || IsThirdParty(MapManager.Instance.GetTileAt(x - 1, y), attacker)
+                    || IsThirdParty(MapManager.Instance.GetTileAt(x, y + 1), attacker)
+                    || IsThirdParty(MapManager.Instance.GetTileAt(x, y - 1), attacker)
+                )
+            )
+            || justStealWouldHappen;
+    }
+
+    /// <summary>
+    /// Needs a previous owner when the tile is unsafe.
+    /// </summary>
+    public void SetupInitialDelegates()
+    {
+        this.UpdateRevoltSafety();
+
+        if (this.safe == false)
+        {
+            this._previousOwner.nationAttack += this.OnNationAttack;
+        }
+    }
+
+    public bool IsOwnedNonCoreCity(City city)
+    {
+        return city.rightfulOwner == owner && !city.isCore() && !city.tile.isTheCapital();
+    }
+}

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ScenariosPanel : BaseMenuPanel
+{
+    [Space]
+    [SerializeField] public Toggle newGameMainTgl;
+    [SerializeField] public Toggle scenariosMainTgl;
+
+    public void OnEnable()
+    {
+    }
+
+    public void OnDisable()
+    {
+    }
+
+    /// <summary>
+    /// Access only ever turns the toggle off here; having access does not turn it back on.
+    /// </summary>
+    public void UpdateSelfToggle(bool hasAccess)
+    {
+        if (!hasAccess)
+        {
+            selfToggle.isOn = false;
+        }
+    }
+
+    public override void SetupUIComponents()
+    {
+        base.SetupUIComponents();
+    }
+
+    public void OnScenariosLoaded(List<DataCollection> list)
+    {
+        if (list.Count > 0)
+        {
+            List<DataCollection> data = list;
+            BuildListRows(data);
+        }
+        else
+        {
+            ClearShowcase();
+        }
+    }
+
+    public override void CreateNewItem()
+    {
+        UIManager.instance.ChangeScene(UIState.Startup);
+    }
+
+    public override void EditItem()
+    {
+        base.EditItem();
+    }
+
+    public override void DeleteItem()
+    {
+        base.DeleteItem();
+    }
+
+    public override void PublishToWorkshop()
+    {
+        base.PublishToWorkshop();
+
+        // Scenario items are published with no tags.
+        SteamWorkshop.itemToSubmit.mode = WorkshopItemMode.Scenario;
+        SteamWorkshop.itemToSubmit.tags = GetTags();
+    }
+
+    public List<string> GetTags()
+    {
+        return new List<string>();
+    }
+
+    public override void ApplyTags(string tagsList)
+    {
+
+    }
+}
