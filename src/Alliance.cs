@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 [Serializable]
@@ -14,6 +15,49 @@ public class Alliance
     public List<int> ids;
     public int stress = 0;
     public bool ne; //"Named/Custom Entity" - true if this alliance was created independently of its nations (they can be created on their own), which means that it's not deleted with the nations
+    [NonSerialized] List<UnlinkedCorePair> unlinked = new List<UnlinkedCorePair>();
+
+    /// <summary>
+    /// The member nations in play (Nation.loadAll by ids).
+    /// </summary>
+    [JsonIgnore] public List<Nation> nations => Nation.loadAll.FindAll(n => ids.Contains(n.id));
+    [JsonIgnore] public List<Nation> _nations => nations;
+    [JsonIgnore] public List<Nation> members => nations;
+    [JsonIgnore] public string _name => name;
+    [JsonIgnore] public string allianceName => name;
+
+    /// <summary>
+    /// All tiles of all members.
+    /// </summary>
+    [JsonIgnore] public List<LandTile> _cells => nations.SelectMany(n => n.tiles).ToList();
+
+    /// <summary>
+    /// A member's capital and a city whose core link to it was cut when the capital moved.
+    /// </summary>
+    public class UnlinkedCorePair
+    {
+        public LandTile core;
+        public City city;
+
+        public UnlinkedCorePair(LandTile core, City city)
+        {
+            this.core = core;
+            this.city = city;
+        }
+    }
+
+    public void AddUnlink(UnlinkedCorePair pair)
+    {
+        unlinked.Add(pair);
+    }
+
+    /// <summary>
+    /// Members that are puppets of another nation.
+    /// </summary>
+    public int GetPuppetCount()
+    {
+        return nations.FindAll(n => n.puppetMaster != null).Count;
+    }
 
     public void RemoveFromAlliance(Nation nation)
     {

@@ -98,7 +98,7 @@ public class AreaPainter : MySingleton<AreaPainter>
                 {
                     // Area painting
                     int x, y;
-                    Map.Instance.grid.GetXY(worldPosition, out x, out y);
+                    Map.grid.GetXY(worldPosition, out x, out y);
                     for (int yy = y - brushSize; yy <= y + brushSize; ++yy)
                     {
                         for (int xx = x - brushSize; xx <= x + brushSize; ++xx)
@@ -115,13 +115,13 @@ public class AreaPainter : MySingleton<AreaPainter>
                             // with no battalion are checked as Battalion.Type.City.
                             if (IsPaintingTerritory() && brushSize > 0)
                             {
-                                if (Road.IsRoad(Map.Instance.grid.GetValue(xx, yy).battalion?.type ?? Battalion.Type.City))
+                                if (Road.IsRoad(Map.grid.GetValue(xx, yy).battalion?.type ?? Battalion.Type.City))
                                 {
                                     continue;
                                 }
                             }
 
-                            Paint(Map.Instance.grid.GetWorldPosition(xx, yy));
+                            Paint(Map.grid.GetWorldPosition(xx, yy));
                         }
                     }
                 }
@@ -299,11 +299,11 @@ public class AreaPainter : MySingleton<AreaPainter>
     public void Paint(Vector3 worldPosition)
     {
         int x, y;
-        Map.Instance.grid.GetXY(worldPosition, out x, out y);
+        Map.grid.GetXY(worldPosition, out x, out y);
         
         if (IsSpawningCities())
         {
-            LandTile landTile = Map.Instance.grid.GetValue(x, y);
+            LandTile landTile = Map.grid.GetValue(x, y);
             // A city needs a land tile with no city and no wasteland. An owned tile asks the
             // server to add it for the owner, and an unowned tile gets the city directly here.
             if (landTile.IsLand() && landTile.city == null && !landTile.HasWasteland())
@@ -320,7 +320,7 @@ public class AreaPainter : MySingleton<AreaPainter>
         }
         else if (IsPaintingTerritory())
         {
-            LandTile landTile = Map.Instance.grid.GetValue(x, y);
+            LandTile landTile = Map.grid.GetValue(x, y);
             if (landTile.IsLand())
             {
                 // Erase mode restores borders: for the owning nation on an owned tile, or for the
@@ -443,7 +443,7 @@ public class AreaPainter : MySingleton<AreaPainter>
         }
         else if (IsPaintingTerrain())
         {
-            LandTile landTile = Map.Instance.grid.GetValue(x, y);
+            LandTile landTile = Map.grid.GetValue(x, y);
             // Terrain changes are made on the local tile only; no server call is made.
             landTile.ChangeType(selectedTerrain);
         }

@@ -36,6 +36,14 @@ public class BaseMenuPanel : MonoBehaviour
     public Stopwatch watch;
     public bool turn_names_to_keys = false;
 
+    public DataShowcase rightSideShowcaseComponent => showcase;
+    public MenuListRow selectedListRow => selectedRow;
+
+    public virtual void OnEnable()
+    {
+        SetupUIComponents();
+    }
+
     /// <summary>
     /// Listeners are removed before being added again, so calling this repeatedly never stacks
     /// handlers.
@@ -180,6 +188,35 @@ public class BaseMenuPanel : MonoBehaviour
         showcase.PrepareProcessedCommands();
     }
 
+    public void BuildListRows(List<DataCollection> list)
+    {
+        dataCollections = list;
+        CreateRows();
+    }
+
+    /// <summary>
+    /// Removes every row, so nothing is selected and the showcase is empty.
+    /// </summary>
+    public void ClearShowcase()
+    {
+        selectedRow = null;
+        BuildListRows(new List<DataCollection>());
+    }
+
+    public MenuListRow GetSelectedRow()
+    {
+        return selectedRow;
+    }
+
+    /// <summary>
+    /// Shows the loading ball and starts the selected game.
+    /// </summary>
+    public void DisplayGameLoading()
+    {
+        loadingBall.gameObject.SetActive(true);
+        PlayItem();
+    }
+
     public void DisplayRow(bool isOn, MenuListRow current)
     {
         if (!isOn)
@@ -207,6 +244,7 @@ public class BaseMenuPanel : MonoBehaviour
 
     public void PlayItem()
     {
+        Settings.dataToLoadInGame = selectedRow?.data;
         Game.LoadGame();
         SceneManager.ChangeScene("Game");
         InputManager.Pause = false;

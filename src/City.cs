@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 
 /// <summary>
 /// A settlement on one land tile, with a current owner and a rightful owner that can differ after
@@ -19,10 +22,112 @@ public class City
     }
 
     /// <summary>
+    /// The cities held by the nations in play.
+    /// </summary>
+    public static List<City> all => Nation.all.SelectMany(n => n.cities).Distinct().ToList();
+
+    static int nextId;
+    public readonly int id = nextId++;
+    public string founderName = string.Empty;
+    public Nation cultureNation;
+    public float cultureNationTimer;
+    public Population population = new Population();
+    public Action<Tuple<City>> EventOnCityClicked;
+
+    /// <summary>
+    /// Turns left until unrest from the last rebellion has ceased.
+    /// </summary>
+    public int turnsTillNoRebel;
+
+    // === Other names of the same values ===
+    public Nation nation { get => owner; set => owner = value; }
+    public Nation _nation => owner;
+    public string cityName { get => name; set => name = value; }
+    public string _name => name;
+
+    /// <summary>
+    /// The city stands for its own transform: its position is its tile's cell as a world position
+    /// (cells of one unit from the origin).
+    /// </summary>
+    public City transform => this;
+    public Vector3 position => new Vector3(tile.x, tile.y, 0f);
+
+    /// <summary>
+    /// The city runs its own rebellion state (turnsTillNoRebel, CanSpawnRebellion).
+    /// </summary>
+    public City Simulator => this;
+
+    /// <summary>
+    /// The city is its owner's capital.
+    /// </summary>
+    public bool capital => owner != null && owner.capital != null && owner.capital.city == this;
+    public bool isPuppet => owner.puppetMaster != null;
+    public bool isSleeping => owner.aiDisabled;
+    public int badLuckCounter => Mathf.Max(0, -owner.luck);
+    public int goodLuckCounter => Mathf.Max(0, owner.luck);
+
+    /// <summary>
+    /// A city counts as alive while the owner of its tile still holds it, as Unity's check reads a
+    /// destroyed object as false.
+    /// </summary>
+    public static implicit operator bool(City city)
+    {
+        return city != null && city.tile != null && city.tile.owner != null && city.tile.owner.cities.Contains(city);
+    }
+
+    /// <summary>
+    /// A rebellion can start once unrest from the last one has ceased.
+    /// </summary>
+    public bool CanSpawnRebellion()
+    {
+        return turnsTillNoRebel == 0;
+    }
+
+    /// <summary>
+    /// The culture nation becomes the city's rightful owner and the city one of its cores; without
+    /// one the city stops being a core.
+    /// </summary>
+    public void TurnIntoCore()
+    {
+        if (rightfulOwner != null)
+            rightfulOwner._cores.Remove(this);
+
+        if (cultureNation == null)
+            return;
+
+        SetRightfulOwner(cultureNation);
+        cultureNation._cores.Add(this);
+    }
+
+    /// <summary>
+    /// Redraws the city's tile, whose crossing display follows the view settings.
+    /// </summary>
+    public void SetCrossing()
+    {
+        MapManager.Instance.UpdateTerrorMapGridCell(tile);
+    }
+
+    /// <summary>
+    /// The city's people, their gold and their military.
+    /// </summary>
+    public class Population
+    {
+        public float value;
+        public Amount gold = new Amount();
+        public Amount totalMilitary = new Amount();
+    }
+
+    public class Amount
+    {
+        public float value;
+        public double valueD => value;
+    }
+
+    /// <summary>
     /// Only a nation's capital city counts as core; throws if the rightful owner is null and reads
     /// a null capital's city otherwise.
     /// </summary>
-    public bool isCore() { return this == rightfulOwner.capital.city; }
+    public bool isCore { get { return this == rightfulOwner.capital.city; } }
 
     /// <summary>
     /// A core city taken by anyone but its rightful owner is removed outright rather than changing
@@ -30,7 +135,7 @@ public class City
     /// </summary>
     public void OnOnwerChanged()
     {
-        if (isCore() && rightfulOwner != owner)
+        if (isCore && rightfulOwner != owner)
         {
             DestroyCity();
         }

@@ -46,6 +46,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
 
         nation.onColorChangeE += delegate { dot.color = nation.color; };
         nation.onSelectedE += OnSelectedNationChanged;
+        city.onCityDestroyed += CityDestroyed;
         this.gameObject.name = (city.capital) ? ("CapitalCity:" + city.cityName) : ("City:" + city.cityName);
         this.transform.position = city.transform.position;
 
@@ -211,6 +212,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
             // the city, then raises the city's click event and plays a click.
             PlayerSettings.GetSelectedNation().selectedCity = city;
             city.EventOnCityClicked?.Invoke(new(city));
+            CityPopup.Instance.Activate(this);
             SoundManager.instance.PlayClick();
         }
     }

@@ -59,6 +59,17 @@ public static class Constants
     /// </summary>
     public static readonly Color GOLD_TEXT_COLOR = new Color(255f/255f, 222f / 255f, 96f / 255f);
 
+    /// <summary>
+    /// Bottom bar options (1 on, 0 off) used while PlayerPrefs has no saved value, keyed by field name.
+    /// </summary>
+    public static readonly Dictionary<string, int> DEFAULT_TOGGLE_VALUES = new Dictionary<string, int>
+    {
+        { "do_diploView", 0 }, { "do_crossings", 0 }, { "do_terrain", 0 }, { "do_names", 1 }, { "do_cityNames", 1 },
+        { "do_icons", 1 }, { "do_gold", 1 }, { "do_spritePopups", 1 }, { "do_hideBottomRow", 0 },
+        { "pu_wars", 1 }, { "pu_alliances", 1 }, { "pu_puppets", 1 }, { "pu_cities", 1 }, { "pu_revolts", 1 },
+        { "pu_defeats", 1 }, { "pu_donations", 1 },
+    };
+
     public static readonly float COLOR_THRESHOLD = 0.3f;
 
     public static readonly Color WATER_COLOR = Color.blue;

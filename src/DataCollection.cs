@@ -17,6 +17,44 @@ public class DataCollection
     [Space(10)]
     public GameData gameData;
 
+    public string description;
+    public Sprite previewImage;
+    public string previewImagePath;
+    public string previewImageURL;
+    public float waterLevel;
+    public DataSourceType sourceType;
+
+    /// <summary>
+    /// The name shown in lists, which is also the file or folder name.
+    /// </summary>
+    public string name { get => mapName; set => mapName = value; }
+    public string fileName { get => mapName; set => mapName = value; }
+    /// <summary>
+    /// The collection's own description (name, file name) as the list rows and showcase read it.
+    /// </summary>
+    public DataCollection meta => this;
+    /// <summary>
+    /// Last edit as a round-trip date string.
+    /// </summary>
+    public string date => lastEdited.ToString("o");
+    public Vector2Int size => gameData != null ? new Vector2Int(gameData.width, gameData.height) : new Vector2Int(0, 0);
+
+    /// <summary>
+    /// Stores a published item's data in the Workshop folder of its kind under its new id, so it is
+    /// found like any subscribed item.
+    /// </summary>
+    public static void CacheData(WorkshopItemContent item)
+    {
+        if (item.data == null || item.data.gameData == null)
+            return;
+
+        bool scenario = item.mode == WorkshopItemMode.Scenario;
+        string folder = (scenario ? UGS.UGS_CloudFile.scenarioDirectory : UGS.UGS_CloudFile.mapDirectory) + item.publishedItemID;
+        System.IO.Directory.CreateDirectory(folder);
+        string path = System.IO.Path.Combine(folder, scenario ? UGS.UGS_CloudFile.scenarioFilename : UGS.UGS_CloudFile.mapFilename);
+        System.IO.File.WriteAllText(path, Newtonsoft.Json.JsonConvert.SerializeObject(item.data.gameData));
+    }
+
     /// <summary>
     /// Returns the translated label for the data type; out-of-range values fall back to an
     /// untranslated "Unknown".

@@ -46,6 +46,8 @@ public partial class DataShowcase : MonoBehaviour
     [SerializeField] public Button rulesButton;
     [SerializeField] public Button cancelButton;
 
+    public TextMeshProUGUI nameText => showcaseName;
+
     /// <summary>
     /// Listeners are added on every enable and removed wholesale in OnDisable, so the two methods
     /// must stay paired or each enable would stack duplicate click handlers.
@@ -128,6 +130,48 @@ public partial class DataShowcase : MonoBehaviour
         newOptions.Add("");
         newOptions.AddRange(options);
         createdItemsDropdown.AddOptions(newOptions);
+    }
+
+    /// <summary>
+    /// Shows the collection, or an empty showcase with the logo for null.
+    /// </summary>
+    public void LoadDataCollection(DataCollection dataCollection)
+    {
+        if (dataCollection != null)
+        {
+            UpdateViewWithGameData(dataCollection);
+            return;
+        }
+
+        showcaseName.text = "";
+        showcaseInfo.text = "";
+        previewImage.sprite = workshopLogo;
+    }
+
+    /// <summary>
+    /// After the rows are rebuilt no row is selected: the showcase is emptied and play, edit and
+    /// delete wait for a selection.
+    /// </summary>
+    public void PrepareProcessedCommands()
+    {
+        LoadDataCollection(null);
+        playButton.interactable = false;
+        editButton.interactable = false;
+        deleteButton.interactable = false;
+    }
+
+    /// <summary>
+    /// Submits the games panel's selected row: the panel sets the item's kind and tags, and the
+    /// dropdown's entry (after its blank first one) names the item to update.
+    /// </summary>
+    public void PublishToWorkshop()
+    {
+        BaseMenuPanel panel = LayeredUIManager.instance.gamesPanel;
+        bool isUpdating = updateButton.gameObject.activeSelf;
+
+        SteamWorkshop.itemToSubmit = new WorkshopItemContent { data = panel.selectedListRow.data };
+        panel.PublishToWorkshop();
+        SteamWorkshop.SubmitToWorkshop(SteamWorkshop.itemToSubmit, isUpdating, createdItemsDropdown.value - 1);
     }
 
     public void UpdateViewWithGameData(DataCollection dataCollection)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Serializable snapshot of a whole map; per-tile lists are indexed x + y * width.
@@ -24,6 +25,70 @@ public class GameData
     public List<War> wars;
     public List<LandTile.Type> terrain;
     public List<int> owner;
+
+    public const int DEFAULT_MAP_WIDTH = 100;
+    public const int DEFAULT_MAP_HEIGHT = 100;
+    public static readonly int MINIMUM_PLAYABLE_LANDS = Constants.MIN_LAND_COUNT_IN_MAP;
+
+    public string mapDataPath;
+    public bool customLocalizedTextUsesKeys;
+
+    [NonSerialized] SimpleGrid<LandTile> _map;
+
+    /// <summary>
+    /// The live grid of a save; setting it writes width, height, terrain and owner (-1 for none)
+    /// from the tiles.
+    /// </summary>
+    [JsonIgnore]
+    public SimpleGrid<LandTile> map
+    {
+        get => _map;
+        set
+        {
+            _map = value;
+            width = value.width;
+            height = value.height;
+            terrain = new List<LandTile.Type>();
+            owner = new List<int>();
+            for (int i = 0; i < value.values.Length; i++)
+            {
+                LandTile tile = value.values[i];
+                terrain.Add(tile._type);
+                owner.Add(tile.owner != null ? tile.owner.id : -1);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Tiles rebuilt from terrain and owner, indexed [x, y]; each keeps its saved nationId.
+    /// </summary>
+    [JsonIgnore]
+    public LandTile[,] tileMap
+    {
+        get
+        {
+            SimpleGrid<LandTile> grid = new SimpleGrid<LandTile>(width, height, null);
+            for (int i = 0; i < grid.values.Length; i++)
+            {
+                LandTile tile = new LandTile(terrain[i], grid, grid.GetX(i), grid.GetY(i));
+                tile.nationId = owner[i];
+                grid.values[i] = tile;
+            }
+            return grid.GetMatrix();
+        }
+    }
+
+    /// <summary>
+    /// Nation names go through the translation tables (LocalizationManager decides whether the
+    /// translation file is used).
+    /// </summary>
+    public void ApplyLocalizationToGameData()
+    {
+        foreach (NationBase nation in nations)
+        {
+            nation.name = LocalizationManager.Instance.GetTranslatedString(nation.name, "Nation");
+        }
+    }
 
 
     /// <summary>

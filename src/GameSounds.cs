@@ -28,7 +28,8 @@ public class GameSounds : MySingleton<GameSounds> {
     /// Receives the clamped camera zoom and its limits (1 to 500) every frame from CameraMovement.
     /// </summary>
     public void UpdatePopupVolume(float zoom, Vector2 limits) {
-        
+        // The curve maps the zoom's place between the limits (0 closest, 1 farthest) to a volume.
+        audioSource.volume = zoomSoundCurve.Evaluate(Mathf.InverseLerp(limits.x, limits.y, zoom));
     }
 
     // Sound Effects

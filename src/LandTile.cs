@@ -7,7 +7,12 @@ public partial class LandTile
     /// <summary>
     /// Desert is stored but the type getter reports it as Land.
     /// </summary>
-    public enum Type {  Water, Land, Crossing, Desert, Hill, Mountain}
+    public enum Type {  Water, Land, Crossing, Desert, Hill, Mountain,
+        // The other names the code uses for the same terrains; NULL is "no terrain chosen".
+        WATER = Water, LAND = Land, CROSSING = Crossing, DESERT = Desert, HILL = Hill, MOUNTAIN = Mountain,
+        PLAIN = Land, OCEAN = Water, HillLand = Hill, NULL = -1 }
+
+    public enum BorderModifyMode { Add, Remove, Restore }
 
     public static bool _insertDelegatesDuringSafetyCheck = false;
 
@@ -684,5 +689,164 @@ public partial class LandTile
     public bool IsOwnedNonCoreCity(City city)
     {
         return city.rightfulOwner == owner && !city.isCore() && !city.tile.isTheCapital();
+    }
+
+    public List<Texture2D> dependentTexture = new List<Texture2D>();
+    public Color myColor;
+    public float terrainValue;
+    public bool needsRevoltCheck;
+    public Biome biome;
+    public int elevationFatigue;
+    public Battalion battalion;
+    public int provinceId;
+    /// <summary>
+    /// -1 while the tile has no border graphic.
+    /// </summary>
+    public int borderGraphic = -1;
+    int _nationId = -1;
+
+    /// <summary>
+    /// Neighbours already on the grid are linked both ways, so a grid filled in index order ends
+    /// fully linked.
+    /// </summary>
+    public LandTile(Type type, SimpleGrid<LandTile> grid, int x, int y)
+    {
+        this.x = x;
+        this.y = y;
+        provinceId = x + y * grid.width;
+        ChangeTerrain(type);
+
+        pleft = grid.GetValue(x - 1, y);
+        if (pleft != null) pleft.pright = this;
+        pright = grid.GetValue(x + 1, y);
+        if (pright != null) pright.pleft = this;
+        pdown = grid.GetValue(x, y - 1);
+        if (pdown != null) pdown.pup = this;
+        pup = grid.GetValue(x, y + 1);
+        if (pup != null) pup.pdown = this;
+    }
+
+    // The owner under the names other code uses.
+    public Nation nation => owner;
+    public Nation myNation => owner;
+    public bool owned => owner != null;
+    public bool HasNation() => nationId >= 0;
+
+    /// <summary>
+    /// The owner's id; a tile rebuilt from saved data (GameData.tileMap) keeps the saved id.
+    /// </summary>
+    public int nationId { get => owner != null ? owner.id : _nationId; set => _nationId = value; }
+
+    public Vector2Int pos => position;
+
+    /// <summary>
+    /// The tile stands for its own transform: its position is its cell, which is its world
+    /// position on the map (cells of one unit from the origin).
+    /// </summary>
+    public LandTile transform => this;
+
+    public Battalion myArmy => battalion;
+
+    public bool IsLand()
+    {
+        return _type != Type.Water && _type != Type.NULL;
+    }
+
+    public bool IsOwnable()
+    {
+        return isOwnable;
+    }
+
+    /// <summary>
+    /// Desert is the wasteland: no city can be founded on it.
+    /// </summary>
+    public bool HasWasteland()
+    {
+        return _type == Type.Desert;
+    }
+
+    public void AddCity()
+    {
+        city = new City();
+        city.tile = this;
+    }
+
+    /// <summary>
+    /// A terrain stroke: the new type with its colour and shade, redrawn on the map.
+    /// </summary>
+    public void ChangeType(Type terrain)
+    {
+        ChangeTerrain(terrain);
+        Map.Instance.AddToUpdateTiles(this);
+    }
+
+    void ChangeTerrain(Type terrain)
+    {
+        SetType(terrain);
+        isLand = IsLand();
+        terrainValue = CostValue(terrain);
+        myColor = TerrainColor(terrain);
+    }
+
+    static Color TerrainColor(Type terrain)
+    {
+        switch (terrain)
+        {
+            case Type.Land: return Constants.LAND_COLOR;
+            case Type.Crossing: return Constants.CROSSING_COLOR;
+            case Type.Desert: return Constants.DESERT_COLOR;
+            case Type.Hill: return Constants.HILL_COLOR;
+            case Type.Mountain: return Constants.MOUNTAIN_COLOR;
+            default: return Constants.WATER_COLOR;
+        }
+    }
+
+    /// <summary>
+    /// The grey level the terrain shows (white times this): water 0, so it counts as no land.
+    /// </summary>
+    public static float CostValue(Type terrain)
+    {
+        switch (terrain)
+        {
+            case Type.Land: return 1f;
+            case Type.Desert: return 0.85f;
+            case Type.Hill: return 0.7f;
+            case Type.Crossing: return 0.55f;
+            case Type.Mountain: return 0.4f;
+            default: return 0f;
+        }
+    }
+
+    public static Type TypeFromValue(int value)
+    {
+        return (Type)value;
+    }
+
+    /// <summary>
+    /// The nations owning this tile and its four neighbours, most tiles first.
+    /// </summary>
+    public List<Nation> GetTopPlayersRanked()
+    {
+        Dictionary<Nation, int> counts = new Dictionary<Nation, int>();
+        foreach (LandTile tile in new[] { this, pright, pleft, pup, pdown })
+        {
+            if (tile == null || tile.owner == null) continue;
+            counts.TryGetValue(tile.owner, out int count);
+            counts[tile.owner] = count + 1;
+        }
+        List<Nation> ranked = new List<Nation>(counts.Keys);
+        ranked.Sort((a, b) => counts[b].CompareTo(counts[a]));
+        return ranked;
+    }
+
+    /// <summary>
+    /// Breaks the capital's link to the city, if it has that one; a null capital has none.
+    /// </summary>
+    public static void unlinkU(LandTile capital, City city)
+    {
+        if (capital != null && capital.city == city)
+        {
+            capital.city = null;
+        }
     }
 }

@@ -49,7 +49,9 @@ public class LocalizationSystem
         Finnish,
         Turkish,
         Polish,
-        Russian
+        Russian,
+        // English text drawn in the pixel font; Localize gives it the English table.
+        PixelFont
     }
 
     private static Action _languageChanged;
@@ -93,6 +95,7 @@ public class LocalizationSystem
         if (!isInit)
         {
             LocLoader fileReader = new LocLoader();
+            fileReader.LoadCSV();
             
             localizedEN = fileReader.GetDictionaryValues("en");
             localizedDE = fileReader.GetDictionaryValues("de");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using BranoRex.EasyQualityOfLife.Runtime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,9 +8,13 @@ using DG.Tweening;
 using Steamworks;
 using UGS;
 using UnityEngine.SceneManagement;
+using Language = LocalizationSystem.Language;
 
 public class MainMenu : MonoBehaviour
 {
+    public static MainMenu Instance;
+    public Session session;
+
     [SerializeField] public BackgroundManager backgroundManager;
 
     [Header("Core")]
@@ -37,6 +40,12 @@ public class MainMenu : MonoBehaviour
     public RectTransform currentScreen;
     public bool firstClick = false;
     public const float TRANSITION_TIME = .25f;
+
+    public void Awake()
+    {
+        Instance = this;
+        LocalizationSystem.Init();
+    }
 
     public void Start()
     {

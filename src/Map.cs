@@ -158,6 +158,28 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         }  
     }
 
+    /// <summary>
+    /// One pixel per tile in its terrain colour, point-filtered.
+    /// </summary>
+    public Texture2D CreateTexture()
+    {
+        Texture2D texture = new Texture2D(grid.width, grid.height);
+        texture.filterMode = FilterMode.Point;
+        texture.wrapMode = TextureWrapMode.Clamp;
+        for (int i = 0; i < grid.values.Length; i++)
+        {
+            LandTile tile = grid.values[i];
+            texture.SetPixel(tile.x, tile.y, tile.myColor * tile.terrainValue);
+        }
+        texture.Apply();
+        return texture;
+    }
+
+    public void LateUpdate()
+    {
+        LateUpdateMap();
+    }
+
     public void CreateMesh()
     {
         mesh = MapMesh.CreateMesh(grid.width, grid.height);

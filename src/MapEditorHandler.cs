@@ -1,6 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using UGS;
 
 public partial class MapEditorHandler: MySingleton<MapEditorHandler>
 {
@@ -63,6 +67,37 @@ public partial class MapEditorHandler: MySingleton<MapEditorHandler>
     public void DoSaving(string name)
     {
         SaveMapAndQuit(name);
+    }
+
+    /// <summary>
+    /// Writes the edited terrain as a map (no nations, no owners) into its own folder of the maps
+    /// directory, then returns to the main menu.
+    /// </summary>
+    public void SaveMapAndQuit(string name)
+    {
+        SimpleGrid<LandTile.Type> grid = TerrainEditor.grid;
+        GameData data = new GameData()
+        {
+            version = Application.version,
+            width = grid.width,
+            height = grid.height,
+            nations = new List<NationBase>(),
+            cities = new List<SaveCity>(),
+            alliances = new List<Alliance>(),
+            wars = new List<War>(),
+            terrain = new List<LandTile.Type>(grid.values),
+            owner = new List<int>()
+        };
+        for (int i = 0; i < grid.values.Length; i++)
+        {
+            data.owner.Add(-1);
+        }
+
+        string folder = Path.Combine(UGS_CloudFile.mapDirectory, name);
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, UGS_CloudFile.mapFilename), JsonConvert.SerializeObject(data));
+
+        SceneManager.Instance.ChangeSceneToMainMenu();
     }
 
     public void TurnOnEditor()

@@ -39,8 +39,8 @@ public static class MapUtils
         mouseWorldPos = default;
         mouseWorldPos = Utils.GetMouseWorldPositionWithZ(Camera.main);
         int x, y;
-        Map.Instance.grid.GetXY(mouseWorldPos, out x, out y);
-        LandTile landTile = Map.Instance.grid.GetValue(x, y);
+        Map.grid.GetXY(mouseWorldPos, out x, out y);
+        LandTile landTile = Map.grid.GetValue(x, y);
         if (landTile == null || !landTile.IsLand())
         {
             return ClickTarget.Nothing;
@@ -74,8 +74,8 @@ public static class MapUtils
         Vector3 worldPosition = Utils.GetMouseWorldPositionWithZ();
 
         int x, y;
-        Map.Instance.grid.GetXY(worldPosition, out x, out y);
-        LandTile landTile = Map.Instance.grid.GetValue(x, y);
+        Map.grid.GetXY(worldPosition, out x, out y);
+        LandTile landTile = Map.grid.GetValue(x, y);
         if (landTile == null || !landTile.IsLand())
         {
             return false;
@@ -126,8 +126,8 @@ public static class MapUtils
                 {
                     // nationId is used directly as an index into data.nations, so every owned tile
                     // must carry a valid index.
-                    Nation n = data.nations[landTile.nationId];
-                    if (n.startTileX == landTile.x && n.startTileY == landTile.y)
+                    NationBase n = data.nations[landTile.nationId];
+                    if (n.pos.x == landTile.x && n.pos.y == landTile.y)
                     {
                         color = unownedLand;
                     }

@@ -25,6 +25,24 @@ public class MenuListRow : MonoBehaviour
     [SerializeField] public Sprite customIcon;
     [SerializeField] public Sprite workshopIcon;
 
+    public TextMeshProUGUI label => title;
+    public Toggle toggle { get => selfToggle; set => selfToggle = value; }
+
+    public void SetLabel(string text)
+    {
+        title.text = text;
+    }
+
+    public void SetData(DataCollection data)
+    {
+        Init(data);
+    }
+
+    public void UpdateLabelFromDataCollection()
+    {
+        SetLabel(data.name);
+    }
+
     /// <summary>
     /// Selects the previous row if there is one, otherwise the next, and then unlinks this row from
     /// the chain.

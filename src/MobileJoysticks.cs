@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public partial class MobileJoysticks : MySingleton<MobileJoysticks>
@@ -5,6 +6,15 @@ public partial class MobileJoysticks : MySingleton<MobileJoysticks>
     public void Start()
     {
         StartCoroutine(UpdateVisibility());
+    }
+
+    /// <summary>
+    /// After the first frame, the joysticks are shown only on mobile platforms.
+    /// </summary>
+    public IEnumerator UpdateVisibility()
+    {
+        yield return null;
+        UpdateVisibility(!Application.isMobilePlatform);
     }
 
     public void UpdateVisibility(bool hideJoysticks)

@@ -34,6 +34,9 @@ public class NationBase
     public List<int> puppetIds;
     public int puppetIntegration;
     public int area { get => _area; set => _area = value; }
+    // A nation read from scenario images: its stored form and its tiles (not saved).
+    [NonSerialized] public WavemapData.NationInformation serializable;
+    [NonSerialized] public List<LandTile> tiles;
 
     /// <summary>
     /// Lists are copied so the copy's ids and lives are independent; all lists must be non-null.
@@ -96,7 +99,6 @@ public partial class Nation : NationBase
     public LandTile capital;
     public Alliance alliance;
     public List<War> wars;
-    public List<LandTile> tiles;
     public List<City> cities;
     public List<Nation> neighbours;
     public List<Truce> truces;
@@ -104,11 +106,87 @@ public partial class Nation : NationBase
     public float integrationTimerMax;
     public float integrationTimer;
 
+    // === The one list of nations in play; the other names are views of it ===
+    public static List<Nation> all = new List<Nation>();
+    public static List<Nation> loadAll => all;
+    public static List<Nation> loadedNations { get => all; set => all = value; }
+    public static List<Nation> allNations { get => all; set => all = value; }
+    public static List<Nation> byName => all;
+
+    /// <summary>
+    /// Name given to a dynamic player nation whose name has no localized text.
+    /// </summary>
+    public static string dynamicPlayerFallbackName = "Player";
+
+    public int might;
+    public int tokenCollector;
+    public bool allianceIsPrimary;
+    public int luck;
+    public int revoltChanceModifier;
+    public float seizeProgress;
+    public bool leftGame;
+    public bool _isDynamic;
+    public int maxCities;
+    public City selectedCity;
+    public List<City> _cores = new List<City>();
+    public HistoryChart ntl_chart = new HistoryChart();
+    public string countryPath;
+    public bool condensed;
+    public event Action onColorChangeE;
+
+    /// <summary>
+    /// Raised with the newly selected nation whenever the selection changes (SelectedNation).
+    /// </summary>
+    public event Action<Nation> onSelectedE { add { SelectedNation.SelectedNationChanged += value; } remove { SelectedNation.SelectedNationChanged -= value; } }
+
+    // === Other names of the same values ===
+    public List<LandTile> _cells => tiles;
+    public List<City> _cities => cities;
+    public string _name { get => name; set => name = value; }
+    public float _gold => goldf;
+    public Color _displayColor { get => color; set => color = value; }
+    public bool _isDestroyed => destroyed;
+    public bool isEliminated => destroyed;
+    public bool allianceOwner => allianceIsPrimary;
+    public float creationTime => startYear;
+    public float revoltChanceBase => revoltPercent;
+    public Nation data => this;
+
+    /// <summary>
+    /// The largest area reached so far (maxArea, raised to the current area when read).
+    /// </summary>
+    public int _maxArea => maxArea = Mathf.Max(maxArea, tiles.Count);
+
+    /// <summary>
+    /// The most cities held so far (maxCities, raised to the current count when read).
+    /// </summary>
+    public int _maxCities => maxCities = Mathf.Max(maxCities, cities.Count);
+
     public Nation()
     {
         goldf = 0;
         integrationTimerMax = 15f;
         integrationTimer = 0f;
+    }
+
+    /// <summary>
+    /// A nation read from scenario images: the stored form gives its name; all its lists start
+    /// empty except the given tiles.
+    /// </summary>
+    public Nation(WavemapData.NationInformation serializable, List<LandTile> tiles, int id) : this()
+    {
+        this.serializable = serializable;
+        this.tiles = tiles;
+        this.id = id;
+        name = serializable.nationName;
+        cities = new List<City>();
+        wars = new List<War>();
+        truces = new List<Truce>();
+        neighbours = new List<Nation>();
+        revoltIds = new List<int>();
+        killedIds = new List<int>();
+        lives = new List<Life>();
+        puppetIds = new List<int>();
     }
 
     /// <summary>
@@ -144,8 +222,8 @@ public partial class Nation : NationBase
 
     public float GetAge()
     {
-        // Age in seconds of play since the start year, or 0 when no map is loaded.
-        return MapManager.Instance != null ? Time.time - (float)startYear : 0;
+        // Age in game days (the game clock) since the start year, or 0 when no map is loaded.
+        return MapManager.Instance != null ? TimeMachine.time - (float)startYear : 0;
     }
 
     public string GetGoldText()
@@ -433,7 +511,7 @@ public partial class Nation : NationBase
     }
 
     /// <summary>
-    /// Nations younger than 5 seconds can only be allied manually, and id 0 never allies.
+    /// Nations younger than 5 game days can only be allied manually, and id 0 never allies.
     /// </summary>
     public bool CanGetAlliedTo(Nation b, bool manualAlly=false)
     {
@@ -559,6 +637,228 @@ public partial class Nation : NationBase
             truce = this.truces[index];
         }
         return (index >= 0);
+    }
+
+    public Color GetNationColor()
+    {
+        return color;
+    }
+
+    public LandTile Capital()
+    {
+        return capital;
+    }
+
+    public int CountLand()
+    {
+        return tiles.Count;
+    }
+
+    /// <summary>
+    /// The largest area the nation has reached.
+    /// </summary>
+    public int MaxPossibleSize()
+    {
+        return _maxArea;
+    }
+
+    /// <summary>
+    /// The nation that killed this one, while it is destroyed.
+    /// </summary>
+    public Nation killer => destroyed ? all.Find(n => n.id == killerId) : null;
+
+    /// <summary>
+    /// A nation holding no city wanders.
+    /// </summary>
+    public bool isNomad => cities.Count == 0;
+
+    /// <summary>
+    /// The master of this puppet: the nation with id liegeId that lists this one among its puppets.
+    /// </summary>
+    public Nation puppetMaster => all.Find(n => n.id == liegeId && n.puppetIds.Contains(id));
+
+    /// <summary>
+    /// The opinions this nation holds of others: its row of OpinionManager.opinions (empty while it
+    /// has none).
+    /// </summary>
+    public Dictionary<Nation, float> opinionatedNations => OpinionManager.opinions.TryGetValue(this, out Dictionary<Nation, float> row) ? row : new Dictionary<Nation, float>();
+
+    /// <summary>
+    /// The nations that revolted from this one (revoltIds).
+    /// </summary>
+    public List<Nation> rebelNations => all.FindAll(n => revoltIds.Contains(n.id));
+
+    /// <summary>
+    /// Rebel nations that hold cities, so their rebellion is still going on.
+    /// </summary>
+    public List<Nation> rebellions => rebelNations.FindAll(n => n.cities.Count > 0);
+
+    /// <summary>
+    /// Gold gained per step: land value with the land and war modifiers.
+    /// </summary>
+    public float ECONOMY_GoldGain => landValue * GetLandValueGoldModifier() * GetWarGoldModifier();
+
+    public bool IsEnemyOf(Nation b)
+    {
+        return IsWarEnemyOf(b);
+    }
+
+    /// <summary>
+    /// Two or more truces still running.
+    /// </summary>
+    public bool HasDoubleTruce()
+    {
+        return truces != null && truces.FindAll(t => t.endYear > GameView.GetSand().GetTime()).Count >= 2;
+    }
+
+    /// <summary>
+    /// The capital's city is one of the nation's cores.
+    /// </summary>
+    public bool HasNationalCore()
+    {
+        return capital != null && capital.city != null && _cores.Contains(capital.city);
+    }
+
+    public void setCapitalIfNull(Vector2Int position)
+    {
+        if (capital != null)
+            return;
+
+        capital = MapManager.Instance.GetTileAt(position.x, position.y);
+        pos = position;
+    }
+
+    /// <summary>
+    /// Moves the capital to the tile at the world position (tile x, y sit at world x, y).
+    /// </summary>
+    public void CapitalSwitch(Vector3 position)
+    {
+        capital = MapManager.Instance.GetTileAt(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y));
+        pos = capital.position;
+    }
+
+    /// <summary>
+    /// The city revolts to the rebel nation and becomes its capital (LandTile.RevoltOnTile); this
+    /// nation loses the tile and city and is noted as last revolted against.
+    /// </summary>
+    public void Rebel_NewCapital(City city, Nation rebel)
+    {
+        LandTile tile = city.tile;
+        rebel.capital = tile;
+        rebel.pos = tile.position;
+        rebel.destroyed = false;
+
+        tile.RevoltOnTile(rebel);
+        city.owner = rebel;
+        tiles.Remove(tile);
+        cities.Remove(city);
+        _cores.Remove(city);
+
+        GameView.GetSand().wasLastRevolted.Add(new NationRevoltPair { a = this });
+    }
+
+    /// <summary>
+    /// Redraws every tile of the nation on the map.
+    /// </summary>
+    public void RecreateTerritory()
+    {
+        foreach (LandTile tile in tiles)
+        {
+            MapManager.Instance.UpdateTerrorMapGridCell(tile);
+        }
+    }
+
+    /// <summary>
+    /// The nation's alliance is dissolved: it leaves the alliance list and the nation is alone.
+    /// </summary>
+    public void Alliance_Disband()
+    {
+        AllianceManager.Instance.alliances.Remove(alliance);
+        alliance = null;
+        allianceIsPrimary = false;
+    }
+
+    public static string GetExtraInfoFromString(string text)
+    {
+        throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// Members of this nation's alliance that have puppets.
+    /// </summary>
+    int allianceWithPuppetCount()
+    {
+        return alliance.nations.FindAll(n => n.puppetIds.Count > 0).Count;
+    }
+
+    /// <summary>
+    /// Lives of this nation that began from its origin nation.
+    /// </summary>
+    int originLivesCount()
+    {
+        return lives.FindAll(l => l.o == originId).Count;
+    }
+
+    /// <summary>
+    /// Might of all current war enemies together.
+    /// </summary>
+    int mightRequiredToDefend()
+    {
+        int total = 0;
+        foreach (int enemyId in GetWarEnemies())
+        {
+            Nation enemy = GameView.GetSand().nailAnchorToID(enemyId);
+            if (enemy != null)
+                total += enemy.might;
+        }
+        return total;
+    }
+
+    /// <summary>
+    /// The player's might.
+    /// </summary>
+    float plMight()
+    {
+        return MapManager.Instance.playerInstance.might;
+    }
+
+    /// <summary>
+    /// The player's combat efficiency.
+    /// </summary>
+    int plCombat()
+    {
+        return MapManager.Instance.playerInstance.combatEfficiency;
+    }
+
+    /// <summary>
+    /// Combat efficiency of the player's alliance, all members together (the player alone without
+    /// one).
+    /// </summary>
+    int paCombat()
+    {
+        Nation player = MapManager.Instance.playerInstance;
+        if (player.alliance == null)
+            return player.combatEfficiency;
+
+        int total = 0;
+        foreach (Nation n in player.alliance.nations)
+        {
+            total += n.combatEfficiency;
+        }
+        return total;
+    }
+
+    /// <summary>
+    /// Each nation that revolted from this one gets this one as its origin.
+    /// </summary>
+    void ApplyRevoltIDs()
+    {
+        foreach (int revoltId in revoltIds)
+        {
+            Nation revolt = GameView.GetSand().nailAnchorToID(revoltId);
+            if (revolt != null)
+                revolt.originId = id;
+        }
     }
 
     /// <summary>

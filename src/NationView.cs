@@ -224,6 +224,7 @@ public class NationView : MySingleton<NationView>
     /// </summary>
     public void OnSelectedNationChanged(Nation nation)
     {
+        panelObject.SetActive(true);
         color.color = nation.color;
         CombineYears();
 
@@ -346,6 +347,20 @@ public class NationView : MySingleton<NationView>
         fields.t.text = "";
 
         fields.close();
+    }
+
+    public void Close()
+    {
+        panelObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The panel's own keys, read each frame during setup: Escape closes it.
+    /// </summary>
+    public void PanelInputs()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+            Close();
     }
 
     public void FollowNationChanges()

@@ -90,7 +90,11 @@ public class PopupCommands : MonoBehaviour
     public void UniteText(Nation nationToGain, Nation nationToGo){
     }
 
+    /// <summary>
+    /// Shows the amount, signed (e.g. "+2", "-1"), in the nation's colour at its core.
+    /// </summary>
     public void CorePurchaseText(int coreX, int coreY, Nation a, int value){
+        CreateTextPopup(a.color, new Vector2Int(coreX, coreY), "int_value", value.ToString("+0;-0;0"));
 	}
 
     public void WarSupportText(Nation a, Nation b, float value){

@@ -8,12 +8,17 @@ public class ScenariosPanel : BaseMenuPanel
     [SerializeField] public Toggle newGameMainTgl;
     [SerializeField] public Toggle scenariosMainTgl;
 
-    public void OnEnable()
+    public Toggle selfToggle => scenariosMainTgl;
+
+    public override void OnEnable()
     {
+        base.OnEnable();
+        ActionService.fullVersionStateChange += UpdateSelfToggle;
     }
 
     public void OnDisable()
     {
+        ActionService.fullVersionStateChange -= UpdateSelfToggle;
     }
 
     /// <summary>

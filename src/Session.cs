@@ -33,6 +33,7 @@ public class Session : BaseStateMachine {
 
     [HideInInspector]
     public bool gamePaused;
+    public bool paused { get => gamePaused; set => gamePaused = value; }
     [HideInInspector]
     public bool showMenu;
 
@@ -56,6 +57,11 @@ public class Session : BaseStateMachine {
     public void SetSelectedNation(Nation nation) {
         selectedNation = nation;
     }
+
+    /// <summary>
+    /// What the session plays; its nation is the selected nation.
+    /// </summary>
+    public DataToPlay dataToPlay = new DataToPlay();
 
 
     [HideInInspector]
@@ -83,6 +89,9 @@ public class Session : BaseStateMachine {
         setupState = new State_Setup ();
         manualSpawnState = new  State_Setup ();
         activeGameState = new State_ActiveGame ();
+
+        // The speed that closing a menu restores.
+        gameSpeed = 1f;
     }
 
     public override BaseState GetInitialState()
@@ -138,5 +147,12 @@ public class Session : BaseStateMachine {
     }
     public bool isKingdomRank(Nation nation ){
         return true;
+    }
+
+    /// <summary>
+    /// Ends the session and the program (the pause menu's quit).
+    /// </summary>
+    public void Unload() {
+        Application.Quit();
     }
 }

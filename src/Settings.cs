@@ -5,8 +5,13 @@ using UnityEngine;
 /// Process-wide settings kept in static fields, so they survive scene loads until the application
 /// exits.
 /// </summary>
-public static class Settings
+public class Settings
 {
+	public static readonly Settings instance = new Settings();
+
+	// Mixer parameters of the volumes, also their PlayerPrefs keys.
+	public static readonly string GAME = AudioLevelManager.gameAudioKey, UI = AudioLevelManager.uiAudioKey, MUSIC = AudioLevelManager.musicAudioKey;
+
 	public enum InitState
 	{
 		PlayEmptyMap,
@@ -49,4 +54,29 @@ public static class Settings
 
 	//DiscordManager
 	public static bool richPresence = true;
+
+	public static bool spawnCitiesAsCores = false;
+
+	/// <summary>
+	/// Game time at which the auto save timer last started.
+	/// </summary>
+	public static float autoSaveTimerStart = 0f;
+
+	/// <summary>
+	/// Applies the stored volumes (DialSetting) to the mixer again.
+	/// </summary>
+	public void SetSystemSettings()
+	{
+		AudioManager.instance.SetMixerVolume(GAME, DialSetting.gameVolume);
+		AudioManager.instance.SetMixerVolume(UI, DialSetting.uiVolume);
+		AudioManager.instance.SetMixerVolume(MUSIC, DialSetting.musicVolume);
+	}
+
+	/// <summary>
+	/// The auto save timer starts again from the loaded game's time.
+	/// </summary>
+	public void ApplyAutoSaveTimer(GameData gameData)
+	{
+		autoSaveTimerStart = gameData.currentGameTime;
+	}
 }

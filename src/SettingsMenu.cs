@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using BranoRex.EasyQualityOfLife.Runtime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using UGS;
+using Language = LocalizationSystem.Language;
 
 public class SettingsMenu : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Michsky.MUIP;
 using System;
 using System.IO;
 using TMPro;
@@ -234,7 +233,7 @@ public class SetupUI : MySingleton<SetupUI>{
 
     public void ActivateNationView(Nation nation) {
         _nationNameBackground.color = nation._displayColor;
-        _nationName.text = nation._name;
+        _nationName.text = nation.name;
 
         colorPicker.OverrideMyColor (nation._displayColor);
         _deleteButton.interactable = nation._isDynamic;
@@ -289,12 +288,12 @@ public class SetupUI : MySingleton<SetupUI>{
         bool requirement = _spawnCitiesToggle.isOn ? _nationsCount.text != "x 0" && _citiesCount.text != "x 0" &&  _coresCount.text != "x 0" : _nationsCount.text != "x 0" && _citiesCount.text != "x 0";
         // With city spawning on, every nation that has cores needs a city whose name contains
         // "Capital of". If no nation has cores, this check passes trivially.
-        bool capitals = !_spawnCitiesToggle.isOn || NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => BuildingManager.Instance._cities.Exists (c => c._nation == a && c._name.Contains("Capital of")));
+        bool capitals = !_spawnCitiesToggle.isOn || NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => BuildingManager.Instance._cities.Exists (c => c._nation == a && c.name.Contains("Capital of")));
         _requirementCheckmark.SetActive (requirement && capitals);
 
         // Saving also needs every nation with cores to have a non-empty name.
         if(_requirementCheckmark.activeSelf)
-            _saveMapButton.interactable = NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => !string.IsNullOrEmpty(a._name));
+            _saveMapButton.interactable = NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => !string.IsNullOrEmpty(a.name));
         else 
             _saveMapButton.interactable = false;
     }
@@ -311,8 +310,8 @@ public class SetupUI : MySingleton<SetupUI>{
     /// </summary>
     public void SetNationName(string name) {
         _nationName.text = name;
-        Session.Instance.selectedNation._name = name;
+        Session.Instance.selectedNation.name = name;
 
-        _saveMapButton.interactable = NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => !string.IsNullOrEmpty(a._name));
+        _saveMapButton.interactable = NationsManager.Instance._nations.FindAll (n => n._cores.Count > 0).TrueForAll(a => !string.IsNullOrEmpty(a.name));
     }
 }

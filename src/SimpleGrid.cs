@@ -4,6 +4,8 @@
  * outside them return default. Because of this, callers such as GridPathfinding and MapUtils get
  * null for off-grid tiles and must check for it.
  */
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SimpleGrid<TGridObject>
@@ -22,6 +24,84 @@ public class SimpleGrid<TGridObject>
 
     public bool debugLines = false;
     public bool debugValues = false;
+
+    /// <summary>
+    /// Per-cell marks set by the bool form of SetValue (the editor's mask tool).
+    /// </summary>
+    public bool[,] maskArray;
+
+    /// <summary>
+    /// Cells of one unit from the world origin. A non-null createGridObject fills every cell.
+    /// </summary>
+    public SimpleGrid(int width, int height, System.Func<SimpleGrid<TGridObject>, int, int, TGridObject> createGridObject)
+    {
+        this.width = width;
+        this.height = height;
+        cellSize = 1f;
+        originPosition = Vector3.zero;
+        gridArray = new TGridObject[width, height];
+        maskArray = new bool[width, height];
+        values = new FlatView(this);
+
+        if (createGridObject != null)
+        {
+            for (int x = 0; x < width; x++)
+            {
+                for (int y = 0; y < height; y++)
+                {
+                    gridArray[x, y] = createGridObject(this, x, y);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The cells as one flat array, index x + y * width (the order of GetX / GetY and of
+    /// Texture2D.GetPixels); reads and writes go to gridArray.
+    /// </summary>
+    public readonly FlatView values;
+    public FlatView Values => values;
+
+    public int GetX(int index)
+    {
+        return index % width;
+    }
+
+    public int GetY(int index)
+    {
+        return index / width;
+    }
+
+    public class FlatView : IEnumerable<TGridObject>
+    {
+        readonly SimpleGrid<TGridObject> grid;
+
+        public FlatView(SimpleGrid<TGridObject> grid)
+        {
+            this.grid = grid;
+        }
+
+        public int Length => grid.width * grid.height;
+
+        public TGridObject this[int index]
+        {
+            get => grid.gridArray[grid.GetX(index), grid.GetY(index)];
+            set => grid.gridArray[grid.GetX(index), grid.GetY(index)] = value;
+        }
+
+        public IEnumerator<TGridObject> GetEnumerator()
+        {
+            for (int i = 0; i < Length; i++)
+            {
+                yield return this[i];
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
 
     public void SetValue(int x, int y, TGridObject value)
     {
@@ -75,6 +155,68 @@ public class SimpleGrid<TGridObject>
         }
     }
 
+    /// <summary>
+    /// Marks the cell under worldPosition; true when the cell is on the grid and its mark changed.
+    /// </summary>
+    public bool SetValue(Vector3 worldPosition, bool value)
+    {
+        int x, y;
+        GetXY(worldPosition, out x, out y);
+        if (x < 0 || y < 0 || x >= width || y >= height || maskArray[x, y] == value)
+        {
+            return false;
+        }
+        maskArray[x, y] = value;
+        return true;
+    }
+
+    public TGridObject GetValue(Vector2Int cell)
+    {
+        return GetValue(cell.x, cell.y);
+    }
+
+    /// <summary>
+    /// The cells 4-connected to start that hold value, start included; empty when start is off
+    /// the grid or holds another value.
+    /// </summary>
+    public List<Vector2Int> FindConnectedMatches(Vector2Int start, TGridObject value)
+    {
+        List<Vector2Int> cells = new List<Vector2Int>();
+        EqualityComparer<TGridObject> comparer = EqualityComparer<TGridObject>.Default;
+        if (start.x < 0 || start.y < 0 || start.x >= width || start.y >= height || !comparer.Equals(gridArray[start.x, start.y], value))
+        {
+            return cells;
+        }
+
+        bool[,] visited = new bool[width, height];
+        Queue<Vector2Int> queue = new Queue<Vector2Int>();
+        visited[start.x, start.y] = true;
+        queue.Enqueue(start);
+        Vector2Int[] steps = { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) };
+
+        while (queue.Count > 0)
+        {
+            Vector2Int cell = queue.Dequeue();
+            cells.Add(cell);
+            foreach (Vector2Int step in steps)
+            {
+                int nx = cell.x + step.x;
+                int ny = cell.y + step.y;
+                if (nx < 0 || ny < 0 || nx >= width || ny >= height || visited[nx, ny])
+                {
+                    continue;
+                }
+                if (!comparer.Equals(gridArray[nx, ny], value))
+                {
+                    continue;
+                }
+                visited[nx, ny] = true;
+                queue.Enqueue(new Vector2Int(nx, ny));
+            }
+        }
+        return cells;
+    }
+
     public TGridObject[,] GetMatrix()
     {
         return gridArray;
@@ -115,5 +257,12 @@ public class SimpleGrid<TGridObject>
     {
         x = Mathf.FloorToInt((worldPosition - originPosition).x / cellSize);
         y = Mathf.FloorToInt((worldPosition - originPosition).y / cellSize);
+    }
+
+    public Vector2Int GetXY(float worldX, float worldY)
+    {
+        int x, y;
+        GetXY(new Vector3(worldX, worldY), out x, out y);
+        return new Vector2Int(x, y);
     }
 }

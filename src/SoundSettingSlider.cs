@@ -1,5 +1,4 @@
 using UnityEngine;
-using Michsky.MUIP;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

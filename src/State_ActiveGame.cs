@@ -86,4 +86,8 @@ public partial class State_ActiveGame : BaseState {
             }
         }    
     }
+
+    public bool isMenuOpen() {
+        return Session.Instance.showMenu;
+    }
 }

@@ -1,7 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using UGS;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class State_Setup : BaseState {
+    // The three scenario tools; SetupUI selects them from its toggles and sizes their brushes.
+    public SetupTool spawningTool = new SetupTool (AreaPainter.PaintType.Nation);
+    public SetupTool terrainTool = new SetupTool (AreaPainter.PaintType.Terrain);
+    public SetupTool territoryTool = new SetupTool (AreaPainter.PaintType.Territory);
+
+    /// <summary>
+    /// 1 shows crossings while the map is being created (Session.DisplayCrossings), 0 hides them.
+    /// </summary>
+    public int crossingsSetting;
+
+    public bool _eraseSetting;
+    /// <summary>
+    /// The erase toggle: territory strokes restore borders instead of adding or removing them.
+    /// </summary>
+    public bool eraseSetting {
+        get { return _eraseSetting; }
+        set {
+            _eraseSetting = value;
+            AreaPainter.Instance.territoryEraseOn = value;
+        }
+    }
+
+    /// <summary>
+    /// The nations placed so far: the one list of nations in play.
+    /// </summary>
+    public List<Nation> nations => NationsManager.Instance._nations;
+
     /// <summary>
     /// Setup entry resets the camera follow and tool UI. It relies on NationsManager having at
     /// least one nation.
@@ -9,12 +42,14 @@ public partial class State_Setup : BaseState {
     public override void Enter()
     {
         SetupUI.Instance.InitializeSetupUI ();
+        Session.Instance.selectedNationChanged += OnSelectedNationChanged;
     }
 
     /// <summary>
     /// Hides every setup panel and turns off both overlays so live play starts with a clean screen.
     /// </summary>
     public override void Exit() {
+        Session.Instance.selectedNationChanged -= OnSelectedNationChanged;
         SetupUI.Instance.CloseAnySetupUI ();
 
         PauseUI.Instance.DisablePauseControlsPanel ();
@@ -72,14 +107,147 @@ public partial class State_Setup : BaseState {
     }
 
 
+    /// <summary>
+    /// Starts play with the nations placed in setup.
+    /// </summary>
     public void PlayScenario() {
-        
+        Settings.initState = Settings.InitState.PlayScenario;
+        ActionService.ScenarioSetupPlay ();
+        StartPlay ();
     }
 
 
 
+    /// <summary>
+    /// Starts play on a random world sized by the random simulation sliders.
+    /// </summary>
     public void PlayRandomSetup() {
-        
+        Settings.randomNationsToSpawn = (int)SetupUI.Instance._nationCountSlider.value;
+        Settings.randomCitiesToSpawn = (int)SetupUI.Instance._cityCountSlider.value;
+        Settings.initState = Settings.InitState.PlayEmptyMap;
+        ActionService.RandomSetupPlay ();
+        StartPlay ();
+    }
+
+    /// <summary>
+    /// Leaves setup for the active game at the saved speed, with the menu closed.
+    /// </summary>
+    public void StartPlay() {
+        Session.Instance.showMenu = false;
+        Session.Instance.activeStateOn = true;
+        Time.timeScale = Session.Instance.gameSpeed;
+        Session.Instance.ChangeState (Session.Instance.activeGameState);
+    }
+
+    public bool isMenuOpen() {
+        return Session.Instance.showMenu;
+    }
+
+    /// <summary>
+    /// The selected nation is shown in the setup nation view and becomes the territory tool's nation.
+    /// </summary>
+    public void OnSelectedNationChanged(Nation nation) {
+        if (nation == null) {
+            SetupUI.Instance.DisableNationViewUI ();
+            return;
+        }
+
+        territoryTool.SetNation (nation);
+        SetupUI.Instance.InitNationViewUI ();
+        SetupUI.Instance.ActivateNationView (nation);
+    }
+
+    public void TerrainViewTogglePressed(bool isOn) {
+        iPlayingViewController.Instance.SetElevationView (isOn);
+    }
+
+    public void CrossingsViewTogglePressed(bool isOn) {
+        crossingsSetting = isOn ? 1 : 0;
+        iPlayingViewController.Instance.SetCityCrossingsView (isOn);
+    }
+
+    public void FullViewTogglePressed(bool isOn) {
+        UserInterface.Instance.displaySettingsPanel.fullViewToggle.isOn = isOn;
+    }
+
+    /// <summary>
+    /// Removes the nation from play: its cities go, its tiles fall back to no owner and are redrawn,
+    /// and the nation view closes.
+    /// </summary>
+    public IEnumerator RemoveNationRoutine(Nation nation, GameObject nationView) {
+        nationView.SetActive (false);
+        yield return null;
+
+        foreach (City city in nation.cities.ToList ()) {
+            BuildingManager.Instance._cities.Remove (city);
+            city.tile.city = null;
+        }
+        nation.cities.Clear ();
+        nation._cores.Clear ();
+
+        foreach (LandTile tile in nation.tiles.ToList ()) {
+            tile.UpdateCallbacks (null, false);
+            tile._owner = null;
+            tile._previousOwner = null;
+            Map.Instance.AddToUpdateTiles (tile);
+        }
+        nation.tiles.Clear ();
+        nation.capital = null;
+        nation.destroyed = true;
+
+        nations.Remove (nation);
+        if (Session.Instance.selectedNation == nation)
+            Session.Instance.selectedNation = null;
+    }
+
+    /// <summary>
+    /// Gives the nation a new random name and shows it in the nation view.
+    /// </summary>
+    public IEnumerator RenameNation(Nation nation) {
+        yield return null;
+        SetupUI.Instance.SetNationName (Names.GetNameCodeAsString (Names.GetRandomNameCode ()));
+    }
+
+    /// <summary>
+    /// Writes the map, its nations and cities as a scenario into the named folder under Maps/.
+    /// </summary>
+    public ScenarioDiskData SaveScenario(string name) {
+        int width = Map.grid.width;
+        int height = Map.grid.height;
+        int year;
+        int.TryParse (SetupUI.Instance._yearInput.text, out year);
+
+        GameData data = new GameData () {
+            version = Application.version,
+            width = width,
+            height = height,
+            startingYear = year,
+            currentGameTime = 0,
+            nations = nations.ConvertAll (n => ((NationBase)n).DeepCopy ()),
+            cities = new List<SaveCity> (),
+            alliances = new List<Alliance> (),
+            wars = new List<War> (),
+            terrain = new List<LandTile.Type> (),
+            owner = new List<int> ()
+        };
+
+        foreach (City city in BuildingManager.Instance._cities)
+            data.cities.Add (new SaveCity () { x = city.tile.x, y = city.tile.y, n = city.name, r = city.rightfulOwner != null ? city.rightfulOwner.id : -1 });
+
+        // Per-tile lists are indexed x + y * width.
+        for (int y = 0; y < height; y++) {
+            for (int x = 0; x < width; x++) {
+                LandTile tile = Map.grid.GetValue (x, y);
+                data.terrain.Add (tile._type);
+                data.owner.Add (tile.owner != null ? tile.owner.id : -1);
+            }
+        }
+
+        string folder = Path.Combine (Application.streamingAssetsPath, "Maps", name);
+        Directory.CreateDirectory (folder);
+        File.WriteAllText (Path.Combine (folder, UGS_CloudFile.scenarioFilename), JsonConvert.SerializeObject (data));
+
+        return new ScenarioDiskData () { scenarioName = name };
     }
 
 }

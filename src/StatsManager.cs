@@ -1,5 +1,3 @@
-using Michsky.UI.ModernUIPack;
-using SmoothCams.GraphGenerator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,6 +95,17 @@ public class StatsManager : MySingleton<StatsManager> {
         }else{
             CreateNewNationRows ();
             UpdateNationRows ();
+        }
+    }
+
+    /// <summary>
+    /// Looks for new nations and alliances once a second.
+    /// </summary>
+    public void Update() {
+        updateTimer += Time.deltaTime;
+        if (updateTimer >= 1f) {
+            updateTimer = 0;
+            StatsUpdate ();
         }
     }
 

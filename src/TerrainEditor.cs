@@ -174,6 +174,7 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
         drawTexture.SetPixels(colorMap);
         drawTexture.Apply();
         map.GetComponent<MeshRenderer>().material.SetTexture("_DataTex", drawTexture);
+        LandCount = GetLandCount();
 
     }
 
@@ -213,6 +214,33 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
         {
             success = Map.grid.SetValue(worldPosition + RadiusHelper.GetCurrentXY(rad, true), true);
             rad++;
+        }
+        updateNeeded = true;
+    }
+
+    /// <summary>
+    /// Paints the chosen terrain on every cell whose centre lies within half the brush size of the
+    /// snapped brush position (the brush sprite's radius), and at least on the cell under it.
+    /// </summary>
+    public void Paintbrush(Vector3 worldPosition)
+    {
+        Vector2 centre = new Vector2(Mathf.RoundToInt(worldPosition.x), Mathf.RoundToInt(worldPosition.y));
+        float radius = brushSize * 0.5f;
+        int reach = Mathf.CeilToInt(radius);
+        Vector2Int under = grid.GetXY(worldPosition.x, worldPosition.y);
+        grid.SetValue(under.x, under.y, chosenTerrain);
+
+        for (int x = (int)centre.x - reach - 1; x <= (int)centre.x + reach; x++)
+        {
+            for (int y = (int)centre.y - reach - 1; y <= (int)centre.y + reach; y++)
+            {
+                float dx = x + 0.5f - centre.x;
+                float dy = y + 0.5f - centre.y;
+                if (dx * dx + dy * dy <= radius * radius)
+                {
+                    grid.SetValue(x, y, chosenTerrain);
+                }
+            }
         }
         updateNeeded = true;
     }

@@ -29,6 +29,20 @@ public class TextLocalizer : MonoBehaviour
         UpdateText();
     }
 
+    /// <summary>
+    /// Shows defaultText until the tables are loaded, then the key's text. The tables have no
+    /// separate parts, so table only names where the key belongs.
+    /// </summary>
+    public void SetYourKey(string key, string defaultText, string table)
+    {
+        if (textField == null)
+        {
+            textField = GetComponent<TextMeshProUGUI>();
+        }
+        textField.text = defaultText;
+        SetKey(key);
+    }
+
     public void UpdateText()
     {
         if(textField == null)

@@ -1,0 +1,79 @@
+/// <summary>
+/// The game's view of its simulation: the clock (GetSand), the nations in play, the shared random
+/// source, and the scales of the simulation's rules (neutral by default: scales 0, year
+/// multiplier 1, factor 0).
+/// </summary>
+public static class GameView
+{
+    static readonly System.Random random = new System.Random();
+
+    public static int cityRevoltScale = 0;
+    public static int coreCostScale = 0;
+    public static int warSpan = 0;
+    public static int yearMultiplierValue = 1;
+    public static float yearMultiplierFactorValue = 0f;
+
+    /// <summary>
+    /// The game clock.
+    /// </summary>
+    public static TimeMachine GetSand()
+    {
+        return TimeMachine.Instance;
+    }
+
+    /// <summary>
+    /// The clock, as the component that also finds nations by id.
+    /// </summary>
+    public static TimeMachine GetComponent_SandClockController()
+    {
+        return TimeMachine.Instance;
+    }
+
+    public static int GetNationCount()
+    {
+        return Nation.all.Count;
+    }
+
+    public static System.Random GetRandom()
+    {
+        return random;
+    }
+
+    public static System.Random getRandom()
+    {
+        return random;
+    }
+
+    /// <summary>
+    /// The camera zoom (PlayerSettings.zoom).
+    /// </summary>
+    public static float GetZoomFactor()
+    {
+        return PlayerSettings.zoom;
+    }
+
+    public static int getCityRevoltScale()
+    {
+        return cityRevoltScale;
+    }
+
+    public static int getCoreCostScale()
+    {
+        return coreCostScale;
+    }
+
+    public static int getWarSpan()
+    {
+        return warSpan;
+    }
+
+    public static int yearMultiplier()
+    {
+        return yearMultiplierValue;
+    }
+
+    public static float yearMultiplierFactor()
+    {
+        return yearMultiplierFactorValue;
+    }
+}

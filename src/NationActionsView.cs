@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Actions panel beside the nation view.
+/// </summary>
+public class NationActionsView : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Shared UI pieces of the game scene, reached through Instance.
+/// </summary>
+public class UIService : MySingleton<UIService>
+{
+    [UnityEngine.SerializeField] public ColorPickerControl colorPicker;
+}
