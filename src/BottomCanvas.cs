@@ -70,6 +70,10 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
 
     public void Start()
     {
+        // Loaded before the save listeners exist: each restored toggle would otherwise save every
+        // option while later ones still hold their initial state, overwriting their saved values.
+        LoadSettings();
+
         Toggle[] displayOptionToggles = displayOptionsBox.GetComponentsInChildren<Toggle>();
         foreach(Toggle tog in displayOptionToggles)
         {
@@ -83,8 +87,6 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
         {
             tog.onValueChanged.AddListener(delegate { SaveSettings(); });
         }
-
-        LoadSettings();
 
          bottomCanvas = this.GetComponentInChildren<Canvas>();
         // ToggleDiploView rebuilds territories without reading the flag, so switching on and

@@ -72,7 +72,6 @@ public static class Server
         city.SetRightfulOwner(nation);
         tile.city = city;
         nation.cities.Add(city);
-        BuildingManager.Instance._cities.Add(city);
         return city;
     }
 

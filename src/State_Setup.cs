@@ -178,10 +178,8 @@ public partial class State_Setup : BaseState {
         nationView.SetActive (false);
         yield return null;
 
-        foreach (City city in nation.cities.ToList ()) {
-            BuildingManager.Instance._cities.Remove (city);
+        foreach (City city in nation.cities)
             city.tile.city = null;
-        }
         nation.cities.Clear ();
         nation._cores.Clear ();
 
