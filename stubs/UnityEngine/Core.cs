@@ -634,7 +634,10 @@ namespace UnityEngine
             {
                 MethodInfo m = t.GetMethod(method, AnyInstance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (m == null) continue;
-                object result = m.Invoke(target, null);
+                object result;
+                // Unity logs an exception thrown by a script's message and carries on with the frame.
+                try { result = m.Invoke(target, null); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return; }
                 if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
                 return;
             }
@@ -711,7 +714,10 @@ namespace UnityEngine
             while (!co.done && co.stack.Count > 0)
             {
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext()) { co.stack.Pop(); continue; }
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); co.done = true; return; }
+                if (!more) { co.stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waiting = y;

@@ -190,7 +190,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogException(Exception e) => LogError(e);
+        public static void LogException(Exception e)
+            => LogError(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Trim().Split('\n')[0].Trim());
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
