@@ -25,7 +25,10 @@ public static class Shell
   key KEY [FRAMES]                press a key (Space, Escape, Keypad1, A, ...) for FRAMES frames (1)
   mouse X Y                       move the mouse to world coordinates X Y
   press [BUTTON] [FRAMES]         press mouse button 0/1/2 (0) for FRAMES frames (1), then release
+  drag X Y [BUTTON]               press at the mouse, move it to world X Y over 5 frames, release
   call OBJ|TYPE METHOD [ARGS...]  call a public method of a component of OBJ, or a static one of a game type
+                                  (out values and arrays printed after; arrays as a;b;c, tiles as x,y)
+  spawn OBJ FIELD                 instantiate the prefab held in a field, as the game's spawners do
   set OBJ FIELD VALUE             set a component's field or property (objects by path, null, x,y[,z])
   texture OBJ FIELD FILE.png      load a PNG into a texture or sprite field
   get OBJ FIELD                   print a field or property
@@ -98,19 +101,32 @@ public static class Shell
                 Console.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 break;
             case "frames": Frames(a.Count > 1 ? int.Parse(a[1]) : 1, a.Count > 2 ? Float(a[2]) : 1f / 60f); break;
-            case "click": Click(Obj(Arg(1))); Frames(1); break;
-            case "toggle": Get<Toggle>(Arg(1)).isOn = Arg(2) == "on" || Arg(2) == "true"; Frames(1); break;
-            case "slider": Get<Slider>(Arg(1)).Drag(Float(Arg(2))); Frames(1); break;
-            case "type": Get<TMP_InputField>(Arg(1)).Type(rest(2)); Frames(1); break;
-            case "choose": Get<TMP_Dropdown>(Arg(1)).Choose(int.Parse(Arg(2))); Frames(1); break;
+            case "click": EngineHost.Act(() => Click(Obj(Arg(1)))); Frames(1); break;
+            case "toggle": EngineHost.Act(() => Get<Toggle>(Arg(1)).isOn = Arg(2) == "on" || Arg(2) == "true"); Frames(1); break;
+            case "slider": EngineHost.Act(() => Get<Slider>(Arg(1)).Drag(Float(Arg(2)))); Frames(1); break;
+            case "type": EngineHost.Act(() => Get<TMP_InputField>(Arg(1)).Type(rest(2))); Frames(1); break;
+            case "choose": EngineHost.Act(() => Get<TMP_Dropdown>(Arg(1)).Choose(int.Parse(Arg(2)))); Frames(1); break;
             case "key": Hold((KeyCode)Enum.Parse(typeof(KeyCode), Arg(1), true), a.Count > 2 ? int.Parse(a[2]) : 1); break;
             case "mouse":
-                Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(Float(Arg(1)), Float(Arg(2)), 0));
+                Input.mousePosition = ScreenAt(Arg(1), Arg(2));
                 Frames(1);
                 Console.WriteLine("mouse at screen " + Input.mousePosition.x.ToString("0.#") + ", " + Input.mousePosition.y.ToString("0.#"));
                 break;
             case "press": Hold(KeyCode.Mouse0 + (a.Count > 1 ? int.Parse(a[1]) : 0), a.Count > 2 ? int.Parse(a[2]) : 1); break;
-            case "call": Call(Arg(1), Arg(2), a.Skip(3).ToList()); Frames(1); break;
+            case "drag":
+                KeyCode held = KeyCode.Mouse0 + (a.Count > 3 ? int.Parse(a[3]) : 0);
+                Vector3 from = Input.mousePosition, to = ScreenAt(Arg(1), Arg(2));
+                Input.SetKey(held, true);
+                for (int i = 0; i <= 5; i++) { Input.mousePosition = Vector3.Lerp(from, to, i / 5f); Frames(1); }
+                Input.SetKey(held, false);
+                Frames(1);
+                break;
+            case "spawn":
+                var (owner, prefab) = Member(Arg(1), Arg(2));
+                Console.WriteLine("spawned " + Show(UnityEngine.Object.Instantiate((UnityEngine.Object)prefab.Get(owner))));
+                Frames(1);
+                break;
+            case "call": EngineHost.Act(() => Call(Arg(1), Arg(2), a.Skip(3).ToList())); Frames(1); break;
             case "set": Set(Arg(1), Arg(2), rest(3)); Frames(1); break;
             case "texture":
                 var tex = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(Arg(3)) };
@@ -136,6 +152,13 @@ public static class Shell
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+    // The screen point of world x, y; the mouse position has no depth (z 0), as Unity's.
+    static Vector3 ScreenAt(string x, string y)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(Float(x), Float(y), 0));
+        return new Vector3(p.x, p.y, 0);
+    }
+
     static void Frames(int n, float dt = 1f / 60f)
     {
         for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(dt);
@@ -153,6 +176,13 @@ public static class Shell
     {
         if (go.GetComponent<Selectable>() is Selectable s && !(s.IsActive() && s.IsInteractable()))
             Console.WriteLine(go.name + " is " + (s.IsActive() ? "not interactable" : "not active") + ": nothing happens");
+        // A user's click presses and releases the pointer on it first (click sounds and the like).
+        if (go.GetComponent<Selectable>() != null)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            EventSystem.Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            EventSystem.Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+        }
         if (go.TryGetComponent(out Button b)) b.Press();
         else if (go.TryGetComponent(out Toggle t)) t.Click();
         else EventSystem.Click(go);
@@ -231,13 +261,38 @@ public static class Shell
         else candidates = Targets(Obj(obj), null).SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Select(m => (c, m)));
         string name = method.Split('.').Last();
         string typeName = method.Contains('.') ? method.Split('.')[0] : null;
-        var (target, chosen) = candidates.FirstOrDefault(x => x.m.Name == name && x.m.GetParameters().Length == args.Count
-                                                             && (typeName == null || x.m.DeclaringType.Name == typeName || x.target?.GetType().Name == typeName));
+        var (target, chosen) = candidates.Where(x => x.m.Name == name && Takes(x.m, args.Count)
+                                                    && (typeName == null || x.m.DeclaringType.Name == typeName || x.target?.GetType().Name == typeName))
+                                         .OrderBy(x => x.m.GetParameters().Length != args.Count).FirstOrDefault();
         if (chosen == null) throw new ArgumentException("no public method " + method + " with " + args.Count + " arguments on " + obj);
-        object[] values = chosen.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        // The arguments fill the parameters in order: out ones are skipped, a params array takes the rest, left-out optional ones keep their defaults.
+        ParameterInfo[] ps = chosen.GetParameters();
+        var values = new object[ps.Length];
+        for (int i = 0, next = 0; i < ps.Length; i++)
+        {
+            if (ps[i].IsOut) continue;
+            if (ps[i].IsDefined(typeof(ParamArrayAttribute))) { values[i] = Items(ps[i].ParameterType, args.Skip(next).ToList()); next = args.Count; }
+            else values[i] = next < args.Count ? Convert(args[next++], ps[i].ParameterType) : Type.Missing;
+        }
         object result = chosen.Invoke(target, values);
         if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
         else if (chosen.ReturnType != typeof(void)) Console.WriteLine(method + " returned " + Show(result));
+        for (int i = 0; i < ps.Length; i++)
+            if (ps[i].IsOut || (ps[i].ParameterType.IsArray && !ps[i].IsDefined(typeof(ParamArrayAttribute)))) Console.WriteLine(ps[i].Name + " = " + Show(values[i]));
+    }
+
+    static bool Takes(MethodInfo m, int count)
+    {
+        var inputs = m.GetParameters().Where(p => !p.IsOut).ToList();
+        bool rest = inputs.Count > 0 && inputs.Last().IsDefined(typeof(ParamArrayAttribute));
+        return count >= inputs.Count(p => !p.IsOptional) - (rest ? 1 : 0) && (rest || count <= inputs.Count);
+    }
+
+    static Array Items(Type arrayType, List<string> items)
+    {
+        Array array = Array.CreateInstance(arrayType.GetElementType(), items.Count);
+        for (int i = 0; i < items.Count; i++) array.SetValue(Convert(items[i], arrayType.GetElementType()), i);
+        return array;
     }
 
     static object Convert(string s, Type type)
@@ -245,6 +300,7 @@ public static class Shell
         if (s == "null") return null;
         if (type == typeof(string)) return s;
         if (type == typeof(bool)) return s == "on" || bool.Parse(s);
+        if (type.IsArray) return Items(type, s.Length == 0 ? new List<string>() : s.Split(';').ToList());
         if (type.IsEnum) return Enum.Parse(type, s, true);
         if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector2Int) || type == typeof(Color))
         {
@@ -254,6 +310,7 @@ public static class Shell
             if (type == typeof(Color)) return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1);
             return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
         }
+        if (type == typeof(LandTile)) { int[] cell = s.Split(',').Select(int.Parse).ToArray(); return Map.grid.GetValue(cell[0], cell[1]); }
         if (type == typeof(GameObject)) return Obj(s);
         if (typeof(Component).IsAssignableFrom(type)) return Obj(s).GetComponent(type) ?? throw new ArgumentException(s + " has no " + type.Name);
         return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);

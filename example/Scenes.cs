@@ -66,6 +66,7 @@ public static class Scenes
     {
         Canvas canvas = Make<Canvas>(name, null);
         canvas.gameObject.AddComponent<CanvasScaler>();
+        canvas.gameObject.AddComponent<CanvasMatchModeManager>();
         var rt = (RectTransform)canvas.transform;
         rt.sizeDelta = new Vector2(Screen.width, Screen.height);
         rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
@@ -113,7 +114,9 @@ public static class Scenes
         Fill(menu);
         Toggle[] tops = { menu.newGameTgl, menu.loadGameTgl, menu.scenariosTgl, menu.settingsTgl, menu.creditsTgl };
         Under(menu.mainButtonRow, tops);
-        Group(menu.mainButtonRow, "screens", true, tops);
+        // One top toggle is always on; choosing the open screen's toggle again closes it (MainMenu.ShowSceen).
+        menu.newGameTgl.isOn = true;
+        Group(menu.mainButtonRow, "screens", false, tops);
         foreach (Selectable s in tops.Concat(new Selectable[] { menu.quitBtn, menu.languageButton })) s.gameObject.AddComponent<ButtonSoundTrigger>();
         Hide(menu.newGameView, menu.loadGameView, menu.scenariosView, menu.settingsView, menu.creditsView, menu.languageView);
         On(menu.languageButton.onClick, menu.languageView.gameObject, "SetActive", true);
@@ -133,8 +136,16 @@ public static class Scenes
         foreach (var (panel, header) in panels)
         {
             panel.mapRowPrefab = RowPrefab();
+            panel.loadingBall = Ball(panel.transform);
             Fill(panel).headerText.key = header;
             panel.showcase.workshopSettingsHeaderText.key = LanguageTable.WorkshopPublishKey;
+            // The workshop page (hidden, in publish mode) and the publish page with the button that opens it.
+            DataShowcase w = panel.showcase;
+            Under(w.workshopShowcasePage, w.workshopPreview, w.workshopShowcaseName, w.workshopShowcaseInfo, w.workshopSettingsHeaderRect, w.workshopSettingsHeaderText,
+                w.updateButton, w.cancelUpdateButton, w.createdItemsDropdown, w.itemTitleInput, w.itemDescriptionInput,
+                w.historicalTag, w.altHistoryTag, w.fantasyTag, w.modernDayTag, w.publishButton, w.rulesButton, w.cancelButton);
+            Under(w.workshopPublishPage, w.openWorkshopPageButton);
+            Hide(w.workshopShowcasePage.transform, w.updateButton, w.cancelUpdateButton);
             Hide(panel.loadingBall);
         }
         layered.gamesPanel = panels[0].panel;
@@ -142,6 +153,7 @@ public static class Scenes
 
         SettingsMenu settings = SettingsControls(menu.settingsView.GetComponent<SettingsMenu>());
         On(settings.closeButton.onClick, settings, "OnCancel");
+        On(settings.closeButton.onClick, menu.settingsTgl, "set_isOn", false);
 
         Hide(Make<AuthenticationWindow>("AuthenticationWindow", canvas));
         Fill(Make<EditorUIPanels>("EditorUIPanels", canvas));
@@ -159,7 +171,8 @@ public static class Scenes
         }
         Range(settings.zoomSensitivity, 1, 10, DialSetting.scrollSensitivity, false);
         On(settings.zoomSensitivity.onValueChanged, settings, "SetScrollSensitivity");
-        settings.resolutionDropdown.AddOptions(Screen.resolutions.Select(r => r.width + " x " + r.height).ToList());
+        settings.richPresence.isOn = true; // Settings.richPresence starts on
+        settings.resolutionDropdown.AddOptions(new[] { "1280 x 720", "1600 x 900", "1920 x 1080" }.ToList());
         return settings;
     }
 
@@ -207,6 +220,8 @@ public static class Scenes
         Group(editor.toolsWindow, "tools", true, editor.brushTgl, editor.maskTgl, editor.bucketTgl);
         Range(editor.brushSlider, 1, 20, 1);
         On(editor.brushSlider.onValueChanged, editor, "SetBrushSize");
+        // The mask tool switches the editor on as the brush and bucket do (the bool "enabled").
+        On(editor.maskTgl.onValueChanged, editor, "set_enabled");
     }
 
     // ----- the game scene ("Game", known as "MainScenario") -----
@@ -225,6 +240,8 @@ public static class Scenes
         UnityEngine.Object.FindObjectOfType<GameSounds>().zoomSoundCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0.2f));
         Make<TextureHandler>("TextureHandler", null, false).spriteSheet = Enum.GetNames(typeof(UISPRITE)).Select(Sprite).ToArray();
         Wiring.Obj("MousePointer", null, false, typeof(MousePointer), typeof(AudioSource), typeof(ScreenShake));
+        UnityEngine.Object.FindObjectOfType<AudioClipHandler>().armyHitClips = new[] { "armyHit1", "armyHit2" }.Select(n => AudioClip.Create(n, 22050, 1, 44100, false)).ToArray();
+        UnityEngine.Object.FindObjectOfType<ParticleSpawner>().bloodBurst = Particles("BloodBurst");
 
         // The world: map, water, border, fog with its shade, brushes and the city labels' canvas.
         Map map = Make<Map>("Map", null, false);
@@ -236,6 +253,7 @@ public static class Scenes
         AreaPainter painter = Make<AreaPainter>("AreaPainter", null, false);
         painter.brush = Wiring.Obj("brush", painter.transform, false, typeof(MeshFilter), typeof(MeshRenderer)).transform;
         Make<BiggestNationHighlight>("BiggestNationHighlight", null, false);
+        Make<ScenarioGenerator>("ScenarioGenerator", null, false);
         Canvas labels = Canvas("CityLabels", true);
         labels.renderMode = RenderMode.WorldSpace;
         labels.transform.position = Vector3.zero;
@@ -255,9 +273,12 @@ public static class Scenes
         PauseManager pause = Make<PauseManager>("PauseManager", canvas);
         PopupCommands popups = Make<PopupCommands>("PopupCommands", canvas);
         SpeedAdjust speed = Make<SpeedAdjust>("SpeedAdjust", canvas);
-        foreach (Type t in new[] { typeof(AreaPainterHelp), typeof(FPSCounter), typeof(CustomCursor), typeof(MobileJoysticks), typeof(GameUI), typeof(ControlsUI),
+        foreach (Type t in new[] { typeof(AreaPainterHelp), typeof(FPSCounter), typeof(CustomCursor), typeof(MobileJoysticks), typeof(NumberSelect), typeof(GameUI), typeof(ControlsUI),
                      typeof(Popup), typeof(SimpleMessage), typeof(CitiesAndCoresPanel), typeof(UnsavedChangesPopup), typeof(QuitConfirmationModal), typeof(UIService) })
             Wiring.UI(t.Name, canvas, t);
+        // The setup popups and the shared colour picker start closed (the popups' singletons still wake).
+        UnityEngine.Object.FindObjectOfType<UnsavedChangesPopup>().enabled = UnityEngine.Object.FindObjectOfType<QuitConfirmationModal>().enabled = false;
+        Hide(Fill(UnityEngine.Object.FindObjectOfType<UIService>()).colorPicker);
         Fill(userInterface);
         SettingsPanel settingsPanel = userInterface.settingsPanel;
         On(SettingsControls(settingsPanel.GetComponent<SettingsMenu>()).closeButton.onClick, settingsPanel, "Cancel");
@@ -269,6 +290,10 @@ public static class Scenes
         Fill(setupUI);
         Range(setupUI._nationCountSlider, 1, 100, Settings.randomNationsToSpawn);
         Range(setupUI._cityCountSlider, 0, 20, Settings.randomCitiesToSpawn);
+        foreach (Slider s in new[] { setupUI._nationCountSlider, setupUI._cityCountSlider })
+            Wiring.UI("valueText", s.transform, typeof(TextMeshProUGUI), typeof(SliderValueText)).GetComponent<SliderValueText>().slider = s;
+        // The colour picker's saturation/value square takes clicks and drags over its area.
+        setupUI.colorPicker.svImageControl.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(200, 200);
         Range(setupUI._territoryBrushSize, 1, 10, 1);
         Range(setupUI._terrainBrushSize, 1, 10, 1);
         Group(setupUI._scenarioView.transform, "tools", true, setupUI._spawnToggle, setupUI._territoryToggle, setupUI._terrainToggle);
@@ -308,13 +333,15 @@ public static class Scenes
         On(Wiring.Button("speedMedium", bottom.transform).onClick, bottom, "SetSpeedMedium", true);
         On(Wiring.Button("speedFast", bottom.transform).onClick, bottom, "SetSpeedFast");
 
-        stats.rowContainer = Wiring.UI("rowContainer", stats.transform, typeof(VerticalLayoutGroup)).transform;
+        ScrollRect rows = Wiring.UI("rowScroll", stats.transform, typeof(ScrollViewAutoSizer)).GetComponent<ScrollRect>();
+        rows.content = (RectTransform)(stats.rowContainer = Wiring.UI("rowContainer", rows.transform, typeof(VerticalLayoutGroup)).transform);
         stats.rowPrefab = EngineHost.BuildPrefab(() => Fill(Make<MessageItem>("StatsRow", null)).gameObject.AddComponent<Button>().gameObject);
         Group(stats, "graphs", false, Fill(stats).areaTgl, stats.maxAreaTgl, stats.ageTgl, stats.goldTgl, stats.allianceTgl);
 
+        nationView.crownList = new[] { Sprite("crownHostile"), Sprite("crownNeutral"), Sprite("crownFriendly") };
         Fill(nationView);
         Into(nationView.panelObject, nationView);
-        On(nationView.renameAllianceBtn.onClick, nationView, "RenameAlliance");
+        On(nationView.renameAllianceBtn.onClick, nationView, "ClickName");
 
         cityPopup.renameButton = Wiring.Button("renameButton", cityPopup.transform);
         Fill(cityPopup.renameButton.gameObject.AddComponent<CityNaming>());
@@ -334,6 +361,12 @@ public static class Scenes
 
         popups.textPopupPrefab = Effect("TextPopup", true, 2f, go => { foreach (string t in new[] { "Shadow", "Text" }) Wiring.UI(t, go.transform, typeof(TextMeshProUGUI)); });
         (popups.smoke, popups.fire) = (Effect("Smoke", false, 1f), Effect("Fire", false, 1f));
+        popups.textPopupContainer = Wiring.UI("TextPopups", labels.transform).transform;
+        // A coin flies between two nations (MoneySprite), a sword from attacker to target (WarSprite); the other popups end with their animation.
+        popups.coinPrefab = MapEffect("MapCoin", typeof(MapCoin), go => go.GetComponent<MapCoin>().particles = Particles("CoinBurst"));
+        popups.popupWarPrefab = MapEffect("MapSword", typeof(MapSword));
+        (popups.popupPeacePrefab, popups.popupDeathPrefab, popups.popupRevoltPrefab, popups.popupAllyPrefab) = (MapEffect("PeacePopup", typeof(SpritePopup)),
+            MapEffect("DeathPopup", typeof(SpritePopup)), MapEffect("RevoltPopup", typeof(SpritePopup)), MapEffect("AllyPopup", typeof(SpritePopup)));
         Fill(popups);
 
         Fill(speed);
@@ -350,6 +383,29 @@ public static class Scenes
         GameUI gameUI = Fill(UnityEngine.Object.FindObjectOfType<GameUI>());
         Fill(gameUI.renameAlliancePanel.AddComponent<NamePanelFields>());
         Hide(gameUI.renameAlliancePanel.transform);
+    }
+
+    /// <summary>A map effect prefab: a sprite with the effect's component, filled as its prefab file would be.</summary>
+    static GameObject MapEffect(string name, Type type, Action<GameObject> more = null) => EngineHost.BuildPrefab(() =>
+    {
+        GameObject go = Wiring.Obj(name, null, false, type, typeof(SpriteRenderer));
+        more?.Invoke(go);
+        Wiring.Fill(go.GetComponent(type));
+        return go;
+    });
+
+    /// <summary>A particle burst prefab; it removes itself once played, as its stop action would.</summary>
+    static ParticleSystem Particles(string name) => Effect(name, false, 1f, go => go.AddComponent<ParticleSystem>()).GetComponent<ParticleSystem>();
+
+    /// <summary>The loading indicator: a pulsing holder, the ball, its turning parent and the flipping graphic that switches sprites.</summary>
+    static LoadingBall Ball(Transform parent)
+    {
+        LoadingBall ball = Make<LoadingBall>("loadingBall", Wiring.UI("loadingBallHolder", parent).transform);
+        ball.graphicParent = (RectTransform)Wiring.UI("graphicParent", ball.transform).transform;
+        ball.graphic = (RectTransform)Wiring.UI("graphic", ball.graphicParent, typeof(SpriteSwitcher)).transform;
+        ball.graphic.GetComponent<SpriteSwitcher>().sprites.AddRange(new[] { Sprite("ballFront"), Sprite("ballBack") });
+        ball.graphic.GetComponent<SpriteSwitcher>().switchTime = 0.5f;
+        return ball;
     }
 
     /// <summary>A short-lived effect prefab that removes itself after seconds.</summary>

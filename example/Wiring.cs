@@ -26,6 +26,7 @@ public static class Wiring
     {
         "MainMenu.currentScreen", "MainMenu.session", "BaseMenuPanel.selectedRow", "MenuListRow.previous", "MenuListRow.next",
         "Map.mesh", "Map.mainTexture", "CityLogic.mainCamera",
+        "ScrollViewAutoSizer.content", "ScrollViewAutoSizer.self", "ColorPickerSVImageControl.rectTransform", "ColorPickerSVImageControl.pickerTransform",
     };
     // Components a type reads from its own object (GetComponent on itself).
     static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>

@@ -79,6 +79,8 @@ public class AreaPainter : MySingleton<AreaPainter>
         // Nothing runs while the paint type is None. The brush and paint type are checked again
         // below before any work.
         if (!IsPainting()) return;
+        // A stroke is held input: the left button (the Dragging input) is down.
+        if (!Input.GetMouseButton(0)) return;
         if (brush != null)
         {
             if (paintType != PaintType.None)

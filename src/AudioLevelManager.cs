@@ -18,15 +18,15 @@ public class AudioLevelManager : MySingleton<AudioLevelManager>
     {
         if(PlayerPrefs.HasKey(gameAudioKey))
         {
-            SetValue(gameAudioKey, GetValue(gameAudioKey));
+            SetValue(gameAudioKey, PlayerPrefs.GetFloat(gameAudioKey));
         }
         if(PlayerPrefs.HasKey(uiAudioKey))
         {
-            SetValue(uiAudioKey, GetValue(uiAudioKey));
+            SetValue(uiAudioKey, PlayerPrefs.GetFloat(uiAudioKey));
         }
         if(PlayerPrefs.HasKey(musicAudioKey))
         {
-            SetValue(musicAudioKey, GetValue(musicAudioKey));
+            SetValue(musicAudioKey, PlayerPrefs.GetFloat(musicAudioKey));
         }
     }
 

@@ -41,6 +41,8 @@ public class BaseMenuPanel : MonoBehaviour
 
     public virtual void OnEnable()
     {
+        // The open panel is the games panel whose selected row the showcase's workshop page uses.
+        LayeredUIManager.instance.gamesPanel = this;
         SetupUIComponents();
     }
 
@@ -50,10 +52,8 @@ public class BaseMenuPanel : MonoBehaviour
     /// </summary>
     public virtual void SetupUIComponents()
     {
+        // Each panel adds its own Play (DisplayGameLoading).
         showcase.playButton.onClick.RemoveAllListeners();
-        // The play button calls EditItem, which does nothing in this base class until a subclass
-        // overrides it.
-        showcase.playButton.onClick.AddListener(() => EditItem());
         showcase.playButton.enabled = true;
         showcase.editButton.onClick.RemoveAllListeners();
         showcase.editButton.onClick.AddListener(() => RenameItem());
@@ -168,6 +168,7 @@ public class BaseMenuPanel : MonoBehaviour
         for (int i = listContent.childCount - 1; i >= 0; i--)
             DestroyImmediate(listContent.GetChild(i).gameObject);
 
+        MenuListRow last = null;
         foreach (DataCollection data in dataCollections)
         {
             var rowGameObject = Instantiate(mapRowPrefab, listContent.transform);
@@ -175,6 +176,12 @@ public class BaseMenuPanel : MonoBehaviour
             // Rows without a MenuListRow are still created but get no label, data or toggle.
             if (!rowGameObject.TryGetComponent(out MenuListRow row))
                 continue;
+
+            // Rows are chained before Init, which hides a date equal to the previous row's.
+            row.previous = last;
+            if (last != null)
+                last.next = row;
+            last = row;
 
             row.SetLabel(data.meta.name);
             row.SetData(data);

@@ -89,8 +89,7 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
         }
 
          bottomCanvas = this.GetComponentInChildren<Canvas>();
-        // ToggleDiploView rebuilds territories without reading the flag, so switching on and
-        // switching off both redraw every surviving nation.
+        // ToggleDiploView switches the map's diplomatic colours and redraws every surviving nation.
         allianceView.onValueChanged.AddListener(delegate { ToggleDiploView(allianceView.isOn); });
 
         statistics.onValueChanged.AddListener(delegate { ToggleStatistics(statistics.isOn); });
@@ -194,6 +193,7 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
 
     public void ToggleDiploView(bool isOn)
     {
+        Map.Instance.drawDiplomaticMap = isOn;
         foreach(Nation n in Nation.all.Where(n => !n.isEliminated))
         {
             n.RecreateTerritory();

@@ -72,10 +72,9 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
     }
 
     /// <summary>
-    /// The parameter is the newly selected nation and shadows the field. The dot takes its colour,
-    /// and the label takes its name when showCityInfo is 1.
+    /// Refreshes the label's nation name (when showCityInfo is 1) and dot colour.
     /// </summary>
-    public void OnSelectedNationChanged(Nation nation)
+    public void OnSelectedNationChanged(Nation selected)
     {
         if(PlayerSettings.showCityInfo == 1)
         {

@@ -52,6 +52,9 @@ public class DataCollection
         string folder = (scenario ? UGS.UGS_CloudFile.scenarioDirectory : UGS.UGS_CloudFile.mapDirectory) + item.publishedItemID;
         System.IO.Directory.CreateDirectory(folder);
         string path = System.IO.Path.Combine(folder, scenario ? UGS.UGS_CloudFile.scenarioFilename : UGS.UGS_CloudFile.mapFilename);
+        // The map data is this file, named relative to the Workshop folder of its kind
+        // (SteamWorkshop.LoadWorkshopScenario resolves it from there).
+        item.data.gameData.mapDataPath = System.IO.Path.GetRelativePath(System.IO.Path.GetDirectoryName(folder), path);
         System.IO.File.WriteAllText(path, Newtonsoft.Json.JsonConvert.SerializeObject(item.data.gameData));
     }
 

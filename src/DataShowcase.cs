@@ -57,12 +57,10 @@ public partial class DataShowcase : MonoBehaviour
         // Button
         playButton.interactable = true;
         // Play is re-enabled here because DisableButtons switches it off; re-entering the page is
-        // what restores it.
-        playButton.onClick.AddListener(() => LayeredUIManager.instance.loadGamePanel.DisplayGameLoading());
+        // what restores it. Play and Delete (after its confirmation) come from the showcase's own
+        // panel (BaseMenuPanel.SetupUIComponents), not from the load game panel.
 
         editButton.onClick.AddListener(() => FindObjectOfType<EditorUIPanels>().OpenPanelWithElementData(FindObjectOfType<EditorUIPanels>().gamesBtn.GetComponent<RectTransform>(), previewImage.sprite));
-
-        deleteButton.onClick.AddListener(() => LayeredUIManager.instance.loadGamePanel.DeleteItem());
 
         openWorkshopPageButton.onClick.AddListener(() => OpenWorkshopView());
 
@@ -74,6 +72,15 @@ public partial class DataShowcase : MonoBehaviour
         publishButton.onClick.AddListener(() => PublishToWorkshop());
         rulesButton.onClick.AddListener(() => ShowRules());
         cancelButton.onClick.AddListener(() => SetWorkshopPageOn(false));
+
+        // Choosing a created item switches to update mode and shows its tags; the blank entry
+        // switches back to publishing a new item.
+        createdItemsDropdown.onValueChanged.AddListener(index =>
+        {
+            UpdateToggle(index > 0);
+            if (index > 0)
+                LayeredUIManager.instance.gamesPanel.ApplyTags(SteamWorkshop.publishedWorkshopItems[index - 1].m_rgchTags);
+        });
 
         // Index 0 is the blank entry BuildCreatedItemsListOptions puts first, so resetting to 0
         // means no existing item is chosen.
@@ -87,6 +94,7 @@ public partial class DataShowcase : MonoBehaviour
     public void OnDisable()
     {
         SteamWorkshop.createdItemsListUpdated -= BuildCreatedItemsListOptions;
+        createdItemsDropdown.onValueChanged.RemoveAllListeners();
 
         playButton.onClick.RemoveAllListeners();
 
@@ -169,9 +177,10 @@ public partial class DataShowcase : MonoBehaviour
         BaseMenuPanel panel = LayeredUIManager.instance.gamesPanel;
         bool isUpdating = updateButton.gameObject.activeSelf;
 
-        SteamWorkshop.itemToSubmit = new WorkshopItemContent { data = panel.selectedListRow.data };
+        SteamWorkshop.itemToSubmit = new WorkshopItemContent { data = panel.selectedListRow.data, title = itemTitleInput.text, description = itemDescriptionInput.text };
         panel.PublishToWorkshop();
         SteamWorkshop.SubmitToWorkshop(SteamWorkshop.itemToSubmit, isUpdating, createdItemsDropdown.value - 1);
+        DisableButtons();
     }
 
     public void UpdateViewWithGameData(DataCollection dataCollection)

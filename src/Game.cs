@@ -19,6 +19,7 @@ public static class Game
     public class LandData
     {
         public List<LandTile.Type> values;
+        public int width = GameData.DEFAULT_MAP_WIDTH, height = GameData.DEFAULT_MAP_HEIGHT;
     }
 
     public static Parameters currentGameParameters;
@@ -49,7 +50,7 @@ public static class Game
         currentGameParameters = new Parameters
         {
             name = data.name,
-            landData = new LandData { values = data.gameData != null ? data.gameData.terrain : null },
+            landData = data.gameData != null ? new LandData { values = data.gameData.terrain, width = data.gameData.width, height = data.gameData.height } : new LandData(),
         };
     }
 }

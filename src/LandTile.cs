@@ -323,7 +323,7 @@ public partial class LandTile
         _onOwnerChanged = null;
         this._owner = nation;
 
-        UpdateOwner(nation, true, true, false, false, false);
+        UpdateOwner(nation, true, false, false, false, false);
 
         MapManager.Instance.UpdateTerrorMapGridCell(this, nation.color);
     }

@@ -74,5 +74,8 @@ public class LoadGamePanel : BaseMenuPanel
         {
             File.Delete(prior);
         }
+
+        // The saves are read again, so the deleted one's row goes.
+        UGS_CloudFile.Instance.GetSavedData();
     }
 }

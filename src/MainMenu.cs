@@ -45,6 +45,7 @@ public class MainMenu : MonoBehaviour
     {
         Instance = this;
         LocalizationSystem.Init();
+        Settings.gameOpened = true;
     }
 
     public void Start()
@@ -175,7 +176,8 @@ public class MainMenu : MonoBehaviour
         }
         else
         {
-            // Settings is never hidden here, so it stays active when another screen is chosen.
+            if (currentScreen == settingsView)
+                settingsView.gameObject.SetActive(false);
             if (currentScreen == creditsView)
                 creditsView.gameObject.SetActive(false);
             if (currentScreen == scenariosView)
@@ -199,10 +201,12 @@ public class MainMenu : MonoBehaviour
             }
         }
 
-        // A listener is added on every show of the new game screen and is never removed here, so
-        // repeated opens stack copies of it.
+        // The back button closes the new game screen (one listener, however often it opens).
         if (currentScreen == newGameView)
+        {
+            LayeredUIManager.instance.backButton.onClick.RemoveAllListeners();
             LayeredUIManager.instance.backButton.onClick.AddListener(() => newGameTgl.isOn = false);
+        }
     }
 
     public void MoveLeft(RectTransform newScreen)

@@ -39,7 +39,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
 
     public void CreateMapFromGameData()
     {
-        grid = new SimpleGrid<LandTile>(GameData.DEFAULT_MAP_WIDTH, GameData.DEFAULT_MAP_HEIGHT, null);
+        grid = new SimpleGrid<LandTile>(Game.currentGameParameters.landData.width, Game.currentGameParameters.landData.height, null);
 
         for (int i = 0; i < grid.Values.Length; i++)
         {
@@ -297,7 +297,8 @@ public partial class Map : MySingleton<Map>, IDataPersistence
 
         var old_rotation = camera.transform.rotation;
         var old_position = camera.transform.position;
-        var texture = new RenderTexture(65565, 65565, 1, RenderTextureFormat.ARGBFloat);
+        // At the camera's own size: a 65565 x 65565 target cannot be allocated.
+        var texture = new RenderTexture(camera.pixelWidth, camera.pixelHeight, 1, RenderTextureFormat.ARGBFloat);
 
         camera.transform.position = new Vector3(mapCenter.x, mapCenter.y, -100);
         camera.transform.LookAt(mapCenter);

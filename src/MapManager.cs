@@ -17,7 +17,10 @@ public class MapManager : MySingleton<MapManager>
     public int width => Map.grid.width;
     public int height => Map.grid.height;
 
-    public Nation playerInstance => InputManager.Instance.PlayerInControl();
+    /// <summary>
+    /// The nation in control, or the first nation in play while none is selected.
+    /// </summary>
+    public Nation playerInstance => InputManager.Instance.PlayerInControl() ?? (Nation.all.Count > 0 ? Nation.all[0] : null);
 
     /// <summary>
     /// Null off the map.

@@ -224,7 +224,14 @@ public class NationView : MySingleton<NationView>
     /// </summary>
     public void OnSelectedNationChanged(Nation nation)
     {
+        if (nation == null)
+        {
+            Close();
+            return;
+        }
+
         panelObject.SetActive(true);
+        nationName.text = nation.name;
         color.color = nation.color;
         CombineYears();
 
@@ -292,6 +299,9 @@ public class NationView : MySingleton<NationView>
     /// </summary>
     public void Update()
     {
+        if (session.dataToPlay.nation == null)
+            return;
+
         age.text = "Age: " + Timeline.Instance.ToDate(session.dataToPlay.nation.creationTime);
         CombineYears();
 
@@ -316,6 +326,8 @@ public class NationView : MySingleton<NationView>
             integrationSlider.value = integration - (int)integration;
             seizeSlider.value = session.dataToPlay.nation.seizeProgress;
         }
+
+        luck.text = session.dataToPlay.nation.luck.ToString();
 
         // Shows the sum of the base chance and the player's modifier; the sum itself is not
         // clamped here.

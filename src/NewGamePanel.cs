@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UGS;
 
 public class NewGamePanel : BaseMenuPanel
 {
@@ -17,6 +18,14 @@ public class NewGamePanel : BaseMenuPanel
         rightSideShowcaseComponent.editButton.gameObject.SetActive(true);
         rightSideShowcaseComponent.editButton.interactable = false;
         rightSideShowcaseComponent.editButton.onClick.AddListener(() => EditItem());
+
+        UGS_Manager.OnMapsLoaded += BuildListRows;
+        UGS_CloudFile.Instance.GetMapData();
+    }
+
+    public void OnDisable()
+    {
+        UGS_Manager.OnMapsLoaded -= BuildListRows;
     }
 
     public override void CreateNewItem()
@@ -24,9 +33,14 @@ public class NewGamePanel : BaseMenuPanel
         UIManager.instance.ChangeScene(UIState.Startup);
     }
 
+    /// <summary>
+    /// Opens the selected map in the map editor (TerrainEditor.EditExistingMap reads it).
+    /// </summary>
     public override void EditItem()
     {
         base.EditItem();
+        Settings.dataToLoadInGame = selectedRow.data;
+        SceneManager.ChangeScene("MapEditor");
     }
 
     public override void DeleteItem()

@@ -59,13 +59,13 @@ public class PauseManager : MySingleton<PauseManager> {
     
     public void TogglePause()
 	{
-		// Toggling reads Session.paused, but SetPause only swaps the icon; the flag itself is not
-		// written here.
 		SetPause(!Session.Instance.paused);
 	}
 	
 	public void SetPause(bool state)
 	{
+        Session.Instance.paused = state;
+        Time.timeScale = state ? 0 : Session.Instance.gameSpeed;
         if (state)
             pauseIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Systems/icon_pause");
         else

@@ -39,8 +39,8 @@ public class PopupCommands : MonoBehaviour
     }
 
 	/// <summary>
-	/// The sprite and text hooks below have empty bodies, so calls to them, such as
-	/// CorePurchaseText from NationView, have no visible effect.
+	/// The sprite and text hooks below have empty bodies, so calls to them have no visible
+	/// effect; only CorePurchaseText (called by NationView) shows a text popup.
 	/// </summary>
 	public void WarSprite(Nation attacker, Nation target){
 	}

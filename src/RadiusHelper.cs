@@ -24,24 +24,20 @@ public static class RadiusHelper
             ring++;
         }
 
-        int seen = 0;
-        for (int x = -ring; x <= ring; x++)
+        // The ring's cells by x, then y: the outer columns hold `edge` cells each, the columns
+        // between them two (bottom, top).
+        int edge = includeDiagonals ? 2 * ring + 1 : 1;
+        int middle = 2 * (2 * ring - 1);
+        if (index < edge || index >= edge + middle)
         {
-            for (int y = -ring; y <= ring; y++)
-            {
-                int distance = includeDiagonals ? System.Math.Max(System.Math.Abs(x), System.Math.Abs(y)) : System.Math.Abs(x) + System.Math.Abs(y);
-                if (distance != ring)
-                {
-                    continue;
-                }
-                if (seen == index)
-                {
-                    return new Vector3(x, y, 0);
-                }
-                seen++;
-            }
+            int x = index < edge ? -ring : ring;
+            int i = index < edge ? index : index - edge - middle;
+            return new Vector3(x, includeDiagonals ? i - ring : 0, 0);
         }
-        return Vector3.zero;
+        int k = index - edge;
+        int column = -ring + 1 + k / 2;
+        int h = includeDiagonals ? ring : ring - System.Math.Abs(column);
+        return new Vector3(column, k % 2 == 0 ? -h : h, 0);
     }
 
     static int RingSize(int ring, bool includeDiagonals)

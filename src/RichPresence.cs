@@ -6,6 +6,12 @@ namespace DiscordInteraction
 {
     public static class RichPresence
     {
+        static RichPresence()
+        {
+            // The Discord client shows what the game announces.
+            ActionService.discordRichPresence += DiscordClient.UpdateActivity;
+        }
+
         public static void SetPresenceToWelcome()
         {
             if (!Settings.richPresence)

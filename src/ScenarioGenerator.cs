@@ -62,7 +62,8 @@ public class ScenarioGenerator : MonoBehaviour
 			}
 
 			if(nationsMap.GetPixel(p.x, p.y) != Color.black){
-				GetNationForCapital(p.x, p.y).serializable.tiles.Add(new WavemapData.CoordinateInformation((int)(p.x - (Grid.Instance.width / 2.0)), (int)(p.y - (Grid.Instance.height / 2.0))));
+				// A tile's own colour names its nation (the pixel left of x + 1), so black stays empty.
+				GetNationForCapital(p.x + 1, p.y).serializable.tiles.Add(new WavemapData.CoordinateInformation((int)(p.x - (Grid.Instance.width / 2.0)), (int)(p.y - (Grid.Instance.height / 2.0))));
 			}
 		}
 
@@ -88,7 +89,8 @@ public class ScenarioGenerator : MonoBehaviour
             Nation nation = new(nationData.serializable, nationData.tiles, Weather.idCount++)
             {
                 countryPath = PlayerPrefs.GetString("ms_path", Application.streamingAssetsPath + "/Grabeous.elmcountry"),
-                condensed = Settings.workshopRulesAccepted
+                condensed = Settings.workshopRulesAccepted,
+                color = nationData.color
             };
 
             Nation.loadedNations.Add(nation);

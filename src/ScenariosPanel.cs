@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UGS;
 
 public class ScenariosPanel : BaseMenuPanel
 {
@@ -14,11 +15,14 @@ public class ScenariosPanel : BaseMenuPanel
     {
         base.OnEnable();
         ActionService.fullVersionStateChange += UpdateSelfToggle;
+        // The store's answer (next frame) reaches UpdateSelfToggle while the panel is open.
+        SteamStorefrontListener.LoadBaseProductInfo();
     }
 
     public void OnDisable()
     {
         ActionService.fullVersionStateChange -= UpdateSelfToggle;
+        UGS_Manager.OnScenariosLoaded -= OnScenariosLoaded;
     }
 
     /// <summary>
@@ -35,6 +39,9 @@ public class ScenariosPanel : BaseMenuPanel
     public override void SetupUIComponents()
     {
         base.SetupUIComponents();
+
+        UGS_Manager.OnScenariosLoaded += OnScenariosLoaded;
+        UGS_CloudFile.Instance.GetScenarioData();
     }
 
     public void OnScenariosLoaded(List<DataCollection> list)

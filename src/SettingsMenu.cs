@@ -40,6 +40,9 @@ public class SettingsMenu : MonoBehaviour
         pixelFont.onValueChanged.AddListener(value => LanguageTable.ChangeLanguage(value ? Language.PixelFont : Language.English));
 
         richPresence.onValueChanged.AddListener(value => UGS_Manager.ToggleRichPresence(value));
+
+        // The controls start from the stored settings.
+        OnCancel();
     }
 
     public void SetScrollSensitivity(float value)

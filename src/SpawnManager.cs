@@ -3,8 +3,9 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Brings the nations to life when play starts and then runs them: once per game day, wars whose
-/// time is up end (War.WarEnded) and nations at war attack (Nation.NationAttack).
+/// Brings the nations to life when play starts and then runs them: once per game day each nation
+/// moves (Nation.NationMove), wars whose time is up end (War.WarEnded) and nations at war attack
+/// (Nation.NationAttack).
 /// </summary>
 public class SpawnManager : MySingleton<SpawnManager>
 {
@@ -59,7 +60,7 @@ public class SpawnManager : MySingleton<SpawnManager>
         }
     }
 
-    void Prepare(Nation nation)
+    public void Prepare(Nation nation)
     {
         nation.tiles ??= new List<LandTile>();
         nation.cities ??= new List<City>();
@@ -81,8 +82,18 @@ public class SpawnManager : MySingleton<SpawnManager>
         }
     }
 
+    /// <summary>
+    /// The city label; each city in play gets one on the /CityLabels canvas.
+    /// </summary>
+    public CityLogic cityLabelPrefab;
+    readonly HashSet<City> labelledCities = new HashSet<City>();
+
     public void Update()
     {
+        foreach (City city in City.all)
+            if (labelledCities.Add(city))
+                Instantiate(cityLabelPrefab, GameObject.Find("/CityLabels").transform).Setup(city);
+
         if (!running)
             return;
 
@@ -94,6 +105,7 @@ public class SpawnManager : MySingleton<SpawnManager>
         float now = TimeMachine.time;
         foreach (Nation nation in Nation.all.ToList())
         {
+            nation.NationMove();
             foreach (War war in nation.wars.ToList())
             {
                 if (now >= war.startTime + war.targetLength)

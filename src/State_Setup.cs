@@ -41,7 +41,15 @@ public partial class State_Setup : BaseState {
     /// </summary>
     public override void Enter()
     {
+        // Nation 0 is the neutral nation: territory strokes paint for it until a nation is
+        // selected, and its cities are left out of the counts. A new map brings none.
+        if (nations.Count == 0)
+            nations.Add (new Nation () { id = 0, name = "Neutral", color = Constants.NEUTRAL_C, tiles = new List<LandTile> (), cities = new List<City> (), wars = new List<War> (),
+                truces = new List<Truce> (), neighbours = new List<Nation> (), revoltIds = new List<int> (), killedIds = new List<int> (), lives = new List<Life> (), puppetIds = new List<int> () });
+
         SetupUI.Instance.InitializeSetupUI ();
+        SetupUI.Instance.InitRandomSimulationUI ();
+        SetupUI.Instance.InitScenarioToolsUI ();
         Session.Instance.selectedNationChanged += OnSelectedNationChanged;
     }
 
@@ -244,6 +252,7 @@ public partial class State_Setup : BaseState {
         string folder = Path.Combine (Application.streamingAssetsPath, "Maps", name);
         Directory.CreateDirectory (folder);
         File.WriteAllText (Path.Combine (folder, UGS_CloudFile.scenarioFilename), JsonConvert.SerializeObject (data));
+        TownManager.Instance.folder = folder;
 
         return new ScenarioDiskData () { scenarioName = name };
     }

@@ -70,6 +70,18 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
         if(!IsActive())
             return; 
 
+        // A map chosen with Edit in the menu opens in the editor with its size and terrain.
+        GameData data = Settings.dataToLoadInGame != null ? Settings.dataToLoadInGame.gameData : null;
+        if (data != null)
+        {
+            grid = new SimpleGrid<LandTile.Type>(data.width, data.height, (g, x, y) => data.terrain[x + y * data.width]);
+            mapBorber.SetActive(true);
+            InitializeMapMeshAndTexture(data.width, data.height);
+            updateNeeded = true;
+            MapEditorHandler.Instance.TurnOnEditor();
+            return;
+        }
+
         grid = new SimpleGrid<LandTile.Type>(GameData.DEFAULT_MAP_WIDTH, GameData.DEFAULT_MAP_HEIGHT, null);
         mapBorber.SetActive(true);
         InitializeMapMeshAndTexture(GameData.DEFAULT_MAP_WIDTH, GameData.DEFAULT_MAP_HEIGHT);
@@ -208,11 +220,11 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
     {
         int rad = 0;
         bool success = false;
-        // Tries cells at growing radius until one accepts the value, so the loop only ends once
-        // SetValue succeeds.
-        while (!success)
+        // Tries cells at growing radius until one accepts the value, at most as many as the grid
+        // has cells (none is left when every cell in reach is marked).
+        while (!success && rad < grid.values.Length)
         {
-            success = Map.grid.SetValue(worldPosition + RadiusHelper.GetCurrentXY(rad, true), true);
+            success = grid.SetValue(worldPosition + RadiusHelper.GetCurrentXY(rad, true), true);
             rad++;
         }
         updateNeeded = true;

@@ -1,11 +1,13 @@
 /*
  * The player's files under Application.persistentDataPath: saves (one folder per save, holding
  * the game and its map), and the Workshop folders of maps and scenarios (one folder per item id).
- * Files are JSON.
+ * The map editor saves its maps with the Workshop's; the setup saves scenarios in
+ * StreamingAssets/Maps. Files are JSON; the lists are announced through UGS_Manager.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -42,16 +44,43 @@ namespace UGS
         /// </summary>
         public void GetSavedData()
         {
+            // Only saves of a version this one loads (Constants.combatibleGameVersionsForSave).
+            UGS_Manager.OnSavesLoaded?.Invoke(ReadFolders(DataCollection.DataType.Save, scenarioFilename, GetAndCreateCloudSubDir())
+                .FindAll(save => Constants.combatibleGameVersionsForSave[Application.version].Contains(save.gameData.version)));
+        }
+
+        /// <summary>
+        /// The maps (the editor's and the cached Workshop ones), for UGS_Manager.OnMapsLoaded.
+        /// </summary>
+        public void GetMapData()
+        {
+            UGS_Manager.OnMapsLoaded?.Invoke(ReadFolders(DataCollection.DataType.Map, mapFilename, mapDirectory));
+        }
+
+        /// <summary>
+        /// The scenarios saved from the setup (StreamingAssets/Maps) and the Workshop ones, for
+        /// UGS_Manager.OnScenariosLoaded.
+        /// </summary>
+        public void GetScenarioData()
+        {
+            UGS_Manager.OnScenariosLoaded?.Invoke(ReadFolders(DataCollection.DataType.Scenario, scenarioFilename, Application.streamingAssetsPath + "/Maps", scenarioDirectory));
+        }
+
+        /// <summary>
+        /// One entry per folder of the directories that holds fileName (with its preview.png), newest first.
+        /// </summary>
+        List<DataCollection> ReadFolders(DataCollection.DataType type, string fileName, params string[] directories)
+        {
             List<DataCollection> saves = new List<DataCollection>();
-            foreach (string folder in Directory.GetDirectories(GetAndCreateCloudSubDir()))
+            foreach (string folder in directories.Where(Directory.Exists).SelectMany(Directory.GetDirectories))
             {
-                string gamePath = Path.Combine(folder, scenarioFilename);
+                string gamePath = Path.Combine(folder, fileName);
                 if (!File.Exists(gamePath))
                     continue;
 
                 DataCollection data = new DataCollection
                 {
-                    dataType = DataCollection.DataType.Save,
+                    dataType = type,
                     dataSource = GameData.DataSource.Custom,
                     filePath = gamePath,
                     mapName = Path.GetFileName(folder),
@@ -71,8 +100,7 @@ namespace UGS
                 saves.Add(data);
             }
             saves.Sort((a, b) => b.lastEdited.CompareTo(a.lastEdited));
-
-            UGS_Manager.OnSavesLoaded?.Invoke(saves);
+            return saves;
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
- * Hub for the player's stored data: announces loaded saves and the Workshop items found, and holds
- * the rich presence switch.
+ * Hub for the player's stored data: announces loaded saves, maps, scenarios and the Workshop
+ * items found, and holds the rich presence switch.
  */
 using System;
 using System.Collections.Generic;
@@ -11,6 +11,8 @@ namespace UGS
     public static class UGS_Manager
     {
         public static Action<List<DataCollection>> OnSavesLoaded;
+        public static Action<List<DataCollection>> OnMapsLoaded;
+        public static Action<List<DataCollection>> OnScenariosLoaded;
         public static Action<List<UInt64>> OnWorkshopItemFilter;
 
         public static void ToggleRichPresence(bool isOn)

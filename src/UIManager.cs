@@ -30,6 +30,8 @@ public class UIManager : MySingleton<UIManager>
         switch (state)
         {
             case UIState.Startup:
+                // A new map: no chosen map is opened for editing.
+                Settings.dataToLoadInGame = null;
                 SceneManager.ChangeScene("MapEditor");
                 break;
         }

@@ -13,6 +13,10 @@ public static class World
         System.Environment.SetEnvironmentVariable("PROGRAM_DATA_DIR", DataDir);
         PlayerPrefs.Reload();
         EngineHost.Reset();
+        // What a new start of the program has: no game chosen in the menu.
+        Settings.dataToLoadInGame = null;
+        Settings.initState = Settings.InitState.PlayEmptyMap;
+        Game.currentGameParameters = null;
         EngineHost.SceneBuilder = null;
         string output = Shell.Run("frames 0");
         return scene == "Menu" ? output : output + Shell.Run("scene " + scene);

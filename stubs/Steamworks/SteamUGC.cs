@@ -6,8 +6,8 @@
 //     "timeCreated": <unix s>, "timeUpdated": <unix s> }
 // owner is the creator's account id (the local user is 1). Subscribed items are exactly those with
 // "subscribed": true; items the game creates start unsubscribed, so a subscription is a folder
-// dropped there by hand (or a flag set by hand). The game sets no title, content or preview on
-// its update handles, so submitting an update only stamps timeUpdated.
+// dropped there by hand (or a flag set by hand). Submitting an update stores what was set on its
+// handle (title, description, tags, content folder and preview file paths) and stamps timeUpdated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +32,15 @@ namespace Steamworks
         }
 
         static ulong nextHandle = 1;
-        static readonly Dictionary<ulong, PublishedFileId_t> updates = new Dictionary<ulong, PublishedFileId_t>();
+        // What an update handle carries; null fields are left as they are.
+        sealed class Update
+        {
+            public PublishedFileId_t id;
+            public string title, description, content, preview;
+            public List<string> tags;
+        }
+
+        static readonly Dictionary<ulong, Update> updates = new Dictionary<ulong, Update>();
         static readonly Dictionary<ulong, Query> queries = new Dictionary<ulong, Query>();
 
         public static SteamAPICall_t CreateItem(AppId_t nConsumerAppId, EWorkshopFileType eFileType)
@@ -60,22 +68,43 @@ namespace Steamworks
         public static UGCUpdateHandle_t StartItemUpdate(AppId_t nConsumerAppId, PublishedFileId_t nPublishedFileID)
         {
             ulong handle = nextHandle++;
-            updates[handle] = nPublishedFileID;
+            updates[handle] = new Update { id = nPublishedFileID };
             return new UGCUpdateHandle_t(handle);
+        }
+
+        public static bool SetItemTitle(UGCUpdateHandle_t handle, string pchTitle) => Set(handle, pchTitle, u => u.title = pchTitle);
+        public static bool SetItemDescription(UGCUpdateHandle_t handle, string pchDescription) => Set(handle, pchDescription, u => u.description = pchDescription);
+        public static bool SetItemTags(UGCUpdateHandle_t updateHandle, IList<string> pTags) => Set(updateHandle, pTags, u => u.tags = pTags.ToList());
+        public static bool SetItemContent(UGCUpdateHandle_t handle, string pszContentFolder) => Set(handle, pszContentFolder, u => u.content = pszContentFolder);
+        public static bool SetItemPreview(UGCUpdateHandle_t handle, string pszPreviewFile) => Set(handle, pszPreviewFile, u => u.preview = pszPreviewFile);
+
+        // False (nothing set) for an unknown handle or a missing value.
+        static bool Set(UGCUpdateHandle_t handle, object value, Action<Update> set)
+        {
+            if (value == null || !updates.TryGetValue(handle.m_UGCUpdateHandle, out Update u))
+                return false;
+            set(u);
+            return true;
         }
 
         /// <summary>Fails for an unknown handle, a missing item or one the local user did not create.</summary>
         public static SteamAPICall_t SubmitItemUpdate(UGCUpdateHandle_t handle, string pchChangeNote)
         {
             SubmitItemUpdateResult_t result = new SubmitItemUpdateResult_t { m_eResult = EResult.k_EResultFailure };
-            if (updates.Remove(handle.m_UGCUpdateHandle, out PublishedFileId_t id))
+            if (updates.Remove(handle.m_UGCUpdateHandle, out Update u))
             {
+                PublishedFileId_t id = u.id;
                 result.m_nPublishedFileId = id;
                 try
                 {
                     WorkshopHost.Item item = WorkshopHost.Read(id.m_PublishedFileId);
                     if (item != null && item.Owner == SteamUser.LocalAccount)
                     {
+                        item.Title = u.title ?? item.Title;
+                        item.Description = u.description ?? item.Description;
+                        item.Tags = u.tags ?? item.Tags;
+                        item.ContentFolder = u.content ?? item.ContentFolder;
+                        item.PreviewFile = u.preview ?? item.PreviewFile;
                         item.TimeUpdated = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                         WorkshopHost.Write(id.m_PublishedFileId, item);
                         result.m_eResult = EResult.k_EResultOK;
@@ -106,7 +135,7 @@ namespace Steamworks
             return true;
         }
 
-        // The details the host returns carry no tags, long descriptions, metadata, previews or
+        // The details the host returns carry no key-value tags, long descriptions, metadata, previews or
         // children, and it keeps no cache and one language. Search text, trend days and tag
         // matching act on all-items queries only, never on a user's list. So these settings
         // change nothing here.
@@ -133,7 +162,7 @@ namespace Steamworks
                         .Where(p => p.item != null && p.item.Owner == q.account)
                         .OrderByDescending(p => p.item.TimeCreated).ThenByDescending(p => p.id))
                     {
-                        matches.Add(new SteamUGCDetails_t { m_nPublishedFileId = new PublishedFileId_t(id), m_rgchTitle = q.onlyIds ? "" : item.Title ?? "" });
+                        matches.Add(new SteamUGCDetails_t { m_nPublishedFileId = new PublishedFileId_t(id), m_rgchTitle = q.onlyIds ? "" : item.Title ?? "", m_rgchTags = q.onlyIds ? "" : string.Join(",", item.Tags) });
                     }
                     int skip = (int)Math.Max(q.page, 1u) - 1;
                     q.results = matches.Skip(skip * PageSize).Take(PageSize).ToList();
@@ -190,6 +219,10 @@ namespace Steamworks
             public uint Owner { get; set; }
             public EWorkshopFileType FileType { get; set; }
             public string Title { get; set; } = "";
+            public string Description { get; set; } = "";
+            public List<string> Tags { get; set; } = new List<string>();
+            public string ContentFolder { get; set; }
+            public string PreviewFile { get; set; }
             public bool Subscribed { get; set; }
             public long TimeCreated { get; set; }
             public long TimeUpdated { get; set; }

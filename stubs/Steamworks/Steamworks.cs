@@ -96,6 +96,8 @@ namespace Steamworks
     {
         public PublishedFileId_t m_nPublishedFileId;
         public string m_rgchTitle;
+        // The item's tags, comma separated.
+        public string m_rgchTags;
     }
 
     interface IPendingCall

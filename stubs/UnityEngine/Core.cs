@@ -763,6 +763,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of deltaTime seconds (unscaled).</summary>
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            // A frame rate cap (Application.targetFrameRate) makes a short frame wait for its turn.
+            if (Application.targetFrameRate > 0) deltaTime = Math.Max(deltaTime, 1f / Application.targetFrameRate);
             inFrame = true;
             try
             {
@@ -793,6 +795,15 @@ namespace UnityEngine
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadNow(s); }
         }
 
+        /// <summary>Runs a user action as Unity's event handling does, inside the frame: destruction and
+        /// scene loads it asks for wait for the end of the next frame.</summary>
+        public static void Act(Action action)
+        {
+            bool was = inFrame;
+            inFrame = true;
+            try { action(); } finally { inFrame = was; }
+        }
+
         // ----- scenes -----
         internal static void LoadScene(string name)
         {
@@ -818,6 +829,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
             activeSceneName = ""; pendingScene = null; QuitRequested = false;
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Application.targetFrameRate = -1;
             Input.Reset();
         }
 

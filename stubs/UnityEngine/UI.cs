@@ -121,7 +121,8 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
 
-        /// <summary>Setting fires onValueChanged only on a change; turning on turns the group's others off.</summary>
+        /// <summary>Setting fires onValueChanged on a change; turning on turns the group's others off. Turning off the
+        /// last 'on' toggle of a group without switch-off keeps it on and fires onValueChanged(true) again, as Unity does.</summary>
         public bool isOn { get => m_IsOn; set => Set(value); }
 
         public ToggleGroup group
@@ -138,14 +139,14 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             bool grouped = m_Group != null && m_Group.isActiveAndEnabled && IsActive();
-            // A group without switch-off keeps its last toggle on.
-            if (!value && grouped && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) return;
+            // A group without switch-off keeps its last toggle on (and says so again).
+            if (!value && grouped && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) value = true;
             m_IsOn = value;
             if (value && grouped) m_Group.TurnOthersOff(this);
             onValueChanged.Invoke(m_IsOn);
         }
 
-        /// <summary>Host: a user's click flips isOn (an 'on' toggle in a group without switch-off stays on).</summary>
+        /// <summary>Host: a user's click flips isOn (an 'on' toggle in a group without switch-off stays on, firing again).</summary>
         public void Click()
         {
             if (Usable) isOn = !isOn;
