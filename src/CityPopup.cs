@@ -198,7 +198,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         // Runs when the followed city is gone or has lost its simulator or nation. It looks
         // through every CityLogic in the scene for one to re-run Activate with, and hides the
         // popup if none is found.
-        if(cityToFollow == null || (cityToFollow.Simulator == null || cityToFollow.nation == null) && this.gameObject.activeSelf)
+        if(!cityToFollow || (cityToFollow.Simulator == null || cityToFollow.nation == null) && this.gameObject.activeSelf)
         {
             CityLogic logic = null;
             CityLogic[] logics = FindObjectsOfType<CityLogic>();

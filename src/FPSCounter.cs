@@ -14,7 +14,7 @@ public class FPSCounter : MonoBehaviour
 
     public void Update()
     {
-        time += Time.deltaTime;
+        time += Time.unscaledDeltaTime;
         frameCount++;
 
         if (time >= pollingTime)

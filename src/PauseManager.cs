@@ -55,6 +55,8 @@ public class PauseManager : MySingleton<PauseManager> {
     public void SaveGame()
     {
         PauseManager.Instance.SetPause(true);
+        // Written under the played data's name, so a loaded save is saved over.
+        GameLoader.SaveGame(Settings.dataToLoadInGame != null ? Settings.dataToLoadInGame.mapName : SetupUI.Instance._scenarioName);
     }
     
     public void TogglePause()

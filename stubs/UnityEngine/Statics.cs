@@ -105,7 +105,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type type)
         {
-            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path.TrimStart('/')) ?? "");
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").OrderBy(f => f).FirstOrDefault();
             return file == null ? null : LoadFile(file, type);
@@ -113,7 +113,7 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            string dir = Path.Combine(Root, path);
+            string dir = Path.Combine(Root, path.TrimStart('/'));
             if (!Directory.Exists(dir)) return new T[0];
             return Directory.GetFiles(dir).OrderBy(f => f).Select(f => LoadFile(f, typeof(T))).OfType<T>().ToArray();
         }
