@@ -812,7 +812,10 @@ namespace UnityEngine
 
         static void LoadNow(string name)
         {
-            foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.dontDestroy)) DestroyNow(go);
+            // Unloading disables the whole scene first, then destroys it.
+            var unloading = SceneObjects().Where(g => g.transform.root.gameObject.dontDestroy == false).ToList();
+            foreach (GameObject go in unloading) foreach (Behaviour b in go.components.OfType<Behaviour>().ToList()) Sleep(b);
+            foreach (GameObject go in unloading.Where(g => g.transform.parent == null)) DestroyNow(go);
             destroyQueue.RemoveAll(d => !Object.IsAlive(d.obj));
             activeSceneName = name;
             suspend++;
