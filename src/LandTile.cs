@@ -122,9 +122,9 @@ public partial class LandTile
         //Unsubscribe from owner change event and update owner
         _onOwnerChanged = null;
         // Owner-change listeners are cleared first, so the invoke below never finds any.
-        this._owner = newOner;
-
+        // The tile lists are updated while the old owner is still set, so it loses the tile.
         if (tileLists) UpdateInTileLists(newOner);
+        this._owner = newOner;
 
         if (neighbours) UpdateNeighbours(newOner);
 
@@ -322,6 +322,7 @@ public partial class LandTile
     {
         _onOwnerChanged = null;
         this._owner = nation;
+        this._previousOwner = nation;
 
         UpdateOwner(nation, true, false, false, false, false);
 
@@ -359,14 +360,14 @@ public partial class LandTile
     }
 
     /// <summary>
-    /// Needs a city whose rightful owner has a capital.
+    /// Needs the revolt's capital set to this tile (Rebel_NewCapital does so).
     /// </summary>
     public void RevoltOnTile(Nation revolt)
     {
         this._previousOwner = null;
         this.city.tile = null;
         GameObject newGameObject = new GameObject("New Core");
-        city.rightfulOwner.capital.city.tile = this;
+        revolt.capital.city.tile = this;
 
         revolt.RandomizeCE();
 
@@ -547,18 +548,19 @@ public partial class LandTile
         attacker.capital = city.tile;
         attacker.pos = city.tile.position;
 
+        // The bonuses weigh the conquered tile's city (this.city) and its owner, not the new capital.
         CEOParameters coreParameters = GameParameters.instance.coreParameters;
-        if (attacker.killedIds.Contains(city.tile.owner.id))
+        if (attacker.killedIds.Contains(this.city.tile.owner.id))
         {
             attacker.combatEfficiency += coreParameters.killAbsordbedBonus;
             Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.killAbsordbedBonus + " for conquering the capital of a state they killed");
         }
-        if (attacker.originId == city.tile.owner.id)
+        if (attacker.originId == this.city.tile.owner.id)
         {
             attacker.combatEfficiency += coreParameters.speratistAbsorbedCore;
             Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.speratistAbsorbedCore + " for conquering a state they used to control");
         }
-        if (city.tile.owner.id == city.rightfulOwner.originId || city.tile.owner.revoltIds.Contains(city.rightfulOwner.id))
+        if (this.city.tile.owner.id == this.city.rightfulOwner.originId || this.city.tile.owner.revoltIds.Contains(this.city.rightfulOwner.id))
         {
             attacker.combatEfficiency -= coreParameters.revoltSplit;
             Debug.Log("Reduced " + attacker.name + " CE by " + coreParameters.revoltSplit + " for conquering a remnant of state they originated from (revolt)");

@@ -39,6 +39,9 @@ public class SpawnManager : MySingleton<SpawnManager>
 
         foreach (Nation nation in Nation.all)
             Prepare(nation);
+        // Every owned tile now listens to its owner's attacks (NationAttack).
+        foreach (LandTile tile in Nation.all.SelectMany(n => n.tiles))
+            tile.SetupInitialDelegates();
 
         lastDay = Mathf.FloorToInt(TimeMachine.time);
         running = true;
