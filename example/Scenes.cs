@@ -280,6 +280,9 @@ public static class Scenes
         UnityEngine.Object.FindObjectOfType<UnsavedChangesPopup>().enabled = UnityEngine.Object.FindObjectOfType<QuitConfirmationModal>().enabled = false;
         Hide(Fill(UnityEngine.Object.FindObjectOfType<UIService>()).colorPicker);
         Fill(userInterface);
+        // The view toggles tell the view controller, as the keypad keys do (full view is read from its toggle).
+        On(userInterface.displaySettingsPanel.elevationViewToggle.onValueChanged, cam.GetComponent<iPlayingViewController>(), "SetElevationView");
+        On(userInterface.displaySettingsPanel.crossingsViewToggle.onValueChanged, cam.GetComponent<iPlayingViewController>(), "SetCityCrossingsView");
         SettingsPanel settingsPanel = userInterface.settingsPanel;
         On(SettingsControls(settingsPanel.GetComponent<SettingsMenu>()).closeButton.onClick, settingsPanel, "Cancel");
         Hide(settingsPanel, userInterface.emperorAlertPanel);
@@ -297,7 +300,7 @@ public static class Scenes
         Range(setupUI._territoryBrushSize, 1, 10, 1);
         Range(setupUI._terrainBrushSize, 1, 10, 1);
         Group(setupUI._scenarioView.transform, "tools", true, setupUI._spawnToggle, setupUI._territoryToggle, setupUI._terrainToggle);
-        foreach (Toggle t in new[] { setupUI._spawnToggle, setupUI._territoryToggle, setupUI._terrainToggle, setupUI._eraseToggle })
+        foreach (Toggle t in new[] { setupUI._spawnToggle, setupUI._territoryToggle, setupUI._terrainToggle, setupUI._eraseToggle, setupUI._dontOverrideToggle, setupUI._coresByDefaultToggle })
             On(t.onValueChanged, setupUI, "ToolSwitched", true);
         On(setupUI._territoryBrushSize.onValueChanged, setupUI, "TerritorySizeChanged");
         On(setupUI._terrainBrushSize.onValueChanged, setupUI, "TerrainSizeChanged");
@@ -321,6 +324,7 @@ public static class Scenes
         Range(god._t_terrainSlider, 1, 10, 1);
 
         Fill(bottom);
+        On(bottom.godMode.onValueChanged, god, "SetActive");
         Under(bottom.displayOptionsBox, bottom.do_diploView, bottom.do_crossings, bottom.do_terrain, bottom.do_names, bottom.do_cityNames,
             bottom.do_icons, bottom.do_gold, bottom.do_spritePopups, bottom.do_hideBottomRow);
         Under(bottom.popupOptionsBox, bottom.pu_wars, bottom.pu_defeats, bottom.pu_alliances, bottom.pu_puppets, bottom.pu_revolts,

@@ -134,6 +134,8 @@ public class SetupUI : MySingleton<SetupUI>{
             Session.Instance.setupState.territoryTool.Select (_territoryToggle.isOn);
 
             Session.Instance.setupState.eraseSetting = _eraseToggle.isOn;
+            AreaPainter.Instance.dontPaintOverExisting = _dontOverrideToggle.isOn;
+            Settings.spawnCitiesAsCores = _coresByDefaultToggle.isOn;
         }
 
         _territoryBrushSize.interactable = _territoryToggle.isOn;

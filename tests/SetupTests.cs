@@ -73,6 +73,8 @@ public class SetupTests
         World.Run("click " + Tools + "_playScenarioButton");
         Assert.Same(Session.Instance.activeGameState, Session.Instance.currentState);
         Assert.Equal(Settings.InitState.PlayScenario, Settings.initState);
+        // A clicked view toggle is known to the keypad key, which then turns it off.
+        Assert.Contains("Toggle off", World.Run("click elevationViewToggle", "key Keypad2", "show elevationViewToggle"));
     }
 
     [Fact]
@@ -97,6 +99,9 @@ public class SetupTests
         Assert.Equal(3, Tile(8, 8).borderGraphic);
         World.Run("call UIService/colorPicker SetActive false");
         Assert.Equal(-1, Tile(8, 8).borderGraphic);
+        // "Don't override" adds the territory nation's border to free land instead of removing borders.
+        World.Run("toggle " + Tools + "_eraseToggle off", "toggle " + Tools + "_dontOverrideToggle on", "mouse 9 9", "press");
+        Assert.Equal(0, Tile(9, 9).borderGraphic);
 
         World.Run("set \"Main Camera\" zoom 150", "slider " + Tools + "_territoryBrushSize 3");
         Assert.Equal(AreaPainter.PaintType.None, AreaPainter.Instance.paintType);
@@ -106,10 +111,17 @@ public class SetupTests
     public void GodModeToolsWriteTheSharedSettings()
     {
         StartOnMap();
-        World.Run("mouse 10 10", "press", "call GodModePanel SetActive true", "toggle GodModePanel/_viewObject/_t_editTerrain on", "slider GodModePanel/_viewObject/_t_terrainSlider 4");
+        World.Run("mouse 10 10", "press", "click BottomCanvas/godMode", "toggle GodModePanel/_viewObject/_t_editTerrain on", "slider GodModePanel/_viewObject/_t_terrainSlider 4");
+        Assert.True(GodModePanel.Instance._viewObject.activeSelf);
         Assert.Equal(3f, Environment.Array1DGet(ModSettings.SetToolActiveAddress.address));
         Assert.Equal(4f, Environment.Array1DGet(ModSettings.TerrainToolSizeAddress.address));
         Assert.Equal("Selected Nation ID: " + (Session.Instance.selectedNation.id + 1), GodModePanel.Instance._t_territorySelectedNation.text);
+        Assert.Equal(AreaPainter.PaintType.Terrain, AreaPainter.Instance.paintType);
+
+        // The spawn-cities tool makes strokes add cities.
+        World.Run("toggle GodModePanel/_viewObject/_t_spawnCities on", "mouse 30 20", "press 0 2");
+        Assert.Equal(AreaPainter.PaintType.City, AreaPainter.Instance.paintType);
+        Assert.NotNull(Map.grid.GetValue(30, 20).city);
     }
 
     [Fact]
