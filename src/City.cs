@@ -127,7 +127,7 @@ public class City
     /// Only a nation's capital city counts as core; throws if the rightful owner is null and reads
     /// a null capital's city otherwise.
     /// </summary>
-    public bool isCore { get { return this == rightfulOwner.capital.city; } }
+    public bool isCore() { return this == rightfulOwner.capital.city; }
 
     /// <summary>
     /// A core city taken by anyone but its rightful owner is removed outright rather than changing
@@ -135,7 +135,7 @@ public class City
     /// </summary>
     public void OnOnwerChanged()
     {
-        if (isCore && rightfulOwner != owner)
+        if (isCore() && rightfulOwner != owner)
         {
             DestroyCity();
         }

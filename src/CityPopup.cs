@@ -183,8 +183,8 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         }
 
         // Exactly one of the core and revert buttons is shown, chosen by isCore.
-        revertButton.gameObject.SetActive(cityToFollow.isCore);
-        coreButton.gameObject.SetActive(!cityToFollow.isCore);
+        revertButton.gameObject.SetActive(cityToFollow.isCore());
+        coreButton.gameObject.SetActive(!cityToFollow.isCore());
 
         coreButton.onClick.RemoveAllListeners();
         revertButton.onClick.RemoveAllListeners();

@@ -41,15 +41,8 @@ public class ConfirmationDialogWindow : MonoBehaviour
 
     public void LoadConfirmationPanel(MenuActionType action, Action onConfirm)
     {
-        string key = LocalizedKey.CONFIRM_QUIT_GAME;
-        switch (action)
-        {
-            case MenuActionType.Quit:
-                key = LocalizedKey.CONFIRM_QUIT_GAME;
-                break;
-        }
-
-        Setup(key, "", false, null, null, null);
+        // Quit is the only action.
+        Setup(LocalizedKey.CONFIRM_QUIT_GAME, "", false, null, null, null);
         AddCancelButton();
         AddConfirmButton(onConfirm, null);
     }

@@ -1,17 +1,11 @@
 /// <summary>
 /// The game's view of its simulation: the clock (GetSand), the nations in play, the shared random
-/// source, and the scales of the simulation's rules (neutral by default: scales 0, year
-/// multiplier 1, factor 0).
+/// source, and the scales of the simulation's rules, which are neutral: scales 0, year multiplier
+/// 1, factor 0.
 /// </summary>
 public static class GameView
 {
     static readonly System.Random random = new System.Random();
-
-    public static int cityRevoltScale = 0;
-    public static int coreCostScale = 0;
-    public static int warSpan = 0;
-    public static int yearMultiplierValue = 1;
-    public static float yearMultiplierFactorValue = 0f;
 
     /// <summary>
     /// The game clock.
@@ -52,28 +46,9 @@ public static class GameView
         return PlayerSettings.zoom;
     }
 
-    public static int getCityRevoltScale()
-    {
-        return cityRevoltScale;
-    }
-
-    public static int getCoreCostScale()
-    {
-        return coreCostScale;
-    }
-
-    public static int getWarSpan()
-    {
-        return warSpan;
-    }
-
-    public static int yearMultiplier()
-    {
-        return yearMultiplierValue;
-    }
-
-    public static float yearMultiplierFactor()
-    {
-        return yearMultiplierFactorValue;
-    }
+    public static int getCityRevoltScale() => 0;
+    public static int getCoreCostScale() => 0;
+    public static int getWarSpan() => 0;
+    public static int yearMultiplier() => 1;
+    public static float yearMultiplierFactor() => 0f;
 }

@@ -22,17 +22,9 @@ public static class Server
             id = nations.Count == 0 ? 0 : nations.Max(n => n.id) + 1,
             name = Names.GetNameCodeAsString(Names.GetRandomNameCode()),
             color = MapUtils.GetRandomColor(MapUtils.ColorScheme.Classic),
-            pos = location.position,
-            revoltIds = new List<int>(),
-            killedIds = new List<int>(),
-            lives = new List<Life>(),
-            puppetIds = new List<int>(),
-            tiles = new List<LandTile>(),
-            cities = new List<City>(),
-            wars = new List<War>(),
-            truces = new List<Truce>(),
-            neighbours = new List<Nation>()
+            pos = location.position
         };
+        SpawnManager.AddMissingLists(nation);
         nation._displayColor = nation.color;
         // Nations placed by hand can be deleted again in setup.
         nation._isDynamic = true;

@@ -65,15 +65,7 @@ public class SpawnManager : MySingleton<SpawnManager>
 
     public void Prepare(Nation nation)
     {
-        nation.tiles ??= new List<LandTile>();
-        nation.cities ??= new List<City>();
-        nation.wars ??= new List<War>();
-        nation.truces ??= new List<Truce>();
-        nation.neighbours ??= new List<Nation>();
-        nation.revoltIds ??= new List<int>();
-        nation.killedIds ??= new List<int>();
-        nation.lives ??= new List<Life>();
-        nation.puppetIds ??= new List<int>();
+        AddMissingLists(nation);
         if (Settings.initState != Settings.InitState.PlaySave)
             nation.startYear = TimeMachine.time;
 
@@ -83,6 +75,19 @@ public class SpawnManager : MySingleton<SpawnManager>
             nation.allianceIsPrimary = true;
             AllianceManager.Instance.alliances.Add(nation.alliance);
         }
+    }
+
+    public static void AddMissingLists(Nation nation)
+    {
+        nation.tiles ??= new List<LandTile>();
+        nation.cities ??= new List<City>();
+        nation.wars ??= new List<War>();
+        nation.truces ??= new List<Truce>();
+        nation.neighbours ??= new List<Nation>();
+        nation.revoltIds ??= new List<int>();
+        nation.killedIds ??= new List<int>();
+        nation.lives ??= new List<Life>();
+        nation.puppetIds ??= new List<int>();
     }
 
     /// <summary>

@@ -36,16 +36,17 @@ public partial class State_Setup : BaseState {
     public List<Nation> nations => NationsManager.Instance._nations;
 
     /// <summary>
-    /// Setup entry resets the camera follow and tool UI. It relies on NationsManager having at
-    /// least one nation.
+    /// Setup entry resets the camera follow and tool UI.
     /// </summary>
     public override void Enter()
     {
         // Nation 0 is the neutral nation: territory strokes paint for it until a nation is
         // selected, and its cities are left out of the counts. A new map brings none.
-        if (nations.Count == 0)
-            nations.Add (new Nation () { id = 0, name = "Neutral", color = Constants.NEUTRAL_C, tiles = new List<LandTile> (), cities = new List<City> (), wars = new List<War> (),
-                truces = new List<Truce> (), neighbours = new List<Nation> (), revoltIds = new List<int> (), killedIds = new List<int> (), lives = new List<Life> (), puppetIds = new List<int> () });
+        if (nations.Count == 0) {
+            Nation neutral = new Nation () { id = 0, name = "Neutral", color = Constants.NEUTRAL_C };
+            SpawnManager.AddMissingLists (neutral);
+            nations.Add (neutral);
+        }
 
         SetupUI.Instance.InitializeSetupUI ();
         SetupUI.Instance.InitRandomSimulationUI ();
@@ -218,36 +219,12 @@ public partial class State_Setup : BaseState {
     /// Writes the map, its nations and cities as a scenario into the named folder under Maps/.
     /// </summary>
     public ScenarioDiskData SaveScenario(string name) {
-        int width = Map.grid.width;
-        int height = Map.grid.height;
-        int year;
-        int.TryParse (SetupUI.Instance._yearInput.text, out year);
-
-        GameData data = new GameData () {
-            version = Application.version,
-            width = width,
-            height = height,
-            startingYear = year,
-            currentGameTime = 0,
-            nations = nations.ConvertAll (n => ((NationBase)n).DeepCopy ()),
-            cities = new List<SaveCity> (),
-            alliances = new List<Alliance> (),
-            wars = new List<War> (),
-            terrain = new List<LandTile.Type> (),
-            owner = new List<int> ()
-        };
-
-        foreach (City city in BuildingManager.Instance._cities)
-            data.cities.Add (new SaveCity () { x = city.tile.x, y = city.tile.y, n = city.name, r = city.rightfulOwner != null ? city.rightfulOwner.id : -1 });
-
-        // Per-tile lists are indexed x + y * width.
-        for (int y = 0; y < height; y++) {
-            for (int x = 0; x < width; x++) {
-                LandTile tile = Map.grid.GetValue (x, y);
-                data.terrain.Add (tile._type);
-                data.owner.Add (tile.owner != null ? tile.owner.id : -1);
-            }
-        }
+        // The game's save data, starting at the typed year with no alliances or wars.
+        GameData data = GameLoader.SaveData ();
+        int.TryParse (SetupUI.Instance._yearInput.text, out data.startingYear);
+        data.currentGameTime = 0;
+        data.alliances = new List<Alliance> ();
+        data.wars = new List<War> ();
 
         string folder = Path.Combine (Application.streamingAssetsPath, "Maps", name);
         Directory.CreateDirectory (folder);

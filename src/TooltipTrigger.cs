@@ -21,7 +21,6 @@ public class TooltipTrigger : MonoBehaviour
         { "Workshop.TagModern_Day", SteamWorkshop.TAG_M_MODERN },
     };
 
-    public List<RectTransform> observed;
     public Func<float> observedOffset;
     public float baseY;
 
@@ -37,7 +36,6 @@ public class TooltipTrigger : MonoBehaviour
     /// </summary>
     public void observeChildrenOf(List<RectTransform> transforms, Func<float> offset)
     {
-        observed = transforms;
         observedOffset = offset;
         baseY = transform.localPosition.y;
     }

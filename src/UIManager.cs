@@ -12,8 +12,6 @@ public class UIManager : MySingleton<UIManager>
     [SerializeField] public ConfirmationDialogWindow workshopConfirmationPanel;
     [SerializeField] public TooltipTrigger toolTipComponent;
 
-    public bool isPaused;
-
     /// <summary>
     /// The interface volume as a level from 0 to 100.
     /// </summary>
@@ -21,7 +19,6 @@ public class UIManager : MySingleton<UIManager>
 
     public void ChangePauseState(bool paused)
     {
-        isPaused = paused;
         InputManager.Pause = paused;
     }
 

@@ -22,12 +22,4 @@ public static class Utility
         }
         return result;
     }
-
-    /// <summary>
-    /// The call form of City.isCore (LandTile calls it as a method, CityPopup reads it as a bool).
-    /// </summary>
-    public static bool isCore(this City city)
-    {
-        return city.isCore;
-    }
 }

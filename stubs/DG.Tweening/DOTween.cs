@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InOutSine, InOutCubic }
+    public enum Ease { OutQuad, InOutSine, InOutCubic }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -111,7 +111,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
                 case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - MathF.Pow(-2f * t + 2f, 3f) / 2f;
                 default: return 1f - (1f - t) * (1f - t);
@@ -180,14 +179,10 @@ namespace DG.Tweening
             return new Tweener(target, duration, () => start = target.localRotation, v => target.localRotation = start * Quaternion.Euler(endValue * v));
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             Vector2 start = Vector2.zero;
-            return new Tweener(target, duration, () => start = target.anchoredPosition, v =>
-            {
-                Vector2 p = start + (endValue - start) * v;
-                target.anchoredPosition = snapping ? new Vector2(MathF.Round(p.x), MathF.Round(p.y)) : p;
-            });
+            return new Tweener(target, duration, () => start = target.anchoredPosition, v => target.anchoredPosition = start + (endValue - start) * v);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)

@@ -1,6 +1,6 @@
 // Stand-in for TextMesh Pro (not available here): the text components (TMP_Text, TextMeshProUGUI,
 // TextMeshPro) keep their text and looks; TMP_InputField (text with onValueChanged, characterLimit,
-// Alphanumeric validation) and TMP_Dropdown (options, value with onValueChanged, caption). The host types
+// Alphanumeric validation) and TMP_Dropdown (options, value with onValueChanged). The host types
 // through TMP_InputField.Type and picks through TMP_Dropdown.Choose.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft, Left, Center, Right }
+    public enum TextAlignmentOptions { Left, Center }
 
     public struct VertexGradient
     {
@@ -86,19 +86,16 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         public DropdownEvent onValueChanged = new DropdownEvent();
-        /// <summary>Shows the chosen option's text.</summary>
-        public TMP_Text captionText;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
 
-        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public List<OptionData> options => m_Options;
 
         /// <summary>Clamped to the options; onValueChanged fires only on a change (never without options).</summary>
         public int value
@@ -110,7 +107,6 @@ namespace TMPro
                 int v = Math.Clamp(value, 0, m_Options.Count - 1);
                 if (v == m_Value) return;
                 m_Value = v;
-                RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
         }
@@ -118,20 +114,12 @@ namespace TMPro
         public void AddOptions(List<string> options)
         {
             foreach (string s in options) m_Options.Add(new OptionData(s));
-            RefreshShownValue();
         }
 
         public void ClearOptions()
         {
             m_Options.Clear();
             m_Value = 0;
-            RefreshShownValue();
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText != null)
-                captionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text : "";
         }
 
         /// <summary>Host: a user picks option index (ignored when not usable).</summary>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's audio (Unity is not available here): no sound is made. AudioSource prints
-// each clip it plays ("[audio] <object> plays <clip>") and tracks how long it plays; AudioMixer keeps
-// its exposed parameters' values.
+// each clip it plays ("[audio] <object> plays <clip>"); AudioMixer keeps its exposed parameters'
+// values.
 using System;
 using System.Collections.Generic;
 
@@ -8,61 +8,36 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        int samples;
-        int frequency;
-
-        /// <summary>Length in seconds.</summary>
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+            => new AudioClip { name = name };
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop;
-        public bool mute;
-        // Real time (Time.realtimeSinceStartup) until which something plays.
-        float playingUntil;
 
-        public bool isPlaying => Time.realtimeSinceStartup < playingUntil;
+        public void Play() => Print(clip);
 
-        public void Play()
-        {
-            if (!Audible(clip)) return;
-            playingUntil = loop ? float.PositiveInfinity : End(clip);
-        }
-
-        /// <summary>Plays the clip on top of whatever this source plays (volumeScale scales volume).</summary>
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null)
             {
                 Debug.LogError("PlayOneShot was called with a null AudioClip.");
                 return;
             }
-            if (!Audible(clip)) return;
-            playingUntil = Math.Max(playingUntil, End(clip));
+            Print(clip);
         }
 
-        public void Stop() => playingUntil = 0f;
-
-        float End(AudioClip c) => Time.realtimeSinceStartup + c.length / Math.Max(Math.Abs(pitch), 1e-6f);
-
-        bool Audible(AudioClip c)
+        void Print(AudioClip c)
         {
-            if (c == null) return false;
+            if (c == null) return;
             if (!isActiveAndEnabled)
             {
                 Debug.LogWarning("Can not play a disabled audio source");
-                return false;
+                return;
             }
-            Console.WriteLine("[audio] " + gameObject.name + " plays " + c.name + (mute ? " (muted)" : ""));
-            return true;
+            Console.WriteLine("[audio] " + gameObject.name + " plays " + c.name);
         }
     }
 }

@@ -10,8 +10,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0 }
-
     public class Object
     {
         static int nextId = 1;
@@ -20,9 +18,7 @@ namespace UnityEngine
         string objectName;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags;
 
-        public int GetInstanceID() => instanceId;
         public override string ToString() => name ?? GetType().Name;
         public override int GetHashCode() => instanceId;
         public override bool Equals(object other) => other is Object o && o.instanceId == instanceId;
@@ -46,23 +42,14 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Cloner.Clone(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T clone = (T)Cloner.Clone(original, parent, false, go => { go.transform.position = position; go.transform.rotation = rotation; });
-            return clone;
-        }
+            => (T)Cloner.Clone(original, null, go => { go.transform.position = position; go.transform.rotation = rotation; });
 
         public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
             => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static Object FindObjectOfType(Type type) => EngineHost.FindObjects(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
             => EngineHost.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
     }
@@ -70,7 +57,6 @@ namespace UnityEngine
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public class GameObject : Object
@@ -82,7 +68,6 @@ namespace UnityEngine
         internal Transform transformValue;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
@@ -100,7 +85,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transformValue.parent == null || transformValue.parent.gameObject.activeInHierarchy);
         public Scene scene => new Scene { name = dontDestroy ? "DontDestroyOnLoad" : EngineHost.activeSceneName };
-        public bool CompareTag(string t) => tag == t;
 
         void Attach(Component c)
         {
@@ -150,15 +134,6 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToList())
                 CollectChildren(child.gameObject, includeInactive, result);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public void SetActive(bool value)
         {
@@ -185,7 +160,6 @@ namespace UnityEngine
             }
             return EngineHost.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == path);
         }
-        public static GameObject FindWithTag(string tag) => EngineHost.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 
         internal string Path() => transform.parent == null ? "/" + name : transform.parent.gameObject.Path() + "/" + name;
     }
@@ -205,7 +179,6 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -226,41 +199,20 @@ namespace UnityEngine
         public bool isActiveAndEnabled => enabledValue && gameObject != null && gameObject.activeInHierarchy && !destroyed;
     }
 
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal object waiting;
         internal float waitUntil;
         internal bool done;
     }
 
-    public class YieldInstruction { }
-    public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; } }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitUntil : YieldInstruction { internal Func<bool> predicate; public WaitUntil(Func<bool> predicate) { this.predicate = predicate; } }
-    public class WaitWhile : YieldInstruction { internal Func<bool> predicate; public WaitWhile(Func<bool> predicate) { this.predicate = predicate; } }
+    public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName)
-            => StartCoroutine((IEnumerator)GetType().GetMethod(methodName, EngineHost.AnyInstance, null, Type.EmptyTypes, null).Invoke(this, null));
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null);
-
-        public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -280,13 +232,12 @@ namespace UnityEngine
             foreach (Transform c in children) c.parentValue = this;
         }
 
-        public Transform parent { get => parentValue; set => SetParent(value, true); }
+        public Transform parent => parentValue;
         public Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentValue) return;
@@ -317,11 +268,7 @@ namespace UnityEngine
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
-        public Vector3 forward => rotation * new Vector3(0, 0, 1);
-        public Vector3 right => rotation * new Vector3(1, 0, 0);
-        public Vector3 up => rotation * new Vector3(0, 1, 0);
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -330,10 +277,7 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-        public void Translate(Vector3 delta) => position += rotation * delta;
-        public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 
-        public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 f = worldPosition - position;
@@ -356,24 +300,11 @@ namespace UnityEngine
             return current;
         }
         public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Insert(Math.Clamp(index, 0, parentValue.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.parentValue) if (t == other) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
     }
 
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
@@ -382,25 +313,12 @@ namespace UnityEngine
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
     }
 
     /// <summary>Instantiate: clones a hierarchy the way Unity's serializer would and remaps inner references.</summary>
     static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldPositionStays, Action<GameObject> place = null)
+        public static Object Clone(Object original, Transform parent, Action<GameObject> place = null)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -419,10 +337,10 @@ namespace UnityEngine
                     {
                         var tt = (Transform)pair.Value;
                         tt.localPosition = ft.localPosition; tt.localRotation = ft.localRotation; tt.localScale = ft.localScale;
-                        if (tt is RectTransform rt && ft is RectTransform rf) { rt.sizeDelta = rf.sizeDelta; rt.anchorMin = rf.anchorMin; rt.anchorMax = rf.anchorMax; rt.pivot = rf.pivot; }
+                        if (tt is RectTransform rt && ft is RectTransform rf) { rt.sizeDelta = rf.sizeDelta; rt.pivot = rf.pivot; }
                     }
                 copy.name = source.name + "(Clone)";
-                if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
+                if (parent != null) copy.transform.SetParent(parent, false);
                 place?.Invoke(copy);
             }
             finally
@@ -438,7 +356,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name);
             copy.activeSelfValue = source.activeSelfValue;
-            copy.tag = source.tag; copy.layer = source.layer;
+            copy.tag = source.tag;
             map[source] = copy;
             if (source.transform.GetType() != typeof(Transform)) copy.AddComponent(source.transform.GetType());
             map[source.transform] = copy.transform;
@@ -514,8 +432,6 @@ namespace UnityEngine
         static readonly List<Component> behaviours = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour mb, string method, float time, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
-        static readonly List<Component> pendingWake = new List<Component>();
         internal static int suspend;
         internal static bool buildingPrefab;
         internal static string activeSceneName = "";
@@ -524,8 +440,6 @@ namespace UnityEngine
 
         /// <summary>Builds the named scene's objects (set by the host). Returns the name the scene is known by.</summary>
         public static Func<string, string> SceneBuilder;
-        /// <summary>Called by Application.Quit.</summary>
-        public static Action QuitHandler;
         /// <summary>Runs after LateUpdate each frame, before destruction (stand-ins that need pumping hook in here).</summary>
         public static event Action FramePumps;
         public static bool QuitRequested { get; internal set; }
@@ -678,35 +592,14 @@ namespace UnityEngine
             behaviours.Remove(c);
         }
 
-        // ----- coroutines and Invoke -----
+        // ----- coroutines -----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (routine == null || c.routine == routine))) co.done = true;
-        }
-
-        static bool Waiting(Coroutine co, bool endOfFrame)
-        {
-            switch (co.waiting)
-            {
-                case null: return false;
-                case WaitForEndOfFrame _: return !endOfFrame;
-                case WaitForSeconds _: return Time.time < co.waitUntil;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup < co.waitUntil;
-                case WaitUntil w: return !w.predicate();
-                case WaitWhile w: return w.predicate();
-                case Coroutine other: return !other.done;
-                case CustomYieldInstruction c: return c.keepWaiting;
-                default: return false;
-            }
         }
 
         static void Step(Coroutine co)
@@ -722,39 +615,22 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waiting = y;
                 if (y is WaitForSeconds ws) co.waitUntil = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) co.waitUntil = Time.realtimeSinceStartup + wr.seconds;
                 return;
             }
             co.done = true;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToList())
             {
-                if (co.done || Waiting(co, endOfFrame)) continue;
-                if (endOfFrame != co.waiting is WaitForEndOfFrame) continue;
+                // A WaitForSeconds waits for its time; anything else yielded waits one frame.
+                if (co.done || co.waiting is WaitForSeconds && Time.time < co.waitUntil) continue;
                 if (!Object.IsAlive(co.owner) || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
                 co.waiting = null;
                 Step(co);
             }
             coroutines.RemoveAll(c => c.done);
-        }
-
-        internal static void Invoke(MonoBehaviour mb, string method, float delay, float repeat) => invokes.Add((mb, method, Time.time + delay, repeat));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
-
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.ToList())
-            {
-                if (inv.time > Time.time) continue;
-                invokes.Remove(inv);
-                if (!Object.IsAlive(inv.mb)) continue;
-                if (inv.repeat >= 0) invokes.Add((inv.mb, inv.method, inv.time + Math.Max(inv.repeat, 0.0001f), inv.repeat));
-                if (inv.mb.isActiveAndEnabled || inv.repeat < 0) Call(inv.mb, inv.method);
-            }
         }
 
         // ----- the frame -----
@@ -771,22 +647,18 @@ namespace UnityEngine
                 Time.unscaledDeltaTime = deltaTime;
                 Time.deltaTime = deltaTime * Time.timeScale;
                 Time.time += Time.deltaTime;
-                Time.unscaledTime += deltaTime;
-                Time.realtimeSinceStartup += deltaTime;
                 Time.frameCount++;
 
                 foreach (Behaviour b in Live())
                     if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
                 foreach (Behaviour b in Live())
                     if (b.started && b.isActiveAndEnabled) Call(b, "Update");
-                RunInvokes();
-                RunCoroutines(false);
+                RunCoroutines();
                 foreach (Behaviour b in Live())
                     if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
                 DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
                 Steamworks.SteamAPI.RunCallbacks();
                 FramePumps?.Invoke();
-                RunCoroutines(true);
                 foreach (var d in destroyQueue.ToList())
                     if (d.time <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
                 Input.EndFrame();
@@ -822,16 +694,15 @@ namespace UnityEngine
             try { activeSceneName = SceneBuilder?.Invoke(name) ?? name; }
             finally { suspend--; }
             foreach (GameObject root in SceneObjects().Where(g => g.transform.parent == null).ToList()) Wake(root);
-            SceneManagement.SceneManager.RaiseLoaded(name);
         }
 
         /// <summary>Unloads everything, persistent objects included, and resets the clock (for a fresh start).</summary>
         public static void Reset()
         {
             foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null)) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
             activeSceneName = ""; pendingScene = null; QuitRequested = false;
-            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Time.time = 0; Time.timeScale = 1; Time.frameCount = 0;
             Application.targetFrameRate = -1;
             Input.Reset();
         }
@@ -839,29 +710,15 @@ namespace UnityEngine
         internal static void Quit()
         {
             QuitRequested = true;
-            QuitHandler?.Invoke();
         }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() => new Scene { name = EngineHost.activeSceneName };
         public static void LoadScene(string sceneName) => EngineHost.LoadScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.LoadScene(sceneName);
-        internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
     }
 }

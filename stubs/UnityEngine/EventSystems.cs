@@ -145,7 +145,7 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        // The topmost raycast-target Graphic under the screen point: overlay canvases above camera ones,
+        // The topmost Graphic under the screen point: overlay canvases above camera ones,
         // then the higher sortingOrder, then the later object in the hierarchy.
         internal static GameObject Raycast(Vector2 screen)
         {
@@ -154,19 +154,17 @@ namespace UnityEngine.EventSystems
             List<int> bestPath = null;
             foreach (Graphic g in Object.FindObjectsOfType<Graphic>())
             {
-                if (!g.raycastTarget || g.rectTransform == null) continue;
+                if (g.rectTransform == null) continue;
                 Canvas nearest = null, root = null;
                 bool blocked = false;
                 for (Transform t = g.transform; t != null && !blocked; t = t.parent)
                 {
                     Canvas c = t.GetComponent<Canvas>();
                     if (c != null) { if (!c.enabled) blocked = true; nearest ??= c; root = c; }
-                    CanvasGroup cg = t.GetComponent<CanvasGroup>();
-                    if (cg != null && cg.enabled && !cg.blocksRaycasts) blocked = true;
                 }
                 if (blocked || root == null) continue;
                 bool overlay = root.renderMode == RenderMode.ScreenSpaceOverlay;
-                Camera cam = overlay ? null : (root.worldCamera != null ? root.worldCamera : Camera.main);
+                Camera cam = overlay ? null : Camera.main;
                 if (!overlay && cam == null) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, screen, cam)) continue;
                 var key = (overlay ? 1 : 0, nearest.sortingOrder);

@@ -16,7 +16,6 @@ namespace UnityEngine.InputSystem
             public InputAction action { get; internal set; }
         }
 
-        public string name { get; }
         public string binding { get; }
         public bool enabled { get; private set; }
 
@@ -24,7 +23,6 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, string binding = null)
         {
-            this.name = name;
             this.binding = binding;
         }
 

@@ -1,30 +1,13 @@
 // Stand-in for UnityEngine's screen, quality, cursor and text-asset statics (Unity is not available
-// here). The screen is a 1920x1080 window unless SetResolution changes it; the cursor is kept but
-// there is no pointer to draw.
+// here). The screen is a 1920x1080 window; the cursor is kept but there is no pointer to draw.
 namespace UnityEngine
 {
-    public struct Resolution
-    {
-        public int width;
-        public int height;
-    }
+    public struct Resolution { }
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen = true;
-
-        public static Resolution currentResolution => new Resolution { width = width, height = height };
-        /// <summary>The display's modes: the stand-in display has only its current one.</summary>
-        public static Resolution[] resolutions => new[] { currentResolution };
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
+        public static int width => 1920;
+        public static int height => 1080;
     }
 
     public static class QualitySettings
@@ -32,7 +15,7 @@ namespace UnityEngine
         public static int antiAliasing;
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {

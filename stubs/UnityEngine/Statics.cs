@@ -13,11 +13,8 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = 1f / 60f;
-        public static float unscaledTime;
         public static float unscaledDeltaTime = 1f / 60f;
-        public static float realtimeSinceStartup;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
     }
 
@@ -37,21 +34,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition;
         public static Vector2 mouseScrollDelta;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         /// <summary>Host: a key (or KeyCode.Mouse0 + button) goes down or up before the next frame.</summary>
         public static void SetKey(KeyCode key, bool pressed)
@@ -59,18 +49,14 @@ namespace UnityEngine
             if (pressed) { if (held.Add(key)) down.Add(key); }
             else if (held.Remove(key)) up.Add(key);
         }
-        /// <summary>Host: an axis value (e.g. "Mouse ScrollWheel") for the next frame.</summary>
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear(); axes.Clear();
+            down.Clear(); up.Clear();
             mouseScrollDelta = Vector2.zero;
         }
         internal static void Reset() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
     }
-
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -86,15 +72,12 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath => persistentDataPath + "/StreamingAssets";
-        public static string dataPath => AppContext.BaseDirectory.Replace('\\', '/').TrimEnd('/');
         public static string version = "1.3.1";
         public static bool isPlaying = true;
         public static bool isEditor = false;
         public static bool isMobilePlatform = false;
         public static int targetFrameRate = -1;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static void Quit() => EngineHost.Quit();
-        public static void OpenURL(string url) => Console.WriteLine("[url] " + url);
     }
 
     public static class Resources
@@ -164,7 +147,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0)
             => Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f)
@@ -172,8 +154,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "")
             => Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         /// <summary>Forgets the cached values so that they are read again from the current data folder.</summary>
         public static void Reload() => values = null;
@@ -182,13 +162,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e)
             => LogError(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Trim().Split('\n')[0].Trim());
@@ -198,15 +175,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute(float height = 8) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
         public readonly Type[] types;
         public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
-        public RequireComponent(Type type, Type type2, Type type3) { types = new[] { type, type2, type3 }; }
     }
 }

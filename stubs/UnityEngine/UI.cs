@@ -10,22 +10,18 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace = 2 }
 
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public int sortingOrder;
         public RenderMode renderMode;
-        /// <summary>The camera of a ScreenSpaceCamera or WorldSpace canvas (Camera.main when none).</summary>
-        public Camera worldCamera;
     }
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     [Serializable]
@@ -64,7 +60,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
