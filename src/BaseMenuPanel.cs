@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -41,9 +42,9 @@ public class BaseMenuPanel : MonoBehaviour
 
     public virtual void OnEnable()
     {
-        // The open panel is the games panel whose selected row the showcase's workshop page uses.
+        // The open panel is the games panel whose selected row the showcase's workshop page uses;
+        // the showcase sets it up once it has enabled Play (DataShowcase.OnEnable).
         LayeredUIManager.instance.gamesPanel = this;
-        SetupUIComponents();
     }
 
     /// <summary>
@@ -90,14 +91,24 @@ public class BaseMenuPanel : MonoBehaviour
         inputTextWindow.inputField.characterLimit = 40;
         inputTextWindow.inputField.characterValidation = TMP_InputField.CharacterValidation.Alphanumeric;
 
-        // An empty name returns at once; otherwise the converted name is stored as the file name
-        // and the label and showcase are refreshed.
+        // An empty name returns at once; otherwise the converted name is stored as the file name,
+        // the item's folder takes it, and the label and showcase are refreshed.
         void RenameWorkshopItem()
         {
             if (string.IsNullOrEmpty(inputTextWindow.GetText()))
                 return;
 
             string newName = inputTextWindow.GetText().ReplaceUnityAscii();
+            string folder = Path.GetDirectoryName(selectedRow.data.filePath);
+            string renamed = Path.Combine(Path.GetDirectoryName(folder), newName);
+            if (renamed != folder)
+            {
+                Directory.Move(folder, renamed);
+                // An older flat .xml save under the old name goes with it, so Delete still finds it.
+                if (File.Exists(folder + ".xml"))
+                    File.Move(folder + ".xml", renamed + ".xml");
+            }
+            selectedRow.data.filePath = Path.Combine(renamed, Path.GetFileName(selectedRow.data.filePath));
             selectedRow.data.meta.fileName = newName;
             selectedRow.UpdateLabelFromDataCollection();
             showcase.LoadDataCollection(selectedRow.data.meta);

@@ -58,7 +58,9 @@ public partial class DataShowcase : MonoBehaviour
         playButton.interactable = true;
         // Play is re-enabled here because DisableButtons switches it off; re-entering the page is
         // what restores it. Play and Delete (after its confirmation) come from the showcase's own
-        // panel (BaseMenuPanel.SetupUIComponents), not from the load game panel.
+        // panel (BaseMenuPanel.SetupUIComponents), not from the load game panel. Its setup runs
+        // now, so Play stays off until a row is selected.
+        LayeredUIManager.instance.gamesPanel.SetupUIComponents();
 
         editButton.onClick.AddListener(() => FindObjectOfType<EditorUIPanels>().OpenPanelWithElementData(FindObjectOfType<EditorUIPanels>().gamesBtn.GetComponent<RectTransform>(), previewImage.sprite));
 

@@ -21,10 +21,10 @@ public class MenuListTests
     public void LoadGameListsFiltersRenamesDeletesAfterConfirmingAndPlays()
     {
         World.Start();
-        string europe = Write("Saves/Europe", "scenario.json", 30, 20);
-        Write("Saves/Asia Minor", "scenario.json", 40, 40, 1);
+        Write("Saves/Europe", "scenario.json", 30, 20);
+        string asia = Write("Saves/Asia Minor", "scenario.json", 40, 40, 1);
         Write("Saves/Islands", "scenario.json", 20, 26, 2);
-        File.WriteAllText(europe + ".xml", "");
+        File.WriteAllText(asia + ".xml", "");
 
         string list = World.Run("click loadGameTgl", "type loadGameView/searchField asia", "show loadGameView/listContent");
         Assert.Equal(2, list.Split("(inactive)").Length - 1);
@@ -40,14 +40,19 @@ public class MenuListTests
         Assert.Contains("at least 3 characters", World.Run("show confirmationPanel/requirementsText"));
         World.Run("type confirmationPanel/inputField Anatolia", "click confirmationPanel/confirmButton");
         Assert.Contains("title  text=\"Anatolia\"", World.Run("show loadGameView/listContent"));
+        // The save itself is renamed: the list read again shows the new name.
+        string again = World.Run("click newGameTgl", "click loadGameTgl", "type loadGameView/searchField \"\"", "show loadGameView/listContent");
+        Assert.Contains("Anatolia", again);
+        Assert.DoesNotContain("Asia", again);
 
-        // Delete: cancelled once, then confirmed; the folder, its old .xml and the row go.
-        World.Run("type loadGameView/searchField eu", "click loadGameView/listContent/MenuListRow(Clone)",
+        // Delete: cancelled once, then confirmed; the renamed save's folder, its old .xml and the row go.
+        World.Run("type loadGameView/searchField anat", "click loadGameView/listContent/MenuListRow(Clone)",
             "click loadGameView/showcase/deleteButton", "click confirmationPanel/cancelButton");
-        Assert.True(Directory.Exists(europe));
+        string anatolia = Path.Combine(World.DataDir, "Saves/Anatolia");
+        Assert.True(Directory.Exists(anatolia));
         World.Run("click loadGameView/showcase/deleteButton", "click confirmationPanel/confirmButton");
-        Assert.False(Directory.Exists(europe) || File.Exists(europe + ".xml"));
-        Assert.DoesNotContain("Europe", World.Run("type loadGameView/searchField \"\"", "show loadGameView/listContent"));
+        Assert.False(Directory.Exists(anatolia) || Directory.Exists(asia) || File.Exists(anatolia + ".xml") || File.Exists(asia + ".xml"));
+        Assert.DoesNotContain("Anatolia", World.Run("type loadGameView/searchField \"\"", "show loadGameView/listContent"));
 
         string play = World.Run("type loadGameView/searchField isl", "click loadGameView/listContent/MenuListRow(Clone)",
             "click loadGameView/showcase/playButton", "frames 2");
@@ -62,11 +67,13 @@ public class MenuListTests
     public void NewGameListsMapsEditsOneCreatesNewAndPlaysOne()
     {
         World.Start();
+        // With no map to choose, Play is off.
+        Assert.Contains("playButton  Button (not interactable)", World.Run("click newGameTgl", "show newGameView/showcase/playButton"));
         Write("Workshop/Maps/Pangaea", "map.json", 50, 30);
         Write("Workshop/Maps/Archipelago", "map.json", 60, 40);
 
         // Rows of the same day show the date once.
-        string list = World.Run("click newGameTgl", "show newGameView/listContent");
+        string list = World.Run("click newGameTgl", "click newGameTgl", "show newGameView/listContent");
         Assert.Contains("Archipelago", list);
         Assert.Single(list.Split('\n'), l => l.Contains("timeText  (inactive)"));
         World.Run("type newGameView/searchField arch", "click newGameView/listContent/MenuListRow(Clone)", "click newGameView/showcase/editButton", "frames 2");
