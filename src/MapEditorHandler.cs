@@ -71,7 +71,7 @@ public partial class MapEditorHandler: MySingleton<MapEditorHandler>
 
     /// <summary>
     /// Writes the edited terrain as a map (no nations, no owners) into its own folder of the maps
-    /// directory, then returns to the main menu.
+    /// directory, named by the cleaned name that TryNameMap checked, then returns to the main menu.
     /// </summary>
     public void SaveMapAndQuit(string name)
     {
@@ -93,7 +93,7 @@ public partial class MapEditorHandler: MySingleton<MapEditorHandler>
             data.owner.Add(-1);
         }
 
-        string folder = Path.Combine(UGS_CloudFile.mapDirectory, name);
+        string folder = Path.Combine(UGS_CloudFile.mapDirectory, name.ReplaceUnityAscii());
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, UGS_CloudFile.mapFilename), JsonConvert.SerializeObject(data));
 

@@ -197,8 +197,8 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
 
         if (Input.GetMouseButton(0) && brushTgl.isOn)
         {
-            // A brush stroke with no terrain chosen, or with OCEAN, paints PLAIN instead.
-            if (chosenTerrain == LandTile.Type.NULL || chosenTerrain == LandTile.Type.OCEAN)
+            // A brush stroke with no terrain chosen paints PLAIN instead.
+            if (chosenTerrain == LandTile.Type.NULL)
                 chosenTerrain = LandTile.Type.PLAIN;
 
             Paintbrush(InputManager.MouseInWorldCoords());

@@ -39,10 +39,10 @@ public class MapEditorTests
         Assert.Equal(Color.white, TerrainEditor.Instance.drawTexture.GetPixel(10, 10));
         Assert.Equal(0f, TerrainEditor.Instance.drawTexture.GetPixel(0, 0).r);
 
-        // The brush paints no water: with water chosen it paints plain land.
-        World.Run("click waterTgl", "mouse 5 25", "press 0 1", "click hillsTgl", "mouse 30 20", "press 0 1");
-        Assert.Equal(32, Count(LandTile.Type.Land));
-        Assert.Equal(48, TerrainEditor.Instance.LandCount);
+        // With water chosen the brush paints water, and the count falls.
+        World.Run("click waterTgl", "press 0 1", "click hillsTgl", "mouse 30 20", "press 0 1");
+        Assert.Equal(0, Count(LandTile.Type.Land));
+        Assert.Equal(16, TerrainEditor.Instance.LandCount);
         Assert.Equal(0.7f, TerrainEditor.Instance.drawTexture.GetPixel(30, 20).r, 2);
     }
 
@@ -83,7 +83,8 @@ public class MapEditorTests
 
         World.Run("click saveBtn", "click confirmationPanel/confirmButton");
         Assert.Equal("MapEditor", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        World.Run("type confirmationPanel/inputField Isles", "click confirmationPanel/confirmButton", "frames 1");
+        // The map is saved under the cleaned name that was checked.
+        World.Run("type confirmationPanel/inputField Is/les", "click confirmationPanel/confirmButton", "frames 1");
         GameData map = UGS_CloudFile.LoadFile<GameData>(Path.Combine(UGS_CloudFile.mapDirectory, "Isles", UGS_CloudFile.mapFilename));
         Assert.Equal((40, 30, 60), (map.width, map.height, map.terrain.Count(t => t == LandTile.Type.Land)));
         Assert.All(map.owner, o => Assert.Equal(-1, o));
