@@ -73,13 +73,18 @@ public class GodModePanel : MySingleton<GodModePanel>
 
     public void SetupTools() {
 
-        ModSettings.SetToolActiveAddress.RegisterCallback(() => {
-            // The active tool decides what the area painter's strokes do, with its brush size.
+        // The active tool decides what the area painter's strokes do, with its brush size; a
+        // change of the tool or of a size reaches the painter.
+        System.Action toolChanged = () => {
             int tool = (int)Environment.Array1DGet(ModSettings.SetToolActiveAddress.address);
             var types = new[] { AreaPainter.PaintType.Nation, AreaPainter.PaintType.Territory, AreaPainter.PaintType.City, AreaPainter.PaintType.Terrain };
             float size = Environment.Array1DGet((tool == 3 ? ModSettings.TerrainToolSizeAddress : ModSettings.TerritoryToolSizeAddress).address);
+            AreaPainter.Instance.brushSize = (int)size;
             AreaPainter.Instance.SetPaintType(types[tool], size);
-        });
+        };
+        ModSettings.SetToolActiveAddress.RegisterCallback(toolChanged);
+        ModSettings.TerritoryToolSizeAddress.RegisterCallback(toolChanged);
+        ModSettings.TerrainToolSizeAddress.RegisterCallback(toolChanged);
 
         // Every toggle change, including a toggle turning off within the group, triggers a full
         // re-evaluation.

@@ -86,7 +86,8 @@ public static class Server
 
     /// <summary>
     /// Add draws the nation's border on the tile (its id), Remove clears it (-1), and Restore puts
-    /// back the border of the loaded game, or none without one.
+    /// back the border of the loaded game, or none without one. The border is shown on the border
+    /// layer in its nation's colour; saving the scenario makes it the tile's owner.
     /// </summary>
     static void ModifyBorder(LandTile tile, Nation nation, LandTile.BorderModifyMode mode)
     {
@@ -103,6 +104,7 @@ public static class Server
                 break;
         }
 
-        Map.Instance.AddToUpdateTiles(tile);
+        Nation territory = GameView.GetSand().nailAnchorToID(tile.borderGraphic);
+        MapManager.Instance.UpdateTerrorMapGridCell(tile, territory != null ? territory.color : new Color(0, 0, 0, 0));
     }
 }

@@ -30,8 +30,12 @@ public class SpeedAdjust : MonoBehaviour
         Time.timeScale = 1;
     }
 	
+    /// <summary>
+    /// The chosen speed is also the session's saved game speed, which closing a menu restores.
+    /// </summary>
     public void SetNewGameSpeed(){
         Time.timeScale = speedOptions [optionIndex];
+        Session.Instance.gameSpeed = Time.timeScale;
         speedText.text = "x " + Time.timeScale;
     }
 

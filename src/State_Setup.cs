@@ -219,6 +219,17 @@ public partial class State_Setup : BaseState {
     /// Writes the map, its nations and cities as a scenario into the named folder under Maps/.
     /// </summary>
     public ScenarioDiskData SaveScenario(string name) {
+        // The painted borders are the scenario's territory: each bordered tile becomes its nation's.
+        foreach (LandTile tile in Map.grid.values) {
+            Nation territory = GameView.GetSand ().nailAnchorToID (tile.borderGraphic);
+            if (territory == null || territory == tile.owner)
+                continue;
+            if (tile.owner == null)
+                tile.NewNationOnTile (territory);
+            else
+                tile.PaintTile (territory);
+        }
+
         // The game's save data, starting at the typed year with no alliances or wars.
         GameData data = GameLoader.SaveData ();
         int.TryParse (SetupUI.Instance._yearInput.text, out data.startingYear);

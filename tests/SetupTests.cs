@@ -27,9 +27,10 @@ public class SetupTests
         StartOnMap();
         Assert.Same(Session.Instance.setupState, Session.Instance.currentState);
         Assert.Contains("\"Neutral\"", World.Run("get " + Tools + "_territoryNation text"));
-        Assert.Contains("timeScale = 0", World.Run("key Escape", "get Time timeScale"));
+        Assert.Contains("timeScale = 0", World.Run("click faster", "key Escape", "get Time timeScale"));
         Assert.True(PauseUI.Instance._menuCanvasGroup.gameObject.activeSelf);
-        Assert.Contains("timeScale = 1", World.Run("key Escape", "get Time timeScale"));
+        // Closing the menu brings back the speed chosen before.
+        Assert.Contains("timeScale = 2", World.Run("key Escape", "get Time timeScale"));
         Assert.False(Session.Instance.showMenu);
     }
 
@@ -81,6 +82,8 @@ public class SetupTests
     public void AreaPaintingNeedsAHeldButtonAndTheZoomLimit()
     {
         StartOnMap();
+        World.Run("mouse 30 5", "press");
+        Nation nation = Tile(30, 5).owner;
         World.Run("toggle " + Tools + "_terrainToggle on", "set AreaPainter selectedTerrain Hill", "mouse 20 20");
         Assert.Equal(LandTile.Type.Land, Tile(20, 20)._type);
         World.Run("press");
@@ -99,9 +102,20 @@ public class SetupTests
         Assert.Equal(3, Tile(8, 8).borderGraphic);
         World.Run("call UIService/colorPicker SetActive false");
         Assert.Equal(-1, Tile(8, 8).borderGraphic);
-        // "Don't override" adds the territory nation's border to free land instead of removing borders.
+        // "Don't override" adds the selected nation's border to free land instead of removing
+        // borders; it is drawn on the border layer in the nation's colour.
         World.Run("toggle " + Tools + "_eraseToggle off", "toggle " + Tools + "_dontOverrideToggle on", "mouse 9 9", "press");
-        Assert.Equal(0, Tile(9, 9).borderGraphic);
+        Assert.Equal(nation.id, Tile(9, 9).borderGraphic);
+        Texture2D borders = (Texture2D)GameObject.Find("MapBorder").GetComponent<MeshRenderer>().material.GetTexture("_DataTex");
+        Assert.Equal(nation.color, borders.GetPixel(9, 9));
+
+        // The saved scenario starts with the bordered land in that nation.
+        World.Run("click " + Tools + "_saveScenarioButton");
+        Settings.dataToLoadInGame = new DataCollection { dataType = DataCollection.DataType.Scenario, mapName = "Custom Map 0",
+            gameData = UGS.UGS_CloudFile.LoadFile<GameData>(Path.Combine(Application.streamingAssetsPath, "Maps", "Custom Map 0", "scenario.json")) };
+        Game.LoadGame();
+        World.Run("scene Game", "frames 1");
+        Assert.Equal(nation.name, Tile(9, 9).owner?.name);
 
         World.Run("set \"Main Camera\" zoom 150", "slider " + Tools + "_territoryBrushSize 3");
         Assert.Equal(AreaPainter.PaintType.None, AreaPainter.Instance.paintType);
@@ -115,6 +129,7 @@ public class SetupTests
         Assert.True(GodModePanel.Instance._viewObject.activeSelf);
         Assert.Equal(3f, Environment.Array1DGet(ModSettings.SetToolActiveAddress.address));
         Assert.Equal(4f, Environment.Array1DGet(ModSettings.TerrainToolSizeAddress.address));
+        Assert.Equal(4, AreaPainter.Instance.brushSize);
         Assert.Equal("Selected Nation ID: " + (Session.Instance.selectedNation.id + 1), GodModePanel.Instance._t_territorySelectedNation.text);
         Assert.Equal(AreaPainter.PaintType.Terrain, AreaPainter.Instance.paintType);
 
