@@ -182,9 +182,11 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
             revoltButton.GetComponent<UIHover>().customText = (cityToFollow.Simulator.turnsTillNoRebel == 0)? "This faction is not large enough to spawn a rebellion" : "A rebellion was spawned recently. Wait until the unrest has ceased.";
         }
 
-        // Exactly one of the core and revert buttons is shown, chosen by isCore.
-        revertButton.gameObject.SetActive(cityToFollow.isCore());
-        coreButton.gameObject.SetActive(!cityToFollow.isCore());
+        // Exactly one of the core and revert buttons is shown, chosen by whether the city is one
+        // of its rightful owner's cores (the state MakeCore and RevertCore change).
+        bool isCore = cityToFollow.rightfulOwner != null && cityToFollow.rightfulOwner._cores.Contains(cityToFollow);
+        revertButton.gameObject.SetActive(isCore);
+        coreButton.gameObject.SetActive(!isCore);
 
         coreButton.onClick.RemoveAllListeners();
         revertButton.onClick.RemoveAllListeners();

@@ -1,5 +1,6 @@
 /// <summary>
-/// The player's own (native) country and its relations with the other nations.
+/// The native country, which nations pay for luck and revolt risk, and its relations with the
+/// other nations.
 /// </summary>
 public class Country
 {
@@ -11,9 +12,9 @@ public class Country
     public Country dataToPlay => this;
 
     /// <summary>
-    /// The player's nation.
+    /// The neutral nation 0 that every game has.
     /// </summary>
-    public Nation nativeCountry => MapManager.Instance.playerInstance;
+    public Nation nativeCountry => GameView.GetSand().nailAnchorToID(0);
 
     /// <summary>
     /// The puppet's integration into its master in whole steps plus the running step's progress:

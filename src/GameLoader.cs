@@ -32,6 +32,8 @@ public static class GameLoader
         {
             Nation nation = new Nation(saved);
             nation.alliance = AllianceManager.Instance.alliances.Find(a => a.ids.Contains(nation.id));
+            // A loaded alliance is owned by its first member.
+            nation.allianceIsPrimary = nation.alliance != null && nation.alliance.ids[0] == nation.id;
             Nation.all.Add(nation);
             SpawnManager.Instance.Prepare(nation);
         }
@@ -45,7 +47,7 @@ public static class GameLoader
             LandTile tile = MapManager.Instance.GetTileAt(saved.x, saved.y);
             if (tile.owner == null)
                 continue;
-            tile.city = new City() { owner = tile.owner, tile = tile, name = saved.n };
+            tile.city = new City() { owner = tile.owner, tile = tile, name = saved.n, founderName = saved.n };
             tile.city.SetRightfulOwner(GameView.GetSand().nailAnchorToID(saved.r));
             tile.owner.cities.Add(tile.city);
         }

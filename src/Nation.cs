@@ -778,9 +778,13 @@ public partial class Nation : NationBase
         allianceIsPrimary = false;
     }
 
+    /// <summary>
+    /// A name written with key names, with its tags' info (DataCollection); the code shows no tag
+    /// to replace, so the text is handed back as it is.
+    /// </summary>
     public static string GetExtraInfoFromString(string text)
     {
-        throw new NotImplementedException();
+        return text;
     }
 
     /// <summary>

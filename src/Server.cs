@@ -59,7 +59,8 @@ public static class Server
         {
             owner = nation,
             tile = tile,
-            name = name
+            name = name,
+            founderName = name
         };
         city.SetRightfulOwner(nation);
         tile.city = city;

@@ -63,13 +63,18 @@ public class GameUiTests
     }
 
     [Fact]
-    public void NationViewStepsGoldLuckAndRiskWithinTheirBoundsAndRenamesTheAlliance()
+    public void NationViewStepsGoldLuckAndRiskPaidToTheNeutralNationAndRenamesTheLoadedAlliance()
     {
         List<Nation> ns = Play((3, 3), (10, 3));
-        Nation n = ns[0];
-        ns[1].alliance = n.alliance;
-        n.alliance.ids.Add(ns[1].id);
-        World.Run("mouse 3.5 3.5", "press");
+        // The two nations share the first one's alliance in a saved game, which is loaded back.
+        ns[1].alliance = ns[0].alliance;
+        ns[0].alliance.ids.Add(ns[1].id);
+        World.Run("call GameLoader SaveGame pact");
+        Settings.dataToLoadInGame = new DataCollection { dataType = DataCollection.DataType.Save, mapName = "pact",
+            gameData = UGS.UGS_CloudFile.LoadFile<GameData>(Path.Combine(World.DataDir, "Saves", "pact", "scenario.json")) };
+        Game.LoadGame();
+        World.Run("scene Game", "frames 2", "mouse 3.5 3.5", "press");
+        Nation n = Map.grid.GetValue(3, 3).owner, native = Nation.all.Find(x => x.id == 0);
         NationView view = NationView.Instance;
         Assert.Equal(n.name, view.nationName.text);
         Clicks("goldPlus", 11);
@@ -77,15 +82,18 @@ public class GameUiTests
         Assert.False(view.goldPlus.interactable);
         World.Run("set goldPlus interactable true", "click goldPlus");
         Assert.Equal("Your gold is already at its maximum value (20)", Popup.Instance.message.text);
+        // Each step up costs the nation 1 gold, paid to the neutral nation.
         Clicks("luckPlus", 5);
         Clicks("revoltChancePlus", 3);
-        Assert.Equal((4, 30, "4"), (n.luck, n.revoltChanceModifier, view.luck.text));
+        Assert.Equal((4, 30, "4", 13, 7), (n.luck, n.revoltChanceModifier, view.luck.text, n.gold, native.gold));
+        // A step the nation can't pay without dropping below 1 gold is refused; a step down is paid back.
         Clicks("goldMinus", 12);
+        Clicks("revoltChancePlus", 1);
         Clicks("luckMinus", 1);
-        Assert.Equal((1, 4), (n.gold, n.luck));
+        Assert.Equal((2, 3, 30, 6), (n.gold, n.luck, n.revoltChanceModifier, native.gold));
 
-        World.Run("click renameAllianceBtn", "type renameAlliancePanel/t Pact", "click renameAlliancePanel/confirm");
-        Assert.Equal("Pact", n.alliance.name);
+        World.Run("click renameAllianceBtn", "type renameAlliancePanel/t League", "click renameAlliancePanel/confirm");
+        Assert.Equal("League", n.alliance.name);
     }
 
     [Fact]
@@ -104,9 +112,18 @@ public class GameUiTests
 
         World.Run("toggle do_cityNames on", "mouse 3.5 3.5", "press", "mouse 6 3", "press");
         Assert.Equal(city, n.selectedCity);
+        string founded = city.name;
         World.Run("click makeCapitalButton", "click renameButton", "type CityPopup/renameButton/inputField Rome", "click revoltButton");
         Assert.Equal((tile, "Rome"), (n.capital, city.name));
         Assert.Contains(Object.FindObjectsOfType<TextMeshPro>(), t => t.text == "No revolts exist");
+        // Opened again, the popup offers the founder's name back once.
+        World.Run("mouse 3.5 3.5", "press", "mouse 6 3", "press", "click giveNameButton");
+        Assert.Equal((founded, false), (city.name, CityPopup.Instance.giveNameButton.gameObject.activeSelf));
+        // Make core turns into Revert, and Revert back into Make core.
+        World.Run("click CityPopup/coreButton");
+        Assert.True(CityPopup.Instance.revertButton.gameObject.activeSelf && !CityPopup.Instance.coreButton.gameObject.activeSelf);
+        World.Run("click CityPopup/revertButton");
+        Assert.True(CityPopup.Instance.coreButton.gameObject.activeSelf && !CityPopup.Instance.revertButton.gameObject.activeSelf);
         World.Run("click deleteButton", "frames 2");
         Assert.DoesNotContain(city, n.cities);
         Assert.True(label == null && !CityPopup.Instance.gameObject.activeSelf);
