@@ -50,12 +50,6 @@ public class MainMenu : MonoBehaviour
 
     public void Start()
     {
-        quitBtn.onClick.AddListener(() => QuitGame());
-        newGameTgl.onValueChanged.AddListener(NewGame);
-        loadGameTgl.onValueChanged.AddListener(LoadGame);
-        scenariosTgl.onValueChanged.AddListener(Scenarios);
-        settingsTgl.onValueChanged.AddListener(Options);
-        creditsTgl.onValueChanged.AddListener(Credits);
         SetVersionNumber();
 
         UIManager.instance.ChangePauseState(false);
@@ -100,6 +94,13 @@ public class MainMenu : MonoBehaviour
 
     public void OnEnable()
     {
+        // Added on every enable, as OnDisable removes them.
+        quitBtn.onClick.AddListener(() => QuitGame());
+        newGameTgl.onValueChanged.AddListener(NewGame);
+        loadGameTgl.onValueChanged.AddListener(LoadGame);
+        scenariosTgl.onValueChanged.AddListener(Scenarios);
+        settingsTgl.onValueChanged.AddListener(Options);
+        creditsTgl.onValueChanged.AddListener(Credits);
     }
 
     public void OnDisable()
@@ -227,8 +228,8 @@ public class MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies two characters, then skips one and keeps the next only if it is not a letter. For
-    /// "1.2.3", it keeps "1.", drops the "2", keeps ".3", giving "Version: 1..3".
+    /// Copies two characters, then keeps the third only if it is not a letter. For "1.2.3", it
+    /// gives "Version: 1.2.3".
     /// </summary>
     public void SetVersionNumber()
     {
@@ -246,7 +247,7 @@ public class MainMenu : MonoBehaviour
             }
             else
             {
-                if (++index < originalVersion.Length && !char.IsLetter(originalVersion[index]))
+                if (!char.IsLetter(originalVersion[index]))
                 {
                     formattedVersion += originalVersion[index];
                 }
