@@ -203,7 +203,6 @@ public static class Scenes
 
         MapEditorSetup setup = Make<MapEditorSetup>("MapEditorSetup", setupCanvas.transform);
         setup.previewImage = Make<ImageScalerEditor>("previewImage", setup.transform);
-        (setup.width, setup.height) = (GameData.DEFAULT_MAP_WIDTH, GameData.DEFAULT_MAP_HEIGHT);
         Fill(setup);
         Range(setup.widthSlider, 20, 300, 20);
         Range(setup.heightSlider, 20, 300, 20);

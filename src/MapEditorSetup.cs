@@ -14,11 +14,13 @@ public class MapEditorSetup : MySingleton<MapEditorSetup>
     // Start is called before the first frame update
     public void Start()
     {
-        // The map is built from the width and height fields, which only change through the slider
-        // callbacks below.
+        // The map is built from the width and height fields: they start at the sliders' values and
+        // follow the slider callbacks below.
         startMapButton.onClick.AddListener(() => CreateEmptyMap());
         widthSlider.value = GameData.DEFAULT_MAP_WIDTH;
         heightSlider.value = GameData.DEFAULT_MAP_HEIGHT;
+        width = (int)widthSlider.value;
+        height = (int)heightSlider.value;
 
         // Preview pixels per map cell; the update methods hard-code the same 50, so change both
         // together.

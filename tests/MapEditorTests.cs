@@ -21,6 +21,9 @@ public class MapEditorTests
     [Fact]
     public void SlidersSizeThePreviewAndStartMakesThatMap()
     {
+        World.Start("MapEditor");
+        World.Run("click startMapButton");
+        Assert.Equal((100, 100), (Grid.width, Grid.height));
         NewMap(false);
         Assert.Equal(new Vector2(2000, 1500), MapEditorSetup.Instance.previewImage.GetImage().rectTransform.sizeDelta);
         Assert.Equal((40, 30), (TerrainEditor.Instance.drawTexture.width, TerrainEditor.Instance.drawTexture.height));
