@@ -20,8 +20,8 @@ public partial class MobileJoysticks : MySingleton<MobileJoysticks>
     public void UpdateVisibility(bool hideJoysticks)
     {
         // GetComponentsInChildren includes this object's own RectTransform, so hiding also
-        // deactivates the root itself.
-        foreach (RectTransform rect in GetComponentsInChildren<RectTransform>())
+        // deactivates the root itself; inactive ones are included, so showing reactivates them.
+        foreach (RectTransform rect in GetComponentsInChildren<RectTransform>(true))
         {
             rect.gameObject.SetActive(!hideJoysticks);
         }
