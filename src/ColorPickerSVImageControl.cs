@@ -17,8 +17,8 @@ public class ColorPickerSVImageControl : MonoBehaviour, IDragHandler, IPointerCl
     {
         rectTransform = GetComponent<RectTransform>();
         pickerTransform = pickerImage.GetComponent<RectTransform>();
-        // The initial marker position is set in world space from half the rect size.
-        pickerTransform.position = new Vector2(-rectTransform.sizeDelta.x * 0.5f, -rectTransform.sizeDelta.y * 0.5f);
+        // The marker starts at the square's bottom-left corner (local to the centred square).
+        pickerTransform.localPosition = new Vector2(-rectTransform.sizeDelta.x * 0.5f, -rectTransform.sizeDelta.y * 0.5f);
     }
 
     public void UpdateColor(PointerEventData eventData)
@@ -43,7 +43,7 @@ public class ColorPickerSVImageControl : MonoBehaviour, IDragHandler, IPointerCl
         float normalizedX = Mathf.Clamp01(localPos.x / rectTransform.sizeDelta.x);
         float normalizedY = Mathf.Clamp01(localPos.y / rectTransform.sizeDelta.y);
 
-        pickerTransform.position = eventData.position;
+        pickerTransform.localPosition = new Vector2(localPos.x - deltaX, localPos.y - deltaY);
         CC.SetSV(normalizedX, normalizedY);
     }
 
@@ -55,12 +55,12 @@ public class ColorPickerSVImageControl : MonoBehaviour, IDragHandler, IPointerCl
 
         Vector2 localPos;
 
-        // Hue is dropped: saturation sets x and value sets y, so full saturation and value put the
-        // marker at sizeDelta.
+        // Hue is dropped: saturation sets x and value sets y from the centred origin, so full
+        // saturation and value put the marker at the top-right corner.
         localPos.x = y;
         localPos.y = z;
 
-        pickerTransform.localPosition = new Vector2(localPos.x * rectTransform.sizeDelta.x, localPos.y * rectTransform.sizeDelta.y);
+        pickerTransform.localPosition = new Vector2((localPos.x - 0.5f) * rectTransform.sizeDelta.x, (localPos.y - 0.5f) * rectTransform.sizeDelta.y);
     }
 
     public void OnDrag(PointerEventData eventData)
