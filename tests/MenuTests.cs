@@ -19,7 +19,8 @@ public class MenuTests : IDisposable
     public void MainMenuOpensAndClosesScreensSwitchesLanguageAndQuitsAfterConfirming()
     {
         World.Start();
-        Assert.Contains("Version: 1..1", World.Run("show versionNumber"));
+        Assert.Contains("Version: 1.3.1", World.Run("show versionNumber"));
+        World.Run("call MainMenu SetActive false", "call MainMenu SetActive true");
         Assert.Contains("[audio] audioSource plays click", World.Run("click languageButton", "click German"));
         World.Run("click newGameTgl");
         Assert.True(Active("newGameView"));
@@ -68,8 +69,9 @@ public class MenuTests : IDisposable
         World.Run("click settingsTgl", "slider musicVolume 0.3");
         AudioMixer mixer = AudioLevelManager.Instance.audioMixer;
         mixer.SetFloat(Settings.MUSIC, 20f);
-        World.Run("scene Menu", "click settingsTgl");
+        World.Run("scene Menu");
         Assert.Equal(30, AudioLevelManager.Instance.GetValue(Settings.MUSIC));
+        World.Run("click settingsTgl");
         Assert.Contains("musicVolume  Slider 0.3", World.Run("show settingsView/musicVolume"));
         Assert.Contains("plays pop", World.Run("slider uiVolume 0.6"));
 
