@@ -77,7 +77,7 @@ public partial class LandTile
         type = Type.Water;
         // Fully transparent pixels, and those at this alpha, stay unownable water.
         if (color.a == 0.0000f) return;
-        if (color.a == 0.3294f) return;
+        if (Mathf.Abs(color.a - 0.3294f) < 0.5f / 255) return;
 
         if (type == Type.Water)
         {
@@ -160,12 +160,12 @@ public partial class LandTile
             if(city.rightfulOwner.capital != null && city.rightfulOwner.capital.city == city)
             {
                 // If the city was its rightful owner's capital, both the capital tile and its city
-                // link are cleared.
+                // link are cleared (this tile's own link is cleared below, once the city is destroyed).
                 if (city.rightfulOwner.capital.city.owner != null)
                 {
                     city.rightfulOwner.capital.city.owner.cities.Remove(city);
                 }
-                city.rightfulOwner.capital.city = null;
+                if (city.rightfulOwner.capital != this) city.rightfulOwner.capital.city = null;
                 city.rightfulOwner.capital = null;
             }
 
@@ -181,15 +181,14 @@ public partial class LandTile
     }
 
     /// <summary>
-    /// This sets only the neighbours' owner fields; it does not touch their tile lists or
-    /// callbacks.
+    /// The neighbours change owner with their tile lists, callbacks and map cells.
     /// </summary>
     public void UpdateNeighbours(Nation nation)
     {
-        if (pright != null) pright._owner = nation;
-        if (pleft != null) pleft._owner = nation;
-        if (pup != null) pup._owner = nation;
-        if (pdown != null) pdown._owner = nation;
+        if (pright != null) pright.UpdateOwner(nation, true, false, false, true);
+        if (pleft != null) pleft.UpdateOwner(nation, true, false, false, true);
+        if (pup != null) pup.UpdateOwner(nation, true, false, false, true);
+        if (pdown != null) pdown.UpdateOwner(nation, true, false, false, true);
     }
 
     /// <summary>
@@ -269,14 +268,13 @@ public partial class LandTile
     }
 
     /// <summary>
-    /// Despite the name, this is true for any tile found in its owner's tile list, matched by
-    /// position.
+    /// True for the owner's capital tile, found in its owner's tile list by position.
     /// </summary>
     public bool isTheCapital()
     {
         foreach(LandTile landTile in owner.tiles)
         {
-            if (landTile.x == this.x && landTile.y == this.y)
+            if (landTile == owner.capital && landTile.x == this.x && landTile.y == this.y)
             {
                 return true;
             }
@@ -336,6 +334,7 @@ public partial class LandTile
     {
         _onOwnerChanged = null;
         this._owner.tiles.Remove(this);
+        this._owner.cities.Remove(this.city);
         this._owner = nation;
         this._previousOwner = nation;
 
@@ -344,7 +343,7 @@ public partial class LandTile
         if (this.city != null)
         {
             this.city.SetRightfulOwner(nation);
-            this.city.rightfulOwner.cities.Add(this.city);
+            if (this.city.rightfulOwner.cities.Contains(this.city) == false) this.city.rightfulOwner.cities.Add(this.city);
             //If a core, move the capital position
             if (this == this.city.rightfulOwner.capital)
             {
@@ -437,6 +436,7 @@ public partial class LandTile
         }
         if (city == null)
         {
+            if (_owner != null) _owner.tiles.Remove(this);
             attacker.tiles.Add(this);
             attacker.RandomizeCE();
         }
@@ -463,11 +463,11 @@ public partial class LandTile
     public void MoveCapitalToNewCore(Nation attacker)
     {
         Alliance alliance = attacker.alliance;
-        City city = null;
+        City city = this.city;
         float num = 0f;
+        LandTile oldCapital = attacker.capital;
         {
-
-            attacker.capital.city = null;
+            if (oldCapital != null) oldCapital.city = null;
             attacker.capital = null;
 
             foreach (LandTile landTile in attacker.tiles)
@@ -527,7 +527,7 @@ public partial class LandTile
                     unlinkU(nation.capital, city);
                 }
 
-                alliance.AddUnlink(new Alliance.UnlinkedCorePair(attacker.capital, city));
+                alliance.AddUnlink(new Alliance.UnlinkedCorePair(oldCapital, city));
             }
             else
             {
@@ -544,7 +544,7 @@ public partial class LandTile
                 unlinkU(rightfulOwner.capital, city);
             }
         }
-        // Throws if the attacker has no tile with a city, since no city is chosen then.
+        // Without a city scoring above 0 the retaken core (this.city) becomes the capital.
         attacker.capital = city.tile;
         attacker.pos = city.tile.position;
 
@@ -572,7 +572,6 @@ public partial class LandTile
     /// </summary>
     public void OnNationAttack()
     {
-        _isLand = false;
         // check for bugged situations in which the tile has a delegate it should not have after its change of ownership
         if (this.owner == null || (_onOwnerChanged != null && this.owner != _onOwnerChanged.Target))
         {
@@ -620,20 +619,20 @@ public partial class LandTile
     }
 
     /// <summary>
-    /// Throws if a neighbour is off the map, since GetTileAt returns null there.
+    /// A neighbour off the map, like one that is not the owner's, leaves the tile unsafe.
     /// </summary>
     public bool isSafe()
     {
         return  owner == null
-            || (MapManager.Instance.GetTileAt(x + 1, y).owner == owner
-            && MapManager.Instance.GetTileAt(x - 1, y).owner == owner
-            && MapManager.Instance.GetTileAt(x, y + 1).owner == owner
-            && MapManager.Instance.GetTileAt(x, y - 1).owner == owner);
+            || (MapManager.Instance.GetTileAt(x + 1, y)?.owner == owner
+            && MapManager.Instance.GetTileAt(x - 1, y)?.owner == owner
+            && MapManager.Instance.GetTileAt(x, y + 1)?.owner == owner
+            && MapManager.Instance.GetTileAt(x, y - 1)?.owner == owner);
     }
 
     public bool IsThirdParty(LandTile tile, Nation attacker)
     {
-        return tile.owner != null && !tile.owner.IsAlliedTo(attacker);
+        return tile != null && tile.owner != null && !tile.owner.IsAlliedTo(attacker);
     }
 
     /// <summary>
@@ -658,8 +657,7 @@ public partial class LandTile
             {
                 foreach (City city2 in attacker.cities)
                 {
-                    // This checks this tile's city, not city2, so one match ends the loop.
-                    if (city2.rightfulOwner == attacker && city.tile.city == null) return false;
+                    if (city2.rightfulOwner == attacker && city2.tile.city == null) return false;
                 }
             }
         }

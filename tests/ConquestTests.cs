@@ -68,6 +68,7 @@ public class ConquestTests
         T(5, 2).AnnexTile(a);
         Assert.Equal(a, T(5, 2).owner);
         Assert.Contains(T(5, 2), a.tiles);
+        Assert.DoesNotContain(T(5, 2), b.tiles);
         Assert.Equal(a.color.r, Red(T(5, 2)), 2);
 
         // A city tile leaves the loaded owner's lists; the city joins the attacker's.
@@ -87,6 +88,8 @@ public class ConquestTests
         Assert.Equal((T(0, 5), a), (a.capital, T(3, 4).owner));
         Assert.Equal(p.killAbsordbedBonus + p.speratistAbsorbedCore - p.revoltSplit, a.combatEfficiency);
         Assert.DoesNotContain(core, b.cities);
+        // On its own city tile, another a city that has lost its tile link (the old capital's) means no stealing.
+        Assert.False(T(0, 5).ConquestWouldCauseStealing(a));
 
         T(2, 2).KillTile();
         Assert.Null(T(2, 2).owner);
@@ -94,23 +97,42 @@ public class ConquestTests
     }
 
     [Fact]
-    public void ASeizedTileIsWonBackOnTheWarsAttackDays()
+    public void ASeizedTileTakesItsNeighboursAndTheWarsAttackDaysKeepOwnersListsAndColoursTogether()
     {
         List<Nation> n = Play(Data());
         Nation a = n[0], b = n[1];
         T(5, 3).SeizeTile(a);
-        Assert.Equal((a, b, a), (T(5, 3).owner, T(5, 3).previousOwner, T(6, 3).owner));
-        Assert.Contains(T(5, 3), a.tiles);
-        Assert.DoesNotContain(T(5, 3), b.tiles);
+        Assert.Equal((a, b, a, b), (T(5, 3).owner, T(5, 3).previousOwner, T(6, 3).owner, T(6, 3).previousOwner));
+        Assert.Contains(T(6, 3), a.tiles);
+        Assert.DoesNotContain(T(6, 3), b.tiles);
 
-        // a attacks: b has no tile next to it left, so the tile (and its neighbours, a's (4,3) too) fall back to b.
+        // The attack days fight over the seized tiles; each tile stays land, in its owner's list only, in its colour.
         World.Run("frames 12 0.1");
-        Assert.Equal((b, b), (T(5, 3).owner, T(4, 3).owner));
-        Assert.DoesNotContain(T(5, 3), a.tiles);
-        Assert.Equal(b.color.r, Red(T(5, 3)), 2);
-        // a attacks again: its own tile (4,3), listening to a since play began, is taken back.
-        World.Run("frames 10 0.1");
-        Assert.Equal((a, b), (T(4, 3).owner, T(5, 3).owner));
+        Assert.All(Map.grid.values, t => Assert.Equal((t.owner == a, t.owner == b, true, t.owner.color.r),
+            (a.tiles.Contains(t), b.tiles.Contains(t), t.isLand, Mathf.Round(Red(t) * 100) / 100)));
+    }
+
+    [Fact]
+    public void TileChecksReadTheCapitalAndMapEdgeAndANationWithoutCapitalRetakesItsCore()
+    {
+        List<Nation> n = Play(Data());
+        Nation a = n[0];
+        Assert.Equal((true, false), (T(3, 4).IsOwnedNonCoreCity(T(3, 4).city), T(1, 2).IsOwnedNonCoreCity(T(1, 2).city)));
+        Assert.Equal((false, true), (T(0, 3).isSafe(), T(2, 3).isSafe()));
+        Assert.Equal((true, false), (T(0, 3).ConquestWouldCauseStealing(a), T(9, 3).ConquestWouldCauseStealing(a)));
+        // b takes a's cities, seizing its capital; without a capital or another city, a's retaken core becomes its capital.
+        T(3, 4).AnnexTile(n[1]);
+        T(0, 5).AnnexTile(n[1]);
+        T(1, 2).SeizeTile(n[1]);
+        Assert.Equal((null, n[1]), (a.capital, T(1, 2).owner));
+        T(3, 4).AnnexTile(a);
+        Assert.Equal((T(3, 4), T(3, 4).city), (a.capital, a.capital.city));
+
+        City city = T(6, 1).city;
+        T(6, 1).PaintTile(a);
+        Assert.DoesNotContain(city, n[1].cities);
+        T(0, 0).SetType(new Color(1, 0, 0, 84 / 255f));
+        Assert.False(T(0, 0).isOwnable);
     }
 
     [Fact]
