@@ -202,10 +202,10 @@ public class GridPathfinding
         int x = tile.x;
         int y = tile.y;
 
-        if (x - 1 > 0)
+        if (x - 1 >= 0)
         {
             neighbourList.Add(grid.GetValue(x - 1, y));
-            if (y - 1 > 0)
+            if (y - 1 >= 0)
             {
                 neighbourList.Add(grid.GetValue(x - 1, y - 1));
             }
@@ -218,7 +218,7 @@ public class GridPathfinding
         if (x + 1 < grid.width)
         {
             neighbourList.Add(grid.GetValue(x + 1, y));
-            if (y - 1 > 0)
+            if (y - 1 >= 0)
             {
                 neighbourList.Add(grid.GetValue(x + 1, y - 1));
             }
@@ -228,7 +228,7 @@ public class GridPathfinding
             }
         }
 
-        if (y - 1 > 0)
+        if (y - 1 >= 0)
         {
             neighbourList.Add(grid.GetValue(x, y - 1));
         }

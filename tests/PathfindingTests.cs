@@ -27,6 +27,8 @@ public class PathfindingTests
         Assert.Equal(grid.GetValue(0, 0), path[0]);
         Assert.Equal(grid.GetValue(4, 3), path[path.Count - 1]);
         Assert.All(path, t => Assert.True(t.IsLand()));
+        // Tiles in column 0 and row 0 are neighbours too.
+        Assert.Equal(path.Count, new GridPathfinding { grid = grid }.FindPath(4, 3, 0, 0)?.Count);
     }
 
     [Fact]
