@@ -20,8 +20,7 @@ public class OpinionManager : MySingleton<OpinionManager>
     public override void Awake()
     {
         base.Awake();
-        // Awake calls OnEnable, and Unity also calls OnEnable, so the handler can be subscribed
-        // twice and each update then applies twice.
+        // Awake calls OnEnable, and Unity also calls OnEnable; OnEnable subscribes the handler once.
         OnEnable();
     }
 
@@ -31,6 +30,7 @@ public class OpinionManager : MySingleton<OpinionManager>
         // lookups throw.
         if (Settings.gameOpened)
             opinions = new Dictionary<Nation, Dictionary<Nation, float>>();
+        updateOpinion -= OnUpdateOpinion;
         updateOpinion += OnUpdateOpinion;
     }
 

@@ -45,6 +45,8 @@ public class GameTests
         Assert.Equal(3, Spawned.Count);
         Assert.All(Spawned, n => Assert.Equal(n, n.capital.owner));
         Assert.Equal(2, Map.grid.values.Count(t => t.city != null && t.owner == null));
+        OpinionManager.UpdateOpinion(Spawned[0], Spawned[1], 5);
+        Assert.Equal(5, OpinionManager.GetOpinion(Spawned[0], Spawned[1]));
 
         World.Run("key Escape");
         Assert.Equal(0f, Time.timeScale);
