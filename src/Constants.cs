@@ -118,8 +118,8 @@ public static class Constants
     /// </summary>
     public static readonly List<LandTile.Type> LANDTYPES_TERRAIN = new List<LandTile.Type> { LandTile.Type.LAND, LandTile.Type.HILL, LandTile.Type.MOUNTAIN, LandTile.Type.DESERT, LandTile.Type.CROSSING };
     public static readonly List<LandTile.Type> LANDTYPES_WATER = new List<LandTile.Type> { LandTile.Type.WATER };
-    public static readonly List<LandTile.Type> LANDTYPES_NON_LAND;
-    public static readonly List<LandTile.Type> LANDTYPES_UNCLAIMABLE;
+    public static readonly List<LandTile.Type> LANDTYPES_NON_LAND = new List<LandTile.Type> { LandTile.Type.WATER };
+    public static readonly List<LandTile.Type> LANDTYPES_UNCLAIMABLE = new List<LandTile.Type> { LandTile.Type.WATER, LandTile.Type.CROSSING };
 
     /// <summary>
     /// The key is a game version and the value lists the save versions it accepts. Each list starts

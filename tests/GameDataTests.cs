@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class GameDataTests
@@ -54,5 +55,16 @@ public class GameDataTests
     {
         Assert.Contains("1.0.1", Constants.combatibleGameVersionsForSave[UnityEngine.Application.version]);
         Assert.DoesNotContain("1.3.0", Constants.combatibleGameVersionsForSave["1.2.0"]);
+    }
+
+    [Fact]
+    public void TerrainListsFollowTheTilesRules()
+    {
+        var grid = new SimpleGrid<LandTile>(1, 1, null);
+        foreach (LandTile.Type t in Constants.LANDTYPES_TERRAIN.Concat(Constants.LANDTYPES_WATER))
+        {
+            var tile = new LandTile(t, grid, 0, 0);
+            Assert.Equal((!tile.IsLand(), !tile.IsOwnable()), (Constants.LANDTYPES_NON_LAND.Contains(t), Constants.LANDTYPES_UNCLAIMABLE.Contains(t)));
+        }
     }
 }
