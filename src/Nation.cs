@@ -325,7 +325,7 @@ public partial class Nation : NationBase
         int num21 = 0;
         int num22 = 0;
         int num23 = Mathf.RoundToInt(num16 * 3);
-        num15 += num23 * (500 - (stress + GameView.getCityRevoltScale())) - num23 * (500 - (stress + GameView.getCityRevoltScale()));
+        num15 += num23 * (500 - (stress + GameView.getCityRevoltScale()));
         foreach (NationRevoltPair nationRevoltPair in GameView.GetSand().wasLastRevolted)
         {
             if (nationRevoltPair.a == this)
@@ -924,7 +924,7 @@ public partial class Nation : NationBase
                     }
                 }
 
-                RandomizeCE();
+                if (capital != null) RandomizeCE();
                 break;
             }
         }
