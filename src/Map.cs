@@ -313,7 +313,10 @@ public partial class Map : MySingleton<Map>, IDataPersistence
 
         camera.transform.rotation = old_rotation;
         camera.transform.position = old_position;
-        var bytes = Texture2DCustom.ToTexture2D(texture).EncodeToPNG();
+        var shot = Texture2DCustom.ToTexture2D(texture);
+        var bytes = shot.EncodeToPNG();
+        Destroy(shot);
+        Destroy(texture);
 
         // The file name is the game name plus the local date and 12-hour time, for example
         // 05032024_031500.

@@ -136,7 +136,7 @@ public class SimpleGrid<TGridObject>
         {
             x = 0;
         }
-        else if (loop && y < 0)
+        if (loop && y < 0)
         {
             y = height - 1;
         }

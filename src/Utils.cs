@@ -29,11 +29,11 @@ public static class Utils
     public static void DoNothing() { } //for buttons
 
     /// <summary>
-    /// Wraps with modulo, so currentIndex 4 with max 5 gives 0, and 2 gives 3.
+    /// Wraps with modulo back to min, so currentIndex 4 with max 5 gives 0, and 2 gives 3.
     /// </summary>
     public static int IncreaseIndexLoop(int currentIndex, int max, int min = 0)
     {
-        return (currentIndex + 1) % max;
+        return min + (currentIndex + 1 - min) % (max - min);
     }
 
     public static int RandomOne()
