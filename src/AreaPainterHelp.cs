@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using TMPro;
+using UnityEngine.InputSystem;
 
 public class AreaPainterHelp : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class AreaPainterHelp : MonoBehaviour
     {
         leftClick.text = LocalizationSystem.Localize("paintHelpButtons");
 
-        AreaPainter.Instance.inputs.Dragging.performed += ctx => gameObject.SetActive(false);
+        AreaPainter.Instance.inputs.Dragging.performed += Hide;
         ActionService.paintTypeChanged += UpdateTexts;
     }
 
@@ -24,9 +25,14 @@ public class AreaPainterHelp : MonoBehaviour
         leftClick.text = LocalizationSystem.Localize("paintHelpButtons", target);
     }
 
+    public void Hide(InputAction.CallbackContext ctx)
+    {
+        gameObject.SetActive(false);
+    }
+
     public void OnDisable()
     {
-        AreaPainter.Instance.inputs.Dragging.performed -= ctx => gameObject.SetActive(false);
+        AreaPainter.Instance.inputs.Dragging.performed -= Hide;
         ActionService.paintTypeChanged -= UpdateTexts;
     }
 }

@@ -82,7 +82,9 @@ public class SetupTests
     public void AreaPaintingNeedsAHeldButtonAndTheZoomLimit()
     {
         StartOnMap();
-        World.Run("mouse 30 5", "press");
+        // The paint help hides on a press only while it is enabled.
+        World.Run("set AreaPainterHelp enabled false", "mouse 30 5", "press");
+        Assert.NotNull(GameObject.Find("AreaPainterHelp"));
         Nation nation = Tile(30, 5).owner;
         World.Run("toggle " + Tools + "_terrainToggle on", "set AreaPainter selectedTerrain Hill", "mouse 20 20");
         Assert.Equal(LandTile.Type.Land, Tile(20, 20)._type);
