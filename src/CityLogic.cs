@@ -44,7 +44,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
         isAlive = true;
         nation = city.nation;
 
-        nation.onColorChangeE += delegate { dot.color = nation.color; };
+        nation.onColorChangeE += OnNationColorChanged;
         nation.onSelectedE += OnSelectedNationChanged;
         city.onCityDestroyed += CityDestroyed;
         this.gameObject.name = (city.capital) ? ("CapitalCity:" + city.cityName) : ("City:" + city.cityName);
@@ -89,6 +89,11 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
         iconRow.GetComponent<HorizontalLayoutGroup>().spacing = 15f;
     }
 
+    public void OnNationColorChanged()
+    {
+        dot.color = nation.color;
+    }
+
     public void CityDestroyed()
     {
         isAlive = false;
@@ -99,7 +104,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
         if(nation == null)
             return;
 
-        nation.onColorChangeE -= delegate { dot.color = nation.color; };
+        nation.onColorChangeE -= OnNationColorChanged;
         nation.onSelectedE -= OnSelectedNationChanged;
     }
 
@@ -207,9 +212,11 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
     {
         if(eventData.button == PointerEventData.InputButton.Left)
         {
-            // A left click makes this the selected nation's selectedCity, whichever nation owns
-            // the city, then raises the city's click event and plays a click.
-            PlayerSettings.GetSelectedNation().selectedCity = city;
+            // A left click makes this the selected nation's selectedCity (if a nation is
+            // selected), whichever nation owns the city, then raises the city's click event and
+            // plays a click.
+            if (PlayerSettings.GetSelectedNation() != null)
+                PlayerSettings.GetSelectedNation().selectedCity = city;
             city.EventOnCityClicked?.Invoke(new(city));
             CityPopup.Instance.Activate(this);
             SoundManager.instance.PlayClick();
