@@ -60,8 +60,8 @@ public static class MapUtils
 
     /// <summary>
     /// Returns true at once when the EventSystem reports UI under the pointer. Otherwise it returns
-    /// false for tiles that are off the grid or not land, and then also checks
-    /// MapInteractionBlocker at the screen position.
+    /// false for tiles that are off the grid or not land, and then true only when a
+    /// MapInteractionBlocker covers the screen position.
     /// </summary>
     public static bool isMouseOverUI()
     {
@@ -81,17 +81,16 @@ public static class MapUtils
             return false;
         }
 
-        // When the pointer is over a blocker but not over EventSystem UI, this branch is empty and
-        // control reaches the final return true.
+        // A blocker under the pointer counts as UI; the map takes the click otherwise.
         if (MapInteractionBlocker.IsMouseOverBlocker(screenPosition) && !EventSystem.current.IsPointerOverGameObject())
         {
-
+            return true;
         }
         else if (MapInteractionBlocker.IsMouseOverBlocker(screenPosition) || EventSystem.current.IsPointerOverGameObject())
         {
             return false;
         }
-        return true;
+        return false;
     }
     
     /// <summary>

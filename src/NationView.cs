@@ -281,8 +281,6 @@ public class NationView : MySingleton<NationView>
             CitiesAndCoresPanel.Instance.destroyedButton.enabled = initialDestroyedState;
         }
 
-        // Returns early for destroyed nations, so their area, crown and killer fields keep their
-        // previous values.
         FollowNationChanges();
 
         goldMinus.interactable = nation.gold > 1;
@@ -377,7 +375,7 @@ public class NationView : MySingleton<NationView>
 
     public void FollowNationChanges()
     {
-        if (session.dataToPlay.nation == null || session.dataToPlay.nation.destroyed)
+        if (session.dataToPlay.nation == null)
             return;
 
         var aCap = session.dataToPlay.nation.Capital();

@@ -73,7 +73,10 @@ public class GameUiTests
         Settings.dataToLoadInGame = new DataCollection { dataType = DataCollection.DataType.Save, mapName = "pact",
             gameData = UGS.UGS_CloudFile.LoadFile<GameData>(Path.Combine(World.DataDir, "Saves", "pact", "scenario.json")) };
         Game.LoadGame();
-        World.Run("scene Game", "frames 2", "mouse 3.5 3.5", "press");
+        // A city clicked before any nation is selected opens its popup; the map is no UI.
+        World.Run("scene Game", "frames 2", "mouse 3 3", "press");
+        Assert.True(CityPopup.Instance.gameObject.activeSelf);
+        Assert.Contains("False", World.Run("mouse 3.5 3.5", "call MapUtils isMouseOverUI", "press"));
         Nation n = Map.grid.GetValue(3, 3).owner, native = Nation.all.Find(x => x.id == 0);
         NationView view = NationView.Instance;
         Assert.Equal(n.name, view.nationName.text);
@@ -94,6 +97,12 @@ public class GameUiTests
 
         World.Run("click renameAllianceBtn", "type renameAlliancePanel/t League", "click renameAlliancePanel/confirm");
         Assert.Equal("League", n.alliance.name);
+
+        // A destroyed nation shows its killer.
+        Nation dead = Map.grid.GetValue(10, 3).owner;
+        (dead.destroyed, dead.killerId) = (true, n.id);
+        Session.Instance.SetSelectedNation(dead);
+        Assert.Equal(n, view.killer.nation);
     }
 
     [Fact]
