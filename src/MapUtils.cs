@@ -86,10 +86,6 @@ public static class MapUtils
         {
             return true;
         }
-        else if (MapInteractionBlocker.IsMouseOverBlocker(screenPosition) || EventSystem.current.IsPointerOverGameObject())
-        {
-            return false;
-        }
         return false;
     }
     
