@@ -114,7 +114,7 @@ public static class Scenes
         Fill(menu);
         Toggle[] tops = { menu.newGameTgl, menu.loadGameTgl, menu.scenariosTgl, menu.settingsTgl, menu.creditsTgl };
         Under(menu.mainButtonRow, tops);
-        // One top toggle is always on; choosing the open screen's toggle again closes it (MainMenu.ShowSceen).
+        // One top toggle is always on; choosing the open screen's toggle again closes it (MainMenu.ShowScreen).
         menu.newGameTgl.isOn = true;
         Group(menu.mainButtonRow, "screens", false, tops);
         foreach (Selectable s in tops.Concat(new Selectable[] { menu.quitBtn, menu.languageButton })) s.gameObject.AddComponent<ButtonSoundTrigger>();

@@ -6,11 +6,11 @@ public class CEOParameters
     /// <summary>
     /// Gained for taking the capital of a state the nation killed.
     /// </summary>
-    public int killAbsordbedBonus = 2;
+    public int killAbsorbedBonus = 2;
     /// <summary>
     /// Gained for taking back a state the nation used to control.
     /// </summary>
-    public int speratistAbsorbedCore = 2;
+    public int separatistAbsorbedCore = 2;
     /// <summary>
     /// Lost for taking a remnant of the state the nation revolted from.
     /// </summary>

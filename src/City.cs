@@ -133,7 +133,7 @@ public class City
     /// A core city taken by anyone but its rightful owner is removed outright rather than changing
     /// hands.
     /// </summary>
-    public void OnOnwerChanged()
+    public void OnOwnerChanged()
     {
         if (isCore() && rightfulOwner != owner)
         {

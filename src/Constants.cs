@@ -125,7 +125,7 @@ public static class Constants
     /// The key is a game version and the value lists the save versions it accepts. Each list starts
     /// with the key and adds every earlier entry, so a new release needs its own row.
     /// </summary>
-    public static Dictionary<string, string[]> combatibleGameVersionsForSave = new Dictionary<string, string[]>
+    public static Dictionary<string, string[]> compatibleGameVersionsForSave = new Dictionary<string, string[]>
         {
             {
             "1.1.0", new string[] { "1.1.0", "1.0.1" }

@@ -15,7 +15,7 @@ public class GridPathfinding
     /// integer.
     /// </summary>
     public const int MOVE_STRAIGHT_COST = 10;
-    public const int MOVE_DIALOGAL_COST = 14;
+    public const int MOVE_DIAGONAL_COST = 14;
 
     public SimpleGrid<LandTile> grid;
     /// <summary>
@@ -281,6 +281,6 @@ public class GridPathfinding
         int xDistance = Mathf.Abs(a.x - b.x);
         int yDistance = Mathf.Abs(a.y - b.y);
         int remaining = Mathf.Abs(xDistance - yDistance);
-        return MOVE_DIALOGAL_COST * Mathf.Min(xDistance, yDistance) + MOVE_STRAIGHT_COST * remaining;
+        return MOVE_DIAGONAL_COST * Mathf.Min(xDistance, yDistance) + MOVE_STRAIGHT_COST * remaining;
     }
 }

@@ -115,18 +115,18 @@ public partial class LandTile
     /// Callbacks are moved before the owner changes so the old owner's attack handler can still be
     /// removed.
     /// </summary>
-    public void UpdateOwner(Nation newOner, bool tileLists, bool neighbours, bool alertSurroundings, bool updateMap, bool updateCallbacks = true, bool onlyAddCallbackIfUnsafe = false)
+    public void UpdateOwner(Nation newOwner, bool tileLists, bool neighbours, bool alertSurroundings, bool updateMap, bool updateCallbacks = true, bool onlyAddCallbackIfUnsafe = false)
     {
-        if (updateCallbacks) UpdateCallbacks(newOner, onlyAddCallbackIfUnsafe);
+        if (updateCallbacks) UpdateCallbacks(newOwner, onlyAddCallbackIfUnsafe);
 
         //Unsubscribe from owner change event and update owner
         _onOwnerChanged = null;
         // Owner-change listeners are cleared first, so the invoke below never finds any.
         // The tile lists are updated while the old owner is still set, so it loses the tile.
-        if (tileLists) UpdateInTileLists(newOner);
-        this._owner = newOner;
+        if (tileLists) UpdateInTileLists(newOwner);
+        this._owner = newOwner;
 
-        if (neighbours) UpdateNeighbours(newOner);
+        if (neighbours) UpdateNeighbours(newOwner);
 
         if (alertSurroundings) AlertSurroundingTiles();
 
@@ -194,19 +194,19 @@ public partial class LandTile
     /// <summary>
     /// previousOwner is only updated when a new owner is given.
     /// </summary>
-    public void UpdateCallbacks(Nation newOner, bool onlyAddCallbackIfUnsafe)
+    public void UpdateCallbacks(Nation newOwner, bool onlyAddCallbackIfUnsafe)
     {
         if (this.owner != null)
         {
             this.owner.nationAttack -= OnNationAttack;
         }
 
-        if (newOner == null) return;
+        if (newOwner == null) return;
 
         // With the flag set, safe tiles do not listen to the new owner's attacks.
         if (onlyAddCallbackIfUnsafe == false || this.safe == false)
         {
-            newOner.nationAttack += OnNationAttack;
+            newOwner.nationAttack += OnNationAttack;
         }
 
         this.previousOwner = this.owner;
@@ -474,7 +474,7 @@ public partial class LandTile
             {
                 if (landTile.city != null)
                 {
-                    float num2 = MiscMaths.getLinearCountourDistance(landTile, true, false, false);
+                    float num2 = MiscMaths.getLinearContourDistance(landTile, true, false, false);
 
                     //Add the value of surrounding land tiles:
                     int rad = 2;
@@ -552,13 +552,13 @@ public partial class LandTile
         CEOParameters coreParameters = GameParameters.instance.coreParameters;
         if (attacker.killedIds.Contains(this.city.tile.owner.id))
         {
-            attacker.combatEfficiency += coreParameters.killAbsordbedBonus;
-            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.killAbsordbedBonus + " for conquering the capital of a state they killed");
+            attacker.combatEfficiency += coreParameters.killAbsorbedBonus;
+            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.killAbsorbedBonus + " for conquering the capital of a state they killed");
         }
         if (attacker.originId == this.city.tile.owner.id)
         {
-            attacker.combatEfficiency += coreParameters.speratistAbsorbedCore;
-            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.speratistAbsorbedCore + " for conquering a state they used to control");
+            attacker.combatEfficiency += coreParameters.separatistAbsorbedCore;
+            Debug.Log("gave " + attacker.name + " a CE increase of " + coreParameters.separatistAbsorbedCore + " for conquering a state they used to control");
         }
         if (this.city.tile.owner.id == this.city.rightfulOwner.originId || this.city.tile.owner.revoltIds.Contains(this.city.rightfulOwner.id))
         {
@@ -610,8 +610,8 @@ public partial class LandTile
         LandTile rightTile = MapManager.Instance.GetTileAt(x + 1, y);
         LandTile leftTile = MapManager.Instance.GetTileAt(x - 1, y);
         LandTile upTile = MapManager.Instance.GetTileAt(x, y + 1);
-        LandTile downtTile = MapManager.Instance.GetTileAt(x, y - 1);
-        foreach (LandTile tile in new[] { rightTile, leftTile, upTile, downtTile })
+        LandTile downTile = MapManager.Instance.GetTileAt(x, y - 1);
+        foreach (LandTile tile in new[] { rightTile, leftTile, upTile, downTile })
         {
             if (tile == null || tile._cachedNationAttack == null) continue;
             tile._cachedNationAttack();

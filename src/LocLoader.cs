@@ -20,17 +20,17 @@ public class LocLoader
     }
     
     /// <summary>
-    /// Finds the column whose header equals attribteId, then maps each row's first field to that
+    /// Finds the column whose header equals attributeId, then maps each row's first field to that
     /// column. Rows with a single field or a blank key are skipped. A duplicate key, including one
     /// shared by the two tables, makes Dictionary.Add throw. The code must match a header cell
     /// exactly, or the index is -1.
     /// </summary>
-    public Dictionary<string, string> GetDictionaryValues(string attribteId)
+    public Dictionary<string, string> GetDictionaryValues(string attributeId)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         string[] lines = csvFile.text.Split(lineSeparator);
         string[] attributes = lines[0].Split(fieldSeparator);
-        int attributeIndex = System.Array.IndexOf(attributes, attribteId);
+        int attributeIndex = System.Array.IndexOf(attributes, attributeId);
 
         for (int i = 1; i < lines.Length; i++)
         {
@@ -42,11 +42,11 @@ public class LocLoader
         }
 
         // Entries from the nation table are added for every code except "en".
-        if (attribteId != "en")
+        if (attributeId != "en")
         {
             lines = nationCsvFile.text.Split(lineSeparator);
             attributes = lines[0].Split(fieldSeparator);
-            attributeIndex = System.Array.IndexOf(attributes, attribteId);
+            attributeIndex = System.Array.IndexOf(attributes, attributeId);
             for (int i = 1; i < lines.Length; i++)
             {
                 string[] fields = lines[i].Split(fieldSeparator);

@@ -7,7 +7,7 @@ public static class LocalizedKey
     public const string CONFIRM_QUIT_GAME = "CONFIRM_QUIT_GAME";
     public const string CONFIRM_SAVE = "CONFIRM_SAVE";
     public const string CONFIRM_SAVE_DESC = "CONFIRM_SAVE_DESC";
-    public const string CONFRIM_QUIT = "CONFIRM_QUIT";
+    public const string CONFIRM_QUIT = "CONFIRM_QUIT";
     public const string SAVE_NAME_HINT = "SAVE_NAME_HINT";
     public const string SAVE_NAME_TEXT = "SAVE_NAME_TEXT";
     public const string TOOLTIP_SAVE_NAME = "TOOLTIP_SAVE_NAME";

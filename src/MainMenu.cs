@@ -125,7 +125,7 @@ public class MainMenu : MonoBehaviour
         SetVersionNumber();
 
         if (wasClicked)
-            ShowSceen(page);
+            ShowScreen(page);
     }
 
     public void Options(bool wasClicked)
@@ -134,7 +134,7 @@ public class MainMenu : MonoBehaviour
         SetVersionNumber();
 
         if (wasClicked)
-            ShowSceen(page);
+            ShowScreen(page);
     }
 
     public void Scenarios(bool wasClicked)
@@ -143,7 +143,7 @@ public class MainMenu : MonoBehaviour
         SetVersionNumber();
 
         if (wasClicked)
-            ShowSceen(page);
+            ShowScreen(page);
     }
 
     public void LoadGame(bool wasClicked)
@@ -152,7 +152,7 @@ public class MainMenu : MonoBehaviour
         SetVersionNumber();
 
         if (wasClicked)
-            ShowSceen(page);
+            ShowScreen(page);
     }
 
     public void NewGame(bool wasClicked)
@@ -161,10 +161,10 @@ public class MainMenu : MonoBehaviour
         SetVersionNumber();
 
         if (wasClicked)
-            ShowSceen(page);
+            ShowScreen(page);
     }
 
-    public void ShowSceen(RectTransform newScreen)
+    public void ShowScreen(RectTransform newScreen)
     {
         // The first open slides the screen in. Choosing the current screen again closes it and
         // sets currentScreen to null; choosing any other screen swaps to it.

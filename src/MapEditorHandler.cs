@@ -29,7 +29,7 @@ public partial class MapEditorHandler: MySingleton<MapEditorHandler>
 
     public void QuitToMenu()
     {
-        ConfirmationDialogWindow.ShowWindow(LocalizedKey.CONFRIM_QUIT, () => {
+        ConfirmationDialogWindow.ShowWindow(LocalizedKey.CONFIRM_QUIT, () => {
             SceneManager.Instance.ChangeSceneToMainMenu();
         });
     }

@@ -7,7 +7,7 @@ public static class MiscMaths
     /// to the first tile not held by its owner (or off the map). Orthogonal and diagonal lines are
     /// walked as asked; with waterEnds, water also ends a line.
     /// </summary>
-    public static float getLinearCountourDistance(LandTile tile, bool orthogonal, bool diagonal, bool waterEnds)
+    public static float getLinearContourDistance(LandTile tile, bool orthogonal, bool diagonal, bool waterEnds)
     {
         int best = int.MaxValue;
         for (int dx = -1; dx <= 1; dx++)

@@ -44,9 +44,9 @@ namespace UGS
         /// </summary>
         public void GetSavedData()
         {
-            // Only saves of a version this one loads (Constants.combatibleGameVersionsForSave).
+            // Only saves of a version this one loads (Constants.compatibleGameVersionsForSave).
             UGS_Manager.OnSavesLoaded?.Invoke(ReadFolders(DataCollection.DataType.Save, scenarioFilename, GetAndCreateCloudSubDir())
-                .FindAll(save => Constants.combatibleGameVersionsForSave[Application.version].Contains(save.gameData.version)));
+                .FindAll(save => Constants.compatibleGameVersionsForSave[Application.version].Contains(save.gameData.version)));
         }
 
         /// <summary>

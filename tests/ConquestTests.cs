@@ -86,7 +86,7 @@ public class ConquestTests
         T(3, 4).AnnexTile(a);
         CEOParameters p = GameParameters.instance.coreParameters;
         Assert.Equal((T(0, 5), a), (a.capital, T(3, 4).owner));
-        Assert.Equal(p.killAbsordbedBonus + p.speratistAbsorbedCore - p.revoltSplit, a.combatEfficiency);
+        Assert.Equal(p.killAbsorbedBonus + p.separatistAbsorbedCore - p.revoltSplit, a.combatEfficiency);
         Assert.DoesNotContain(core, b.cities);
         // On its own city tile, another a city that has lost its tile link (the old capital's) means no stealing.
         Assert.False(T(0, 5).ConquestWouldCauseStealing(a));

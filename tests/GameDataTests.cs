@@ -53,8 +53,8 @@ public class GameDataTests
     [Fact]
     public void SaveVersionTableListsEarlierVersions()
     {
-        Assert.Contains("1.0.1", Constants.combatibleGameVersionsForSave[UnityEngine.Application.version]);
-        Assert.DoesNotContain("1.3.0", Constants.combatibleGameVersionsForSave["1.2.0"]);
+        Assert.Contains("1.0.1", Constants.compatibleGameVersionsForSave[UnityEngine.Application.version]);
+        Assert.DoesNotContain("1.3.0", Constants.compatibleGameVersionsForSave["1.2.0"]);
     }
 
     [Fact]
