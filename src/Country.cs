@@ -14,7 +14,7 @@ public class Country
     /// <summary>
     /// The neutral nation 0 that every game has.
     /// </summary>
-    public Nation nativeCountry => GameView.GetSand().nailAnchorToID(0);
+    public Nation nativeCountry => GameView.GetClock().getNationByID(0);
 
     /// <summary>
     /// The puppet's integration into its master in whole steps plus the running step's progress:

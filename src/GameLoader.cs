@@ -48,13 +48,13 @@ public static class GameLoader
             if (tile.owner == null)
                 continue;
             tile.city = new City() { owner = tile.owner, tile = tile, name = saved.n, founderName = saved.n };
-            tile.city.SetRightfulOwner(GameView.GetSand().nailAnchorToID(saved.r));
+            tile.city.SetRightfulOwner(GameView.GetClock().getNationByID(saved.r));
             tile.owner.cities.Add(tile.city);
         }
 
         foreach (War war in data.wars)
             foreach (int id in war.attackers.Concat(war.defenders))
-                GameView.GetSand().nailAnchorToID(id)?.wars.Add(war);
+                GameView.GetClock().getNationByID(id)?.wars.Add(war);
     }
 
     /// <summary>

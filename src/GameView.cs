@@ -1,5 +1,5 @@
 /// <summary>
-/// The game's view of its simulation: the clock (GetSand), the nations in play, the shared random
+/// The game's view of its simulation: the clock (GetClock), the nations in play, the shared random
 /// source, and the scales of the simulation's rules, which are neutral: scales 0, year multiplier
 /// 1, factor 0.
 /// </summary>
@@ -10,15 +10,7 @@ public static class GameView
     /// <summary>
     /// The game clock.
     /// </summary>
-    public static TimeMachine GetSand()
-    {
-        return TimeMachine.Instance;
-    }
-
-    /// <summary>
-    /// The clock, as the component that also finds nations by id.
-    /// </summary>
-    public static TimeMachine GetComponent_SandClockController()
+    public static TimeMachine GetClock()
     {
         return TimeMachine.Instance;
     }

@@ -111,7 +111,6 @@ public partial class Nation : NationBase
     public static List<Nation> loadAll => all;
     public static List<Nation> loadedNations { get => all; set => all = value; }
     public static List<Nation> allNations { get => all; set => all = value; }
-    public static List<Nation> byName => all;
 
     /// <summary>
     /// Name given to a dynamic player nation whose name has no localized text.
@@ -310,7 +309,7 @@ public partial class Nation : NationBase
         float num16 = 0f;
         foreach (int nationCEID in revoltIds)
         {
-            Nation nationByID = GameView.GetComponent_SandClockController().getNationByID(nationCEID);
+            Nation nationByID = GameView.GetClock().getNationByID(nationCEID);
             if (nationByID != null)
             {
                 int num17 = nationByID.might - might;
@@ -326,7 +325,7 @@ public partial class Nation : NationBase
         int num22 = 0;
         int num23 = Mathf.RoundToInt(num16 * 3);
         num15 += num23 * (500 - (stress + GameView.getCityRevoltScale()));
-        foreach (NationRevoltPair nationRevoltPair in GameView.GetSand().wasLastRevolted)
+        foreach (NationRevoltPair nationRevoltPair in GameView.GetClock().wasLastRevolted)
         {
             if (nationRevoltPair.a == this)
             {
@@ -463,7 +462,7 @@ public partial class Nation : NationBase
 
         if (id > 0)
         {
-            if(GameView.GetSand().getPlayerIndex() > 0)
+            if(GameView.GetClock().getPlayerIndex() > 0)
             {
                 if(MapManager.Instance.playerInstance.combatEfficiency < 8) result *= MapManager.Instance.playerInstance.combatEfficiency >= 2 ? 0.90f : 0.30f;
             }
@@ -630,7 +629,7 @@ public partial class Nation : NationBase
 
         if (this.truces == null || this.truces.Count == 0) return false;
 
-        var index = this.truces.FindIndex((t) => t.endYear > GameView.GetSand().GetTime() && (t.nationA == this.id && t.nationB == b.id || t.nationB == this.id && t.nationA == b.id));
+        var index = this.truces.FindIndex((t) => t.endYear > GameView.GetClock().GetTime() && (t.nationA == this.id && t.nationB == b.id || t.nationB == this.id && t.nationA == b.id));
 
         if (index >= 0)
         {
@@ -708,7 +707,7 @@ public partial class Nation : NationBase
     /// </summary>
     public bool HasDoubleTruce()
     {
-        return truces != null && truces.FindAll(t => t.endYear > GameView.GetSand().GetTime()).Count >= 2;
+        return truces != null && truces.FindAll(t => t.endYear > GameView.GetClock().GetTime()).Count >= 2;
     }
 
     /// <summary>
@@ -754,7 +753,7 @@ public partial class Nation : NationBase
         cities.Remove(city);
         _cores.Remove(city);
 
-        GameView.GetSand().wasLastRevolted.Add(new NationRevoltPair { a = this });
+        GameView.GetClock().wasLastRevolted.Add(new NationRevoltPair { a = this });
     }
 
     /// <summary>
@@ -811,7 +810,7 @@ public partial class Nation : NationBase
         int total = 0;
         foreach (int enemyId in GetWarEnemies())
         {
-            Nation enemy = GameView.GetSand().nailAnchorToID(enemyId);
+            Nation enemy = GameView.GetClock().getNationByID(enemyId);
             if (enemy != null)
                 total += enemy.might;
         }
@@ -859,7 +858,7 @@ public partial class Nation : NationBase
     {
         foreach (int revoltId in revoltIds)
         {
-            Nation revolt = GameView.GetSand().nailAnchorToID(revoltId);
+            Nation revolt = GameView.GetClock().getNationByID(revoltId);
             if (revolt != null)
                 revolt.originId = id;
         }

@@ -116,7 +116,7 @@ public class PauseManager : MySingleton<PauseManager> {
 		AllianceManager.Instance.alliances = new List<Alliance>();
 		
 		Nation.loadedNations.Clear();
-		Nation.byName.Clear();
+		Nation.all.Clear();
 
 		MainMenu.Instance.session = null;
 		

@@ -105,7 +105,7 @@ public static class Server
                 break;
         }
 
-        Nation territory = GameView.GetSand().nailAnchorToID(tile.borderGraphic);
+        Nation territory = GameView.GetClock().getNationByID(tile.borderGraphic);
         MapManager.Instance.UpdateTerrorMapGridCell(tile, territory != null ? territory.color : new Color(0, 0, 0, 0));
     }
 }

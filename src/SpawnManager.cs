@@ -32,7 +32,7 @@ public class SpawnManager : MySingleton<SpawnManager>
     {
         GameData data = Settings.dataToLoadInGame != null ? Settings.dataToLoadInGame.gameData : null;
         TimeMachine.time = data != null ? data.currentGameTime : 0f;
-        GameView.GetSand().wasLastRevolted.Clear();
+        GameView.GetClock().wasLastRevolted.Clear();
 
         if (Settings.initState == Settings.InitState.PlayEmptyMap)
             SpawnRandom(Settings.randomNationsToSpawn, Settings.randomCitiesToSpawn);

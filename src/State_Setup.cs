@@ -221,7 +221,7 @@ public partial class State_Setup : BaseState {
     public ScenarioDiskData SaveScenario(string name) {
         // The painted borders are the scenario's territory: each bordered tile becomes its nation's.
         foreach (LandTile tile in Map.grid.values) {
-            Nation territory = GameView.GetSand ().nailAnchorToID (tile.borderGraphic);
+            Nation territory = GameView.GetClock ().getNationByID (tile.borderGraphic);
             if (territory == null || territory == tile.owner)
                 continue;
             if (tile.owner == null)

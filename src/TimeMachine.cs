@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The one game clock, counting days of game time. It runs on Unity's scaled time, so it stands
-/// still while Time.timeScale is 0, at PlayerSettings.timeScale days per second. GameView.GetSand()
+/// still while Time.timeScale is 0, at PlayerSettings.timeScale days per second. GameView.GetClock()
 /// hands out its instance; Timeline turns its days into dates.
 /// </summary>
 public class TimeMachine
@@ -66,13 +66,8 @@ public class TimeMachine
     /// <summary>
     /// The nation in play with this id, or null.
     /// </summary>
-    public Nation nailAnchorToID(int id)
-    {
-        return Nation.all.Find(n => n.id == id);
-    }
-
     public Nation getNationByID(int id)
     {
-        return nailAnchorToID(id);
+        return Nation.all.Find(n => n.id == id);
     }
 }

@@ -31,26 +31,26 @@ public class War
 	/// </summary>
 	public void WarEnded()
 	{
-		Debug.Log("NOTICE: " + GameView.GetSand().nailAnchorToID(attackers[0]).name + " war with " + GameView.GetSand().nailAnchorToID(defenders[0]).name + " is over!");
-		GameView.GetSand().nailAnchorToID(attackers[0]).tokenCollector += GameView.GetRandom().Next(25, 50);
+		Debug.Log("NOTICE: " + GameView.GetClock().getNationByID(attackers[0]).name + " war with " + GameView.GetClock().getNationByID(defenders[0]).name + " is over!");
+		GameView.GetClock().getNationByID(attackers[0]).tokenCollector += GameView.GetRandom().Next(25, 50);
 		foreach (int num in attackers)
 		{
 			foreach (int num2 in defenders)
 			{
-				NationBase nationBase = GameView.GetSand().nailAnchorToID(num);
-				NationBase nationBase2 = GameView.GetSand().nailAnchorToID(num2);
+				NationBase nationBase = GameView.GetClock().getNationByID(num);
+				NationBase nationBase2 = GameView.GetClock().getNationByID(num2);
 				// Once game time passes the cutoff the truce ends without a nation reference; it
 				// is null on both sides.
-				NationBase nationBase3 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetSand().GetTime()) ? null : nationBase;
-				NationBase nationBase4 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetSand().GetTime()) ? null : nationBase2;
+				NationBase nationBase3 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : nationBase;
+				NationBase nationBase4 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : nationBase2;
 				Truce item = new Truce
 				{
 					nationA = nationBase.id,
 					nationB = nationBase2.id,
 					endNationA = nationBase3,
 					endNationB = nationBase4,
-					startYear = GameView.GetSand().GetTime(),
-					endYear = GameView.GetSand().GetTime() + (float)(GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (800f + GameView.getWarSpan()) * 1.15f
+					startYear = GameView.GetClock().GetTime(),
+					endYear = GameView.GetClock().GetTime() + (float)(GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (800f + GameView.getWarSpan()) * 1.15f
 				};
 				if(nationBase is Nation n1)
 				{
