@@ -41,7 +41,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
     {
         grid = new SimpleGrid<LandTile>(Game.currentGameParameters.landData.width, Game.currentGameParameters.landData.height, null);
 
-        for (int i = 0; i < grid.Values.Length; i++)
+        for (int i = 0; i < grid.values.Length; i++)
         {
             int value = (int)Game.currentGameParameters.landData.values[i];
             LandTile tile = Map.grid.values[i];
@@ -64,7 +64,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
     {
         grid = new SimpleGrid<LandTile>(GameData.DEFAULT_MAP_WIDTH, GameData.DEFAULT_MAP_HEIGHT, null);
 
-        for (int i = 0; i < grid.Values.Length; i++)
+        for (int i = 0; i < grid.values.Length; i++)
         {
             int value = (int)LandTile.Type.WATER;
             LandTile tile = Map.grid.values[i];

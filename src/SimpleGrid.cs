@@ -60,7 +60,6 @@ public class SimpleGrid<TGridObject>
     /// Texture2D.GetPixels); reads and writes go to gridArray.
     /// </summary>
     public readonly FlatView values;
-    public FlatView Values => values;
 
     public int GetX(int index)
     {

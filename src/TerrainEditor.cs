@@ -171,14 +171,14 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
 
         // Assumes colorMap has at least as many entries as the grid; each cell's colour is white
         // scaled by its terrain cost.
-        for (int i = 0; i < grid.Values.Length; i++)
+        for (int i = 0; i < grid.values.Length; i++)
         {
             Color aux = colorMap[i];
 
-            if (aux == SimpleColor.white * LandTile.CostValue(grid.Values[i]))
+            if (aux == Color.white * LandTile.CostValue(grid.values[i]))
                 continue;
 
-            aux = SimpleColor.white * LandTile.CostValue(grid.Values[i]);
+            aux = Color.white * LandTile.CostValue(grid.values[i]);
 
             colorMap[i] = aux;
         }
@@ -329,12 +329,11 @@ public partial class TerrainEditor : MySingleton<TerrainEditor>
         int count = 0;
         if (colorMap == null)
             return count;
-        Color[] values = colorMap;
 
-        for (int i = 0; i < values.Length; i++)
+        for (int i = 0; i < colorMap.Length; i++)
         {
             // Counts every pixel that does not equal white times the OCEAN value as land.
-            if (values[i] == (Color.white * (int)LandTile.Type.OCEAN))
+            if (colorMap[i] == (Color.white * (int)LandTile.Type.OCEAN))
                 continue;
             count += 1; 
         }
