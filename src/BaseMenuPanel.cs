@@ -203,7 +203,7 @@ public class BaseMenuPanel : MonoBehaviour
             row.toggle = toggle;
         }
 
-        showcase.PrepareProcessedCommands();
+        showcase.ClearSelection();
     }
 
     public void BuildListRows(List<DataCollection> list)

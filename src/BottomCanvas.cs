@@ -218,7 +218,7 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
         {
             foreach(Nation n in Nation.all.Where(n => (!n.isEliminated && !n.isNomad)))
             {
-                if(n.ntl_chart.nmarks == 0)
+                if(n.historyChart.nmarks == 0)
                 {
                     ChartObject.CreateMark(n); //creates historyMark in list
                 }

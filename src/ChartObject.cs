@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Statistics chart: one line per nation, made of the history marks in each nation's ntl_chart.
+/// Statistics chart: one line per nation, made of the history marks in each nation's historyChart.
 /// </summary>
 public class ChartObject : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class ChartObject : MonoBehaviour
     /// </summary>
     public void CreateMark(Nation n)
     {
-        n.ntl_chart.AddMark(TimeMachine.currentTime.year, n.tiles.Count);
+        n.historyChart.AddMark(TimeMachine.currentTime.year, n.tiles.Count);
         if (!nations.Contains(n))
             nations.Add(n);
     }
@@ -30,7 +30,7 @@ public class ChartObject : MonoBehaviour
         float minYear = float.MaxValue, maxYear = float.MinValue, maxValue = 0;
         foreach (Nation n in nations)
         {
-            foreach (Vector2 mark in n.ntl_chart.marks)
+            foreach (Vector2 mark in n.historyChart.marks)
             {
                 minYear = System.MathF.Min(minYear, mark.x);
                 maxYear = System.MathF.Max(maxYear, mark.x);
@@ -41,7 +41,7 @@ public class ChartObject : MonoBehaviour
         Rect rect = GetComponent<RectTransform>().rect;
         foreach (Nation n in nations)
         {
-            HistoryChart chart = n.ntl_chart;
+            HistoryChart chart = n.historyChart;
             chart.positions.Clear();
             foreach (Vector2 mark in chart.marks)
             {

@@ -162,7 +162,7 @@ public partial class DataShowcase : MonoBehaviour
     /// After the rows are rebuilt no row is selected: the showcase is emptied and play, edit and
     /// delete wait for a selection.
     /// </summary>
-    public void PrepareProcessedCommands()
+    public void ClearSelection()
     {
         LoadDataCollection(null);
         playButton.interactable = false;

@@ -89,7 +89,7 @@ public static class GameLoader
         Directory.CreateDirectory(folder);
         string path = Path.Combine(folder, UGS_CloudFile.scenarioFilename);
         File.WriteAllText(path, JsonConvert.SerializeObject(data));
-        File.WriteAllBytes(Path.Combine(folder, UGS_CloudFile.previewFilename), MapUtils.SaveGameDataSearch(data, out int landCount).EncodeToPNG());
+        File.WriteAllBytes(Path.Combine(folder, UGS_CloudFile.previewFilename), MapUtils.DrawGameData(data, out int landCount).EncodeToPNG());
         return path;
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A nation's line on the statistics chart (Nation.ntl_chart): marks of (year, area) and, after
+/// A nation's line on the statistics chart (Nation.historyChart): marks of (year, area) and, after
 /// ChartObject.SetPosition, their places in the chart.
 /// </summary>
 public class HistoryChart

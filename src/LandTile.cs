@@ -464,7 +464,7 @@ public partial class LandTile
     {
         Alliance alliance = attacker.alliance;
         City city = this.city;
-        float num = 0f;
+        float bestScore = 0f;
         LandTile oldCapital = attacker.capital;
         {
             if (oldCapital != null) oldCapital.city = null;
@@ -474,7 +474,7 @@ public partial class LandTile
             {
                 if (landTile.city != null)
                 {
-                    float num2 = MiscMaths.getLinearContourDistance(landTile, true, false, false);
+                    float score = MiscMaths.getLinearContourDistance(landTile, true, false, false);
 
                     //Add the value of surrounding land tiles:
                     int rad = 2;
@@ -483,12 +483,12 @@ public partial class LandTile
                     int dif = rad * 2 + 1;
                     int total_count = dif * dif;
                     int count = 0;
-                    for (int xCities = -rad; xCities <= rad; xCities++)
+                    for (int dx = -rad; dx <= rad; dx++)
                     {
-                        for (int yCities = -rad; yCities <= rad; yCities++)
+                        for (int dy = -rad; dy <= rad; dy++)
                         {
-                            if (xCities == 0 && yCities == 0) continue;
-                            if (MapManager.Instance.GetTileAt(landTile.x + xCities, landTile.y + yCities, out LandTile land_tile))
+                            if (dx == 0 && dy == 0) continue;
+                            if (MapManager.Instance.GetTileAt(landTile.x + dx, landTile.y + dy, out LandTile land_tile))
                             {
                                 if (!(land_tile.city == null && (land_tile.owner == landTile.owner || (land_tile.type == LandTile.Type.Land && land_tile.owner == null))))
                                 {
@@ -502,12 +502,12 @@ public partial class LandTile
                             }
                         }
                     }
-                    num2 += ((float)count / total_count) * 30f;
+                    score += ((float)count / total_count) * 30f;
 
-                    if (num2 > num)
+                    if (score > bestScore)
                     {
                         city = landTile.city;
-                        num = num2;
+                        bestScore = score;
                     }
                 }
             }
@@ -524,7 +524,7 @@ public partial class LandTile
                         continue;
                     }
 
-                    unlinkU(nation.capital, city);
+                    unlinkCapital(nation.capital, city);
                 }
 
                 alliance.AddUnlink(new Alliance.UnlinkedCorePair(oldCapital, city));
@@ -538,10 +538,10 @@ public partial class LandTile
                     rightfulOwner.capital.city = null;
                 }
 
-                // Cleared before the call below, so unlinkU receives a null capital.
+                // Cleared before the call below, so unlinkCapital receives a null capital.
                 rightfulOwner.capital = null;
 
-                unlinkU(rightfulOwner.capital, city);
+                unlinkCapital(rightfulOwner.capital, city);
             }
         }
         // Without a city scoring above 0 the retaken core (this.city) becomes the capital.
@@ -842,7 +842,7 @@ public partial class LandTile
     /// <summary>
     /// Breaks the capital's link to the city, if it has that one; a null capital has none.
     /// </summary>
-    public static void unlinkU(LandTile capital, City city)
+    public static void unlinkCapital(LandTile capital, City city)
     {
         if (capital != null && capital.city == city)
         {

@@ -95,7 +95,7 @@ public static class MapUtils
     /// tiles take their nation's colour. landCount counts the pixels that are not transparent, so a
     /// 2×1 map with one unowned land tile and one water tile gives a count of 1.
     /// </summary>
-    public static Texture2D SaveGameDataSearch(GameData data, out int landCount)
+    public static Texture2D DrawGameData(GameData data, out int landCount)
     {
         LandTile[,] landTiles = data.tileMap;
         int width = landTiles.GetLength(0);

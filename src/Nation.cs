@@ -128,7 +128,7 @@ public partial class Nation : NationBase
     public int maxCities;
     public City selectedCity;
     public List<City> _cores = new List<City>();
-    public HistoryChart ntl_chart = new HistoryChart();
+    public HistoryChart historyChart = new HistoryChart();
     public string countryPath;
     public bool condensed;
     public event Action onColorChangeE;
@@ -242,15 +242,15 @@ public partial class Nation : NationBase
 
     public int GetCoreCount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.cities.Count; i++)
         {
             if (this.cities[i].isCore())
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
     public int GetCityCount()
     {

@@ -33,7 +33,7 @@ public class GameUiTests
     {
         Nation n = Play((3, 3))[0];
         World.Run("toggle statistics on", "click BottomCanvas/pause", "click speedFast", "frames 60 1");
-        Assert.Equal(1, n.ntl_chart.nmarks);
+        Assert.Equal(1, n.historyChart.nmarks);
         Assert.Equal((9, 1f), (PlayerSettings.timeScale, Time.timeScale));
         Assert.Equal("1", BottomCanvas.Instance.yearCount.text);
         Assert.Equal("SCENARIO", BottomCanvas.Instance.nationCount.text);
