@@ -55,16 +55,16 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
         //Get all icons (will still get gameobjects that are inside of a sprite gameobject)
         Image[] icons = iconRow.GetComponentsInChildren<Image>();
         // The five status icons' own Images; any other Image under iconRow is destroyed below.
-        List<Image> copies = new List<Image>();
-        copies.Add(sleepIcon.GetComponent<Image>());
-        copies.Add(puppetIcon.GetComponent<Image>());
-        copies.Add(brokeIcon.GetComponent<Image>());
-        copies.Add(badLuckIcon.GetComponent<Image>());
-        copies.Add(goodLuckIcon.GetComponent<Image>());
+        List<Image> statusIcons = new List<Image>();
+        statusIcons.Add(sleepIcon.GetComponent<Image>());
+        statusIcons.Add(puppetIcon.GetComponent<Image>());
+        statusIcons.Add(brokeIcon.GetComponent<Image>());
+        statusIcons.Add(badLuckIcon.GetComponent<Image>());
+        statusIcons.Add(goodLuckIcon.GetComponent<Image>());
         //get rid of all the icons that are inside of another icon
         foreach(Image i in icons)
         {
-            if(!copies.Contains(i))
+            if(!statusIcons.Contains(i))
             Destroy(i.gameObject);
         }
         

@@ -49,16 +49,16 @@ public class ColorPickerSVImageControl : MonoBehaviour, IDragHandler, IPointerCl
 
     public void SetPicker(Color rgbColor)
     {
-        float x, y, z;
+        float h, s, v;
 
-        Color.RGBToHSV(rgbColor,out x, out y, out z);
+        Color.RGBToHSV(rgbColor,out h, out s, out v);
 
         Vector2 localPos;
 
         // Hue is dropped: saturation sets x and value sets y from the centred origin, so full
         // saturation and value put the marker at the top-right corner.
-        localPos.x = y;
-        localPos.y = z;
+        localPos.x = s;
+        localPos.y = v;
 
         pickerTransform.localPosition = new Vector2((localPos.x - 0.5f) * rectTransform.sizeDelta.x, (localPos.y - 0.5f) * rectTransform.sizeDelta.y);
     }

@@ -167,17 +167,17 @@ public class GameData
     public int VersionToInt(string version)
     {
         string[] versionSplit = version.Split('.', StringSplitOptions.RemoveEmptyEntries);
-        int num = 0;
+        int result = 0;
         for (int i = 0; i < versionSplit.Length; i++)
         {
             // Comparing versions with different part counts gives wrong order, since "1.0" is 100
             // but "0.31.0" is 3100.
-            int num2 = (versionSplit.Length <= 1) ? 1 : Mathf.FloorToInt(Mathf.Pow(100f, (float)(versionSplit.Length - 1 - i)));
+            int weight = (versionSplit.Length <= 1) ? 1 : Mathf.FloorToInt(Mathf.Pow(100f, (float)(versionSplit.Length - 1 - i)));
             int.TryParse(versionSplit[i], out int parsedNumber);
-            num += parsedNumber * num2;
+            result += parsedNumber * weight;
         }
 
-        return num;
+        return result;
     }
 
     public enum DataSource

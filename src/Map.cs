@@ -190,14 +190,14 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         var nation = InputManager.Instance.PlayerInControl();
 
 
-        Texture2D temp;
+        Texture2D texture;
         // A whole-map redraw starts from defaultTexture; otherwise the material's current texture
         // is edited in place.
-        temp = updateWholeMap? defaultTexture : (Texture2D)GetComponent<MeshRenderer>().material.GetTexture("_DataTex");
+        texture = updateWholeMap? defaultTexture : (Texture2D)GetComponent<MeshRenderer>().material.GetTexture("_DataTex");
 
         foreach (LandTile tile in tilesToUpdate)
         {
-            var tileColorValue = temp.GetPixel((int)tile.transform.position.x, (int)tile.transform.position.y);
+            var tileColorValue = texture.GetPixel((int)tile.transform.position.x, (int)tile.transform.position.y);
 
             UnityEngine.Color color = DrawDiploMap() ? GetColor(tile, nation) : tile.myColor * tile.terrainValue;
             var stateAdjustment = FogOfWar.instance.GetAdjustment(tile.transform.position);
@@ -211,13 +211,13 @@ public partial class Map : MySingleton<Map>, IDataPersistence
             if(tileColorValue == color)
                 continue;
 
-            temp.SetPixel((int)tile.transform.position.x, (int)tile.transform.position.y, color);
+            texture.SetPixel((int)tile.transform.position.x, (int)tile.transform.position.y, color);
         }
 
         updateWholeMap = false;
         tilesToUpdate.Clear();
-        temp.Apply();
-        GetComponent<MeshRenderer>().material.SetTexture("_DataTex", temp);
+        texture.Apply();
+        GetComponent<MeshRenderer>().material.SetTexture("_DataTex", texture);
     }
 
     /// <summary>
@@ -286,10 +286,10 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         camera.cullingMask = GetComponent<RenderAreaLookout>().oldMask;
         var old_local_scale = transform.localScale;
         
-        int strength = QualitySettings.antiAliasing;
+        int antiAliasing = QualitySettings.antiAliasing;
         
         // Antialiasing is forced to 4 only if it was off, and restored right after the render.
-        if (strength == 0)
+        if (antiAliasing == 0)
             QualitySettings.antiAliasing = 4;
 
         // Renders at unit scale, then puts back the map's scale and the camera's pose.
@@ -307,7 +307,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         camera.Render();
         camera.targetTexture = null;
 
-        QualitySettings.antiAliasing = strength;
+        QualitySettings.antiAliasing = antiAliasing;
 
         transform.localScale = old_local_scale;
 

@@ -49,9 +49,9 @@ public class MenuListRow : MonoBehaviour
     /// </summary>
     public void SelectNeighbour_And_UpdateTheirNeighbours()
     {
-        bool isPrevious = previous != null;
+        bool hasPrevious = previous != null;
 
-        var neighbour = isPrevious ? previous : next;
+        var neighbour = hasPrevious ? previous : next;
 
         if (neighbour != null)
             neighbour.selfToggle.isOn = true;

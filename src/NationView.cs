@@ -378,16 +378,16 @@ public class NationView : MySingleton<NationView>
         if (session.dataToPlay.nation == null)
             return;
 
-        var aCap = session.dataToPlay.nation.Capital();
-        if (aCap != null)
+        var capital = session.dataToPlay.nation.Capital();
+        if (capital != null)
             skull.enabled = false;
         else
             skull.enabled = true;
 
-        var opinionusness = Country.Instance.GetOpinion(session.dataToPlay.nation);
+        var opinion = Country.Instance.GetOpinion(session.dataToPlay.nation);
         // The opinion value is used directly as an index, so crownList must have an entry for
         // every value GetOpinion can return.
-        crown.sprite = crownList[opinionusness];
+        crown.sprite = crownList[opinion];
 
         killer.nation = session.dataToPlay.nation.killer;
 

@@ -127,8 +127,8 @@ public class SetupUI : MySingleton<SetupUI>{
     /// Pass false to refresh only the brush sliders and the nation swatch without reselecting tools
     /// or changing the erase setting.
     /// </summary>
-    public void ToolSwitched(bool a = true){
-        if (a) {
+    public void ToolSwitched(bool applyToggles = true){
+        if (applyToggles) {
             Session.Instance.setupState.spawningTool.Select (_spawnToggle.isOn);
             Session.Instance.setupState.terrainTool.Select (_terrainToggle.isOn);
             Session.Instance.setupState.territoryTool.Select (_territoryToggle.isOn);

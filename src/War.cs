@@ -33,33 +33,33 @@ public class War
 	{
 		Debug.Log("NOTICE: " + GameView.GetClock().getNationByID(attackers[0]).name + " war with " + GameView.GetClock().getNationByID(defenders[0]).name + " is over!");
 		GameView.GetClock().getNationByID(attackers[0]).tokenCollector += GameView.GetRandom().Next(25, 50);
-		foreach (int num in attackers)
+		foreach (int attackerId in attackers)
 		{
-			foreach (int num2 in defenders)
+			foreach (int defenderId in defenders)
 			{
-				NationBase nationBase = GameView.GetClock().getNationByID(num);
-				NationBase nationBase2 = GameView.GetClock().getNationByID(num2);
+				NationBase attacker = GameView.GetClock().getNationByID(attackerId);
+				NationBase defender = GameView.GetClock().getNationByID(defenderId);
 				// Once game time passes the cutoff the truce ends without a nation reference; it
 				// is null on both sides.
-				NationBase nationBase3 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : nationBase;
-				NationBase nationBase4 = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : nationBase2;
-				Truce item = new Truce
+				NationBase endNationA = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : attacker;
+				NationBase endNationB = (((GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (int)((800 + GameView.getWarSpan()) * 1.3752f)) * GameView.yearMultiplier() + (1500f * GameView.yearMultiplierFactor() - GameView.yearMultiplierFactor() * 2000f) < GameView.GetClock().GetTime()) ? null : defender;
+				Truce truce = new Truce
 				{
-					nationA = nationBase.id,
-					nationB = nationBase2.id,
-					endNationA = nationBase3,
-					endNationB = nationBase4,
+					nationA = attacker.id,
+					nationB = defender.id,
+					endNationA = endNationA,
+					endNationB = endNationB,
 					startYear = GameView.GetClock().GetTime(),
 					endYear = GameView.GetClock().GetTime() + (float)(GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (800f + GameView.getWarSpan()) * 1.15f
 				};
-				if(nationBase is Nation n1)
+				if(attacker is Nation n1)
 				{
-					n1.truces.Add(item);
+					n1.truces.Add(truce);
 					n1.wars.Remove(this);
 				}
-				if (nationBase2 is Nation n2)
+				if (defender is Nation n2)
 				{
-					n2.truces.Add(item);
+					n2.truces.Add(truce);
 					n2.wars.Remove(this);
 				}
 			}
