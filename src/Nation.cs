@@ -299,31 +299,31 @@ public partial class Nation : NationBase
         int num11 = 100 - GameView.getCoreCostScale();
         int num12 = GameView.getRandom().Next(0, 100);
         int num13 = Mathf.Clamp(Mathf.RoundToInt((float)cities.Count * 0.5f) * num8, 0, 1000);
-        int num14 = 0;
+        int mightGain = 0;
         // Might only rises here and never drops in this method.
-        if (cities.Count > 5 && capital.safe) num14 = (int)(cities.Count * 0.010f);
-        else if (cities.Count > 3) num14 = (int)(cities.Count * 0.005f);
-        else if (cities.Count > 2 && capital.safe) num14++;
-        might += num14;
+        if (cities.Count > 5 && capital.safe) mightGain = (int)(cities.Count * 0.010f);
+        else if (cities.Count > 3) mightGain = (int)(cities.Count * 0.005f);
+        else if (cities.Count > 2 && capital.safe) mightGain++;
+        might += mightGain;
         int num15 = revoltIds.Count * 3;
-        float num16 = 0f;
-        foreach (int nationCEID in revoltIds)
+        float revoltWeight = 0f;
+        foreach (int revoltId in revoltIds)
         {
-            Nation nationByID = GameView.GetClock().getNationByID(nationCEID);
-            if (nationByID != null)
+            Nation revoltNation = GameView.GetClock().getNationByID(revoltId);
+            if (revoltNation != null)
             {
-                int num17 = nationByID.might - might;
+                int mightGap = revoltNation.might - might;
                 // The gap to each revolt nation maps to a weight from -15 to 8, scaled by that
                 // nation's last life age over 8.
-                float num18 = num17 >= 10000 ? 8f : (num17 >= 5000 ? 4f : (num17 >= 1000 ? 2f : (num17 >= 0 ? 1f : ((num17 <= -10000) ? (-15f) : ((num17 <= -1000) ? (-4f) : ((num17 > -1000) ? (-1f) : 1f))))));
-                num16 += num18 * nationByID.lives[nationByID.lives.Count - 1].GetAge() / 8;
+                float weight = mightGap >= 10000 ? 8f : (mightGap >= 5000 ? 4f : (mightGap >= 1000 ? 2f : (mightGap >= 0 ? 1f : ((mightGap <= -10000) ? (-15f) : ((mightGap <= -1000) ? (-4f) : ((mightGap > -1000) ? (-1f) : 1f))))));
+                revoltWeight += weight * revoltNation.lives[revoltNation.lives.Count - 1].GetAge() / 8;
             }
         }
         int num19 = 0;
         int num20 = 0;
         int num21 = 0;
         int num22 = 0;
-        int num23 = Mathf.RoundToInt(num16 * 3);
+        int num23 = Mathf.RoundToInt(revoltWeight * 3);
         num15 += num23 * (500 - (stress + GameView.getCityRevoltScale()));
         foreach (NationRevoltPair nationRevoltPair in GameView.GetClock().wasLastRevolted)
         {
@@ -350,7 +350,7 @@ public partial class Nation : NationBase
                 num21 = (num25 * 5 + 1) * 5;
             }
         }
-        int num26 = num6 + num7 + num9 + num10 + num12 + num13 + num14;
+        int num26 = num6 + num7 + num9 + num10 + num12 + num13 + mightGain;
         num22 += num19 * num12;
         // Divides by the alliance puppet count, so with no puppets this gives Infinity or NaN.
         if ((allianceWithPuppetCount() + this.alliance.GetPuppetCount()) / (float)this.alliance.GetPuppetCount() >= 0.8f)
@@ -379,7 +379,7 @@ public partial class Nation : NationBase
         num2 = num22 + num2;
 
         float num28 = (float)(num4 + num3);
-        float num29 = (float)(num20 + num2 + num6 + num7 + num9 + num10 + num12 + num13 + num11 * (revoltIds.Count - originLivesCount()) + num11 * num19 - num11 * stress + num15 + num14);
+        float num29 = (float)(num20 + num2 + num6 + num7 + num9 + num10 + num12 + num13 + num11 * (revoltIds.Count - originLivesCount()) + num11 * num19 - num11 * stress + num15 + mightGain);
         if (num29 < 1f) num29 = 1f;
         if (num26 < 10 ) num26 = 10;
         // The result is kept only in the local variable and is lost when the method returns.
