@@ -172,7 +172,7 @@ public class GameData
         {
             // Comparing versions with different part counts gives wrong order, since "1.0" is 100
             // but "0.31.0" is 3100.
-            int weight = (versionSplit.Length <= 1) ? 1 : Mathf.FloorToInt(Mathf.Pow(100f, (float)(versionSplit.Length - 1 - i)));
+            int weight = (versionSplit.Length <= 1) ? 1 : Mathf.FloorToInt(Mathf.Pow(100f, versionSplit.Length - 1 - i));
             int.TryParse(versionSplit[i], out int parsedNumber);
             result += parsedNumber * weight;
         }

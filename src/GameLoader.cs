@@ -68,7 +68,7 @@ public static class GameLoader
             version = Application.version,
             startingYear = MapManager.Instance.currentSaveData != null ? MapManager.Instance.currentSaveData.startingYear : 0,
             currentGameTime = TimeMachine.time,
-            nations = Nation.all.ConvertAll(n => ((NationBase)n).DeepCopy()),
+            nations = Nation.all.ConvertAll(n => n.DeepCopy()),
             cities = City.all.ConvertAll(c => new SaveCity() { x = c.tile.x, y = c.tile.y, n = c.name, r = c.rightfulOwner != null ? c.rightfulOwner.id : -1 }),
             alliances = AllianceManager.Instance.alliances.ConvertAll(a => a.DeepCopy()),
             wars = Nation.all.SelectMany(n => n.wars).Distinct().ToList()

@@ -222,7 +222,7 @@ public partial class Nation : NationBase
     public float GetAge()
     {
         // Age in game days (the game clock) since the start year, or 0 when no map is loaded.
-        return MapManager.Instance != null ? TimeMachine.time - (float)startYear : 0;
+        return MapManager.Instance != null ? TimeMachine.time - startYear : 0;
     }
 
     public string GetGoldText()
@@ -292,13 +292,13 @@ public partial class Nation : NationBase
         int num5 = Mathf.Clamp(Mathf.RoundToInt((float)num2 - (float)num3), 0, (int)num2);
         // With more than one city this is mostly clamped to 100.
         int num6 = Mathf.Clamp(num * num5 + (100 - num) * ((int)num2 - num5), 0, 100);
-        int num7 = Mathf.Clamp(Mathf.RoundToInt((float)num6 * 0.5f) - Mathf.RoundToInt((float)stress * 0.5f), 0, 100);
+        int num7 = Mathf.Clamp(Mathf.RoundToInt(num6 * 0.5f) - Mathf.RoundToInt(stress * 0.5f), 0, 100);
         int num8 = 60 - GameView.getCoreCostScale();
         int num9 = GameView.getRandom().Next(0, 100);
-        int num10 = Mathf.Clamp(Mathf.RoundToInt((float)(cities.Count - num6) * 0.5f) * num8, 0, 1000);
+        int num10 = Mathf.Clamp(Mathf.RoundToInt((cities.Count - num6) * 0.5f) * num8, 0, 1000);
         int num11 = 100 - GameView.getCoreCostScale();
         int num12 = GameView.getRandom().Next(0, 100);
-        int num13 = Mathf.Clamp(Mathf.RoundToInt((float)cities.Count * 0.5f) * num8, 0, 1000);
+        int num13 = Mathf.Clamp(Mathf.RoundToInt(cities.Count * 0.5f) * num8, 0, 1000);
         int mightGain = 0;
         // Might only rises here and never drops in this method.
         if (cities.Count > 5 && capital.safe) mightGain = (int)(cities.Count * 0.010f);

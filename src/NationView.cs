@@ -304,7 +304,7 @@ public class NationView : MySingleton<NationView>
         CombineYears();
 
         if (!session.dataToPlay.nation.destroyed)
-            gold.text = (int) session.dataToPlay.nation.gold + " (+" + System.Math.Round(session.dataToPlay.nation.ECONOMY_GoldGain, 2) + ")";
+            gold.text = session.dataToPlay.nation.gold + " (+" + System.Math.Round(session.dataToPlay.nation.ECONOMY_GoldGain, 2) + ")";
 
         if (session.dataToPlay.nation.puppetMaster != null)
         {

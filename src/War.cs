@@ -50,7 +50,7 @@ public class War
 					endNationA = endNationA,
 					endNationB = endNationB,
 					startYear = GameView.GetClock().GetTime(),
-					endYear = GameView.GetClock().GetTime() + (float)(GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (800f + GameView.getWarSpan()) * 1.15f
+					endYear = GameView.GetClock().GetTime() + (GameView.GetNationCount() > 30 ? 1200 : (int)(151.825f / GameView.GetZoomFactor())) + (800f + GameView.getWarSpan()) * 1.15f
 				};
 				if(attacker is Nation n1)
 				{
