@@ -43,9 +43,7 @@ public class BackgroundManager : MonoBehaviour
             hours = 12;
         }
 
-        float val = 0f;
         // The brightness is OutExpo of 0 with the hour value, so only two brightness levels occur.
-        val = Easings.OutExpo(val, hours);
-        return val;
+        return Easings.OutExpo(0f, hours);
     }
 }

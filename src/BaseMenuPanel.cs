@@ -285,8 +285,7 @@ public class BaseMenuPanel : MonoBehaviour
     public void EndTimer()
     {
         watch.Stop();
-        TimeSpan ts = watch.Elapsed;
-        UnityEngine.Debug.Log("Elapsed " + ts);
+        UnityEngine.Debug.Log("Elapsed " + watch.Elapsed);
     }
 
     public void StartTimer()

@@ -106,12 +106,12 @@ public class BottomCanvas : MySingleton<BottomCanvas>, IPointerEnterHandler, IPo
         if(MyStringUtility.IsValidTextAssets(Resources.LoadAll<TextAsset>(Constants.MAP_PATH)))
         {
             PlayerSettings.SetGameType("MAP");
-            nationCount.text = PlayerSettings.GetGameType().ToString();
+            nationCount.text = PlayerSettings.GetGameType();
         }
         else
         {
             PlayerSettings.SetGameType("SCENARIO");
-            nationCount.text = PlayerSettings.GetGameType().ToString();
+            nationCount.text = PlayerSettings.GetGameType();
         }
 
         // Created here and killed in OnDestroy so the tween does not outlive this object.

@@ -87,8 +87,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
 
         if (validRevolt)
         {
-            City temp = cityToFollow;
-            cityToFollow.nation.Rebel_NewCapital(temp, newNation);
+            cityToFollow.nation.Rebel_NewCapital(cityToFollow, newNation);
         }
         else
         {

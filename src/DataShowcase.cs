@@ -230,8 +230,7 @@ public partial class DataShowcase : MonoBehaviour
         workshopShowcaseName.text = data.name;
         // The logo is used only when both the path and the URL are empty; otherwise the
         // collection's own sprite is shown.
-        Sprite sprite = string.IsNullOrEmpty(data.previewImagePath) && string.IsNullOrEmpty(data.previewImageURL) ? workshopLogo : data.previewImage;
-        workshopPreview.sprite = sprite;
+        workshopPreview.sprite = string.IsNullOrEmpty(data.previewImagePath) && string.IsNullOrEmpty(data.previewImageURL) ? workshopLogo : data.previewImage;
         workshopShowcaseInfo.text = GetInfo(data);
     }
 

@@ -19,8 +19,7 @@ public class FPSCounter : MonoBehaviour
 
         if (time >= pollingTime)
         {
-            int frameRate = Mathf.RoundToInt(frameCount / time);
-            fpsText.text = frameRate.ToString() + " FPS";
+            fpsText.text = Mathf.RoundToInt(frameCount / time).ToString() + " FPS";
 
             // Subtracting the poll time instead of zeroing keeps the overshoot, so readings don't
             // drift low; e.g. 0.52s elapsed leaves 0.02s carried over.

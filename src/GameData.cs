@@ -97,7 +97,7 @@ public class GameData
     /// </summary>
     public GameData DeepCopy()
     {
-        GameData gameData = new GameData()
+        return new GameData()
         {
             dataSource = this.dataSource,
             filename = this.filename,
@@ -113,8 +113,6 @@ public class GameData
             terrain = new List<LandTile.Type>(this.terrain),
             owner = new List<int>(this.owner)
         };
-
-        return gameData;
     }
 
     /// <summary>

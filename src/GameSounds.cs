@@ -14,10 +14,9 @@ public class GameSounds : MySingleton<GameSounds> {
 
     public override void Awake() {
         base.Awake();
-        AudioSource[] audioSources = GetComponents<AudioSource>();
         // Always takes the first AudioSource on the object; the object must carry at least one or
         // this throws.
-        audioSource = audioSources[0];
+        audioSource = GetComponents<AudioSource>()[0];
     }
 
     public void OnDisable() {

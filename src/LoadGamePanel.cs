@@ -36,8 +36,7 @@ public class LoadGamePanel : BaseMenuPanel
     {
         if (list.Count > 0)
         {
-            List<DataCollection> data = list;
-            BuildListRows(data);
+            BuildListRows(list);
         }
         else
         {

@@ -121,47 +121,42 @@ public class MainMenu : MonoBehaviour
 
     public void Credits(bool wasClicked)
     {
-        RectTransform page = creditsView;
         SetVersionNumber();
 
         if (wasClicked)
-            ShowScreen(page);
+            ShowScreen(creditsView);
     }
 
     public void Options(bool wasClicked)
     {
-        RectTransform page = settingsView;
         SetVersionNumber();
 
         if (wasClicked)
-            ShowScreen(page);
+            ShowScreen(settingsView);
     }
 
     public void Scenarios(bool wasClicked)
     {
-        RectTransform page = scenariosView;
         SetVersionNumber();
 
         if (wasClicked)
-            ShowScreen(page);
+            ShowScreen(scenariosView);
     }
 
     public void LoadGame(bool wasClicked)
     {
-        RectTransform page = loadGameView;
         SetVersionNumber();
 
         if (wasClicked)
-            ShowScreen(page);
+            ShowScreen(loadGameView);
     }
 
     public void NewGame(bool wasClicked)
     {
-        RectTransform page = newGameView;
         SetVersionNumber();
 
         if (wasClicked)
-            ShowScreen(page);
+            ShowScreen(newGameView);
     }
 
     public void ShowScreen(RectTransform newScreen)

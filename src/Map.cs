@@ -44,11 +44,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         for (int i = 0; i < grid.values.Length; i++)
         {
             int value = (int)Game.currentGameParameters.landData.values[i];
-            LandTile tile = Map.grid.values[i];
-            
-            // Each tile is rebuilt from the stored land value; the tile read from the grid just
-            // before is overwritten.
-            tile = new LandTile(LandTile.TypeFromValue(value), grid, grid.GetX(i), grid.GetY(i));
+            LandTile tile = new LandTile(LandTile.TypeFromValue(value), grid, grid.GetX(i), grid.GetY(i));
 
             grid.values[i] = tile;
             // The border's data texture goes first in each tile's dependent textures.
@@ -67,8 +63,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
         for (int i = 0; i < grid.values.Length; i++)
         {
             int value = (int)LandTile.Type.WATER;
-            LandTile tile = Map.grid.values[i];
-            tile = new LandTile(LandTile.TypeFromValue(value), grid, grid.GetX(i), grid.GetY(i));
+            LandTile tile = new LandTile(LandTile.TypeFromValue(value), grid, grid.GetX(i), grid.GetY(i));
 
             grid.values[i] = tile;
             tile.dependentTexture.Insert(0, mapBorber.GetComponent<MeshRenderer>().material.GetTexture("_DataTex") as Texture2D);

@@ -36,7 +36,6 @@ public static class MapUtils
         {
             return ClickTarget.Nothing;
         }
-        mouseWorldPos = default;
         mouseWorldPos = Utils.GetMouseWorldPositionWithZ(Camera.main);
         int x, y;
         Map.grid.GetXY(mouseWorldPos, out x, out y);

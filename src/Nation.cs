@@ -43,7 +43,7 @@ public class NationBase
     /// </summary>
     public NationBase DeepCopy()
     {
-        var nation = new NationBase()
+        return new NationBase()
         {
             id = this.id,
             name = this.name,
@@ -70,7 +70,6 @@ public class NationBase
             puppetIds = new List<int>(this.puppetIds),
             puppetIntegration = this.puppetIntegration
         };
-        return nation;
     }
 }
 

@@ -351,8 +351,7 @@ public class NationView : MySingleton<NationView>
     public void RenameAlliance()
     {
         var fields = GameUI.Instance.renameAlliancePanel.GetComponent<NamePanelFields>();
-        string name = fields.t.text;
-        AllianceManager.Instance.RenameAlliance(session.dataToPlay.nation, name);
+        AllianceManager.Instance.RenameAlliance(session.dataToPlay.nation, fields.t.text);
         // The input is cleared before closing so the next time the panel opens it starts empty.
         fields.t.text = "";
 

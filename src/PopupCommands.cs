@@ -29,8 +29,7 @@ public class PopupCommands : MonoBehaviour
     public void Smoke(LandTile tile){
         var position = Grid.Instance.CubeToWorld(tile.pos);
 
-        var s = Instantiate(smoke);
-        s.transform.position = position;
+        Instantiate(smoke).transform.position = position;
     }
 
     public void Fire(LandTile tile){

@@ -48,8 +48,7 @@ public class ScenariosPanel : BaseMenuPanel
     {
         if (list.Count > 0)
         {
-            List<DataCollection> data = list;
-            BuildListRows(data);
+            BuildListRows(list);
         }
         else
         {

@@ -214,7 +214,7 @@ public class SetupUI : MySingleton<SetupUI>{
             index++;
         }; 
 
-        ScenarioDiskData data = Session.Instance.setupState.SaveScenario (_scenarioName + " " + index); 
+        Session.Instance.setupState.SaveScenario (_scenarioName + " " + index); 
         TownManager.Instance.SaveTowns ();
 
         scenarioSavedOnce = true;

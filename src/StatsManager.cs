@@ -186,8 +186,7 @@ public class StatsManager : MySingleton<StatsManager> {
         // Assumes there are no more rows than ranked nations, which CreateNewNationRows guarantees
         // when called first.
         for (int i = 0; i < rowContainer.childCount; i++) {
-            Nation nation = rankedNations [i];
-            SetNationRowData (nation, rowContainer.GetChild (i).gameObject);
+            SetNationRowData (rankedNations [i], rowContainer.GetChild (i).gameObject);
         }
     }
 
@@ -254,8 +253,7 @@ public class StatsManager : MySingleton<StatsManager> {
             return;
         
         for (int i = 0; i < rowContainer.childCount; i++) {
-            Alliance alliance = rankedAlliances [i];
-            SetAllianceRowData (alliance, rowContainer.GetChild (i).gameObject);
+            SetAllianceRowData (rankedAlliances [i], rowContainer.GetChild (i).gameObject);
         }
     }
 

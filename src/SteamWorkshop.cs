@@ -231,8 +231,7 @@ public static class SteamWorkshop
 
         // The map path is resolved against the parent of folderPath, so the stored mapDataPath is
         // relative to that parent.
-        string mapDataPath = Path.Combine(Path.GetDirectoryName(folderPath), gameData.mapDataPath);
-        gameData.mapDataPath = mapDataPath;
+        gameData.mapDataPath = Path.Combine(Path.GetDirectoryName(folderPath), gameData.mapDataPath);
 
         Settings.instance.ApplyAutoSaveTimer(gameData);
 

@@ -38,9 +38,8 @@ public static class Utils
 
     public static int RandomOne()
     {
-        // Integer Range excludes 2, so i is 0 or 1, and -1 and 1 are equally likely.
-        int i = UnityEngine.Random.Range(0, 2);
-        return i == 0 ? -1 : 1;
+        // Integer Range excludes 2, so the roll is 0 or 1, and -1 and 1 are equally likely.
+        return UnityEngine.Random.Range(0, 2) == 0 ? -1 : 1;
     }
 
     public static Vector3 GetRandomDir()
@@ -54,8 +53,7 @@ public static class Utils
     /// </summary>
     public static Vector3 GetRandom4Dir()
     {
-        int i = UnityEngine.Random.Range(0, 4);
-        switch (i)
+        switch (UnityEngine.Random.Range(0, 4))
         {
             default:
             case 0: return new Vector3(+1, -1);
@@ -190,8 +188,7 @@ public static class Utils
     /// </summary>
     public static Vector3 GetMouseWorldPositionWithZ(Vector3 screenPosition, Camera worldCamera)
     {
-        Vector3 worldPosition = worldCamera.ScreenToWorldPoint(screenPosition);
-        return worldPosition;
+        return worldCamera.ScreenToWorldPoint(screenPosition);
     }
 
     /// <summary>
