@@ -78,7 +78,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
     {
         if(PlayerSettings.showCityInfo == 1)
         {
-            nationName.text = nation.data.name;
+            nationName.text = nation.name;
         }
         else
         {
@@ -163,7 +163,7 @@ public class CityLogic : MonoBehaviour, IPointerDownHandler, IPointerEnterHandle
             {
                 if(PlayerSettings.showCityInfo == 1)
                 {
-                    nationName.text = city.nation.data.name;
+                    nationName.text = city.nation.name;
                     
                 } else
                 {

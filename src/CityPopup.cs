@@ -75,7 +75,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         Nation newNation = null;
         // Picks the first rebel nation of the owner that holds no cities, so a rebel nation that
         // already owns cities is never reused.
-        foreach (Nation nation in cityToFollow.nation.data.rebelNations)
+        foreach (Nation nation in cityToFollow.nation.rebelNations)
         {
             if (nation.cities.Count == 0)
             {
@@ -164,7 +164,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         {
             noOneLabel.SetActive(false);
             nationLink.gameObject.SetActive(true);
-            nationLink.data = cityToFollow.cultureNation.data;
+            nationLink.nation = cityToFollow.cultureNation;
             nationLink.GetComponent<UIHover>().UpdateData();
         }
 

@@ -148,7 +148,6 @@ public partial class Nation : NationBase
     public bool allianceOwner => allianceIsPrimary;
     public float creationTime => startYear;
     public float revoltChanceBase => revoltPercent;
-    public Nation data => this;
 
     /// <summary>
     /// The largest area reached so far (maxArea, raised to the current area when read).

@@ -6,9 +6,4 @@ using UnityEngine;
 public class NationLink : MonoBehaviour
 {
     public Nation nation;
-
-    /// <summary>
-    /// The linked nation's data, which is the nation itself (Nation.data).
-    /// </summary>
-    public Nation data { get => nation; set => nation = value; }
 }

@@ -9,6 +9,6 @@ public class UIHover : MonoBehaviour
 
     public void UpdateData()
     {
-        customText = GetComponent<NationLink>().data.name;
+        customText = GetComponent<NationLink>().nation.name;
     }
 }
