@@ -109,9 +109,9 @@ public class BaseMenuPanel : MonoBehaviour
                     File.Move(folder + ".xml", renamed + ".xml");
             }
             selectedRow.data.filePath = Path.Combine(renamed, Path.GetFileName(selectedRow.data.filePath));
-            selectedRow.data.meta.fileName = newName;
+            selectedRow.data.fileName = newName;
             selectedRow.UpdateLabelFromDataCollection();
-            showcase.LoadDataCollection(selectedRow.data.meta);
+            showcase.LoadDataCollection(selectedRow.data);
         }
 
         inputTextWindow.AddCancelButton();
@@ -194,7 +194,7 @@ public class BaseMenuPanel : MonoBehaviour
                 last.next = row;
             last = row;
 
-            row.SetLabel(data.meta.name);
+            row.SetLabel(data.name);
             row.SetData(data);
 
             var toggle = rowGameObject.GetComponent<Toggle>();
@@ -241,7 +241,7 @@ public class BaseMenuPanel : MonoBehaviour
             return;
 
         // A row with no data clears the showcase and disables play, edit and delete.
-        showcase.LoadDataCollection(current.data?.meta);
+        showcase.LoadDataCollection(current.data);
 
         if (showcase.playButton != null)
             showcase.playButton.interactable = current.data != null;

@@ -53,11 +53,6 @@ public class City
     public Vector3 position => new Vector3(tile.x, tile.y, 0f);
 
     /// <summary>
-    /// The city runs its own rebellion state (turnsTillNoRebel, CanSpawnRebellion).
-    /// </summary>
-    public City Simulator => this;
-
-    /// <summary>
     /// The city is its owner's capital.
     /// </summary>
     public bool capital => owner != null && owner.capital != null && owner.capital.city == this;

@@ -170,7 +170,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
 
         // Revolt is allowed only when the simulator permits it and the nation has no rebellion.
         // The disabled tooltip picks its reason by whether turnsTillNoRebel is 0.
-        if (cityToFollow.Simulator.CanSpawnRebellion() && cityToFollow.nation.rebellions.Count == 0)
+        if (cityToFollow.CanSpawnRebellion() && cityToFollow.nation.rebellions.Count == 0)
         {
             revoltButton.interactable = true;
             revoltButton.GetComponent<UIHover>().customText = "Creates a rebellious faction in this city";
@@ -178,7 +178,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         else
         {
             revoltButton.interactable = false;
-            revoltButton.GetComponent<UIHover>().customText = (cityToFollow.Simulator.turnsTillNoRebel == 0)? "This faction is not large enough to spawn a rebellion" : "A rebellion was spawned recently. Wait until the unrest has ceased.";
+            revoltButton.GetComponent<UIHover>().customText = (cityToFollow.turnsTillNoRebel == 0)? "This faction is not large enough to spawn a rebellion" : "A rebellion was spawned recently. Wait until the unrest has ceased.";
         }
 
         // Exactly one of the core and revert buttons is shown, chosen by whether the city is one
@@ -199,7 +199,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         // Runs when the followed city is gone or has lost its simulator or nation. It looks
         // through every CityLogic in the scene for one to re-run Activate with, and hides the
         // popup if none is found or its city is gone or has no nation.
-        if(!cityToFollow || (cityToFollow.Simulator == null || cityToFollow.nation == null) && this.gameObject.activeSelf)
+        if(!cityToFollow || (cityToFollow == null || cityToFollow.nation == null) && this.gameObject.activeSelf)
         {
             CityLogic logic = null;
             CityLogic[] logics = FindObjectsOfType<CityLogic>();

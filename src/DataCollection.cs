@@ -30,10 +30,6 @@ public class DataCollection
     public string name { get => mapName; set => mapName = value; }
     public string fileName { get => mapName; set => mapName = value; }
     /// <summary>
-    /// The collection's own description (name, file name) as the list rows and showcase read it.
-    /// </summary>
-    public DataCollection meta => this;
-    /// <summary>
     /// Last edit as a round-trip date string.
     /// </summary>
     public string date => lastEdited.ToString("o");
