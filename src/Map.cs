@@ -292,7 +292,7 @@ public partial class Map : MySingleton<Map>, IDataPersistence
 
         var old_rotation = camera.transform.rotation;
         var old_position = camera.transform.position;
-        // At the camera's own size: a 65565 x 65565 target cannot be allocated.
+        // Renders at the camera's own size.
         var texture = new RenderTexture(camera.pixelWidth, camera.pixelHeight, 1, RenderTextureFormat.ARGBFloat);
 
         camera.transform.position = new Vector3(mapCenter.x, mapCenter.y, -100);
