@@ -199,7 +199,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
         // Runs when the followed city is gone or has lost its simulator or nation. It looks
         // through every CityLogic in the scene for one to re-run Activate with, and hides the
         // popup if none is found or its city is gone or has no nation.
-        if(!cityToFollow || (cityToFollow == null || cityToFollow.nation == null) && this.gameObject.activeSelf)
+        if(!cityToFollow || cityToFollow.nation == null && this.gameObject.activeSelf)
         {
             CityLogic logic = null;
             CityLogic[] logics = FindObjectsOfType<CityLogic>();
