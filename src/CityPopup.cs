@@ -196,7 +196,7 @@ public class CityPopup : MySingleton<CityPopup>, IPointerEnterHandler, IPointerE
 	// Update is called once per frame
 	public void Update()
 	{
-        // Runs when the followed city is gone or has lost its simulator or nation. It looks
+        // Runs when the followed city is gone or has lost its nation. It looks
         // through every CityLogic in the scene for one to re-run Activate with, and hides the
         // popup if none is found or its city is gone or has no nation.
         if(!cityToFollow || cityToFollow.nation == null && this.gameObject.activeSelf)

@@ -81,11 +81,7 @@ public static class MapUtils
         }
 
         // A blocker under the pointer counts as UI; the map takes the click otherwise.
-        if (MapInteractionBlocker.IsMouseOverBlocker(screenPosition) && !EventSystem.current.IsPointerOverGameObject())
-        {
-            return true;
-        }
-        return false;
+        return MapInteractionBlocker.IsMouseOverBlocker(screenPosition);
     }
     
     /// <summary>
