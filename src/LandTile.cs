@@ -126,7 +126,7 @@ public partial class LandTile
         if (tileLists) UpdateInTileLists(newOwner);
         this._owner = newOwner;
 
-        if (neighbours) UpdateNeighbours(newOwner);
+        if (neighbours) UpdateNeighbours(newOwner, updateCallbacks);
 
         if (alertSurroundings) AlertSurroundingTiles();
 
@@ -181,14 +181,15 @@ public partial class LandTile
     }
 
     /// <summary>
-    /// The neighbours change owner with their tile lists, callbacks and map cells.
+    /// The neighbours change owner with their tile lists and map cells; their callbacks move only
+    /// when the tile's own do.
     /// </summary>
-    public void UpdateNeighbours(Nation nation)
+    public void UpdateNeighbours(Nation nation, bool updateCallbacks)
     {
-        if (pright != null) pright.UpdateOwner(nation, true, false, false, true);
-        if (pleft != null) pleft.UpdateOwner(nation, true, false, false, true);
-        if (pup != null) pup.UpdateOwner(nation, true, false, false, true);
-        if (pdown != null) pdown.UpdateOwner(nation, true, false, false, true);
+        if (pright != null) pright.UpdateOwner(nation, true, false, false, true, updateCallbacks);
+        if (pleft != null) pleft.UpdateOwner(nation, true, false, false, true, updateCallbacks);
+        if (pup != null) pup.UpdateOwner(nation, true, false, false, true, updateCallbacks);
+        if (pdown != null) pdown.UpdateOwner(nation, true, false, false, true, updateCallbacks);
     }
 
     /// <summary>

@@ -106,8 +106,10 @@ public class ConquestTests
         Assert.Contains(T(6, 3), a.tiles);
         Assert.DoesNotContain(T(6, 3), b.tiles);
 
-        // The attack days fight over the seized tiles; each tile stays land, in its owner's list only, in its colour.
+        // On a's attack b takes the seized tile back, and the neighbours that go with it do not hand it back to a;
+        // each tile stays land, in its owner's list only, in its colour.
         World.Run("frames 12 0.1");
+        Assert.Equal(b, T(5, 3).owner);
         Assert.All(Map.grid.values, t => Assert.Equal((t.owner == a, t.owner == b, true, t.owner.color.r),
             (a.tiles.Contains(t), b.tiles.Contains(t), t.isLand, Mathf.Round(Red(t) * 100) / 100)));
     }
